@@ -1,0 +1,5 @@
+public enum AudioSourceType
+{
+    BGM = 0,
+    FX,
+}

@@ -1,0 +1,5 @@
+public struct BranchIdElem
+{
+    public byte node_;
+    public byte branch_;
+}

@@ -1,0 +1,6 @@
+internal enum FBRequestState
+{
+    FBNONE = 0,
+    FBPublish,
+    FBPhoto,
+}

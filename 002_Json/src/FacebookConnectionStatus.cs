@@ -1,0 +1,5 @@
+public enum FacebookConnectionStatus
+{
+    START = 0,
+    FINISH,
+}

@@ -1,0 +1,5 @@
+public enum GUIType
+{
+    IPHONE = 0,
+    SIZE
+}

@@ -1,0 +1,5 @@
+public struct GameItemElem
+{
+    public float useTime_;
+    public GameItem itemType_;
+}

@@ -1,0 +1,7 @@
+public enum GameStageCommand
+{
+    QUIT = 0,
+    RESTART,
+    PAUSE,
+    RESUME,
+}

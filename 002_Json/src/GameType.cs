@@ -1,0 +1,9 @@
+public enum GameType
+{
+    SINGLE = 0,
+    MISSION,
+    MULTI_SINGLE,
+    MULTI,
+    CHALLENGE,
+    SPEED_CHAMPION
+};

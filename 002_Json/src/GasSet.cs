@@ -1,0 +1,6 @@
+using UnityEngine;
+    
+public struct GasSet
+{
+    public Vector3 localTranslate;
+}

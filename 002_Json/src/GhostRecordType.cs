@@ -1,0 +1,8 @@
+public enum GhostRecordType
+{
+    NONE = 0,
+    PLAYER,
+    DEVELOPER,
+    OTHER_USER,
+    OLDER
+}

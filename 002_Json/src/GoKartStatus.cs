@@ -1,0 +1,4 @@
+public enum GoKartStatus
+{
+    DEVIL = 1,
+}

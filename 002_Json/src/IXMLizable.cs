@@ -1,0 +1,5 @@
+internal interface IXMLizable
+{
+    XMLElement ToXML();
+    void FromXML(XMLElement xml);
+}

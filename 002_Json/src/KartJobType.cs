@@ -1,0 +1,7 @@
+public enum KartJobType
+{
+    RACING_START = 0,
+    FINISH_NOTICES,
+    RACE_OVER,
+    TIME_OVER,
+}

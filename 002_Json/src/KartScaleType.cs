@@ -1,0 +1,9 @@
+using UnityEngine;
+
+internal enum KartScaleType
+{
+    Normal = 0,
+    HorizontalFlat,
+    VerticalFlat,
+    Slim,
+}

@@ -1,0 +1,5 @@
+public enum KartState
+{
+    NO_STATE = 0,
+    GOAL_IN,
+}

@@ -1,0 +1,7 @@
+public enum KeyState
+{
+    NONE = 0,
+    PUSH,
+    PRESS,
+    RELEASE,
+}

@@ -1,0 +1,7 @@
+public enum MouseAction
+{
+    PUSH = 0,
+    PRESSING_,
+    OUT_OF_RANGE,
+    RELEASE,
+}

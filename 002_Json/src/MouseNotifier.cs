@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface MouseNotifier
+{
+    bool Contains(Vector3 pos);
+    int GetPriority();
+    bool IsEnabled();
+}

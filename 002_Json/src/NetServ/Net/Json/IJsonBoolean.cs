@@ -1,0 +1,9 @@
+using System;
+
+namespace NetServ.Net.Json
+{
+    public interface IJsonBoolean : IEquatable<bool>, IEquatable<IJsonBoolean>, IJsonType
+    {
+        bool Value { get; }
+    }
+}

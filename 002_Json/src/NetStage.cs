@@ -1,0 +1,5 @@
+public interface NetStage
+{
+    bool ProcessPacket(Packet packet, string senderID);
+    void ConnectionFailed(string serverID);
+}

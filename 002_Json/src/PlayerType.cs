@@ -1,0 +1,9 @@
+public enum PlayerType
+{
+    NONE = 0,
+    PLAYER,
+    GHOST,
+    AI,
+    NET,
+    SIZE,
+};

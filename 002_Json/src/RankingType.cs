@@ -1,0 +1,5 @@
+public enum RankingType
+{
+    ALL_TIME = 0,
+    THIS_MONTH,
+}

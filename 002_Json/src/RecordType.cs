@@ -1,0 +1,5 @@
+public enum RecordType
+{
+    ALL_TIME = 0,
+    MONTHLY,
+}

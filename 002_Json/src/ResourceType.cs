@@ -1,0 +1,7 @@
+public enum ResourceType
+{
+    WEB = 0,
+    MOBILE = 1,
+
+    SIZE,
+}

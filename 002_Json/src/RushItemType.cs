@@ -1,0 +1,6 @@
+public enum RushItemType
+{
+    NONE = 0,
+    MISSION_ITEM,
+    SHOP_ITEM
+};

@@ -1,0 +1,5 @@
+public enum RushSendDataMode
+{
+    RELIABLE = 0,
+    UNRELIABLE
+};

@@ -1,0 +1,5 @@
+public enum RushSendDataType
+{
+    INGAME = 0,
+    UNINGAME = 1
+}

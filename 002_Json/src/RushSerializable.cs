@@ -1,0 +1,7 @@
+using System.IO;
+
+public interface RushSerializable
+{
+    void WriteTo(BinaryWriter writer);
+    void ReadFrom(BinaryReader reader);
+}

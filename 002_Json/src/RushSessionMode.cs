@@ -1,0 +1,6 @@
+public enum RushSessionMode
+{
+    NONE = 0,
+    HOST,
+    CLIENT
+}

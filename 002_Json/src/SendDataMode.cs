@@ -1,0 +1,5 @@
+public enum SendDataMode
+{
+    RELIABLE = 0,
+    UNRELIABLE
+}

@@ -1,0 +1,5 @@
+public enum SessionMode
+{
+    SERVER = 0,
+    CLIENT,
+}

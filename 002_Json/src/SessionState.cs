@@ -1,0 +1,6 @@
+public enum SessionState
+{
+    AVAILABLE = 0,
+    CONNECTING,
+    CONNECTED,
+}
