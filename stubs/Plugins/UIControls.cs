@@ -1,0 +1,110 @@
+// Stand-in for the EZ GUI add-on's controls (buttons, radio buttons, toggles, slider, text field). Nothing renders;
+// Tap() (not EZ GUI API) does what a touch does: PRESS then TAP to the input delegates, calling methodToInvoke on whenToInvoke.
+// Controls carry a Collider, as EZ GUI adds one; a disabled one takes no touch.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+[RequireComponent(typeof(Collider))]
+public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
+{
+	public string text = "";
+	public bool controlIsEnabled = true;
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke = "";
+	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
+	EZInputDelegate inputDelegate;
+	EZValueChangedDelegate changeDelegate;
+
+	public virtual string Text { get { return text; } set { text = value ?? ""; } }
+	GameObject IUIObject.gameObject { get { return gameObject; } }
+	Transform IUIObject.transform { get { return transform; } }
+
+	public void AddInputDelegate(EZInputDelegate del) { inputDelegate += del; }
+	public void AddValueChangedDelegate(EZValueChangedDelegate del) { changeDelegate += del; }
+
+	/// <summary>Presses and releases the control as a touch would; a disabled control or collider takes no touch.</summary>
+	public void Tap()
+	{
+		if (!controlIsEnabled || (collider != null && !collider.enabled)) return;
+		foreach (POINTER_INFO.INPUT_EVENT evt in new[] { POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP })
+		{
+			OnInput(evt);
+			POINTER_INFO ptr = new POINTER_INFO { evt = evt };
+			if (inputDelegate != null) inputDelegate(ref ptr);
+			if (evt == whenToInvoke) InvokeMethod(scriptWithMethodToInvoke, methodToInvoke);
+		}
+	}
+
+	protected virtual void OnInput(POINTER_INFO.INPUT_EVENT evt) { }
+
+	/// <summary>Calls a parameterless method by name on the script, as EZ GUI's Invoke does.</summary>
+	static void InvokeMethod(MonoBehaviour script, string method)
+	{
+		if (script == null || string.IsNullOrEmpty(method)) return;
+		for (System.Type t = script.GetType(); t != null; t = t.BaseType)
+		{
+			MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+			if (m != null) { m.Invoke(script, null); return; }
+		}
+		Debug.LogError("methodToInvoke " + method + " not found on " + script.GetType().Name);
+	}
+}
+
+public class UIButton : AutoSpriteControlBase
+{
+	public bool disableHoverEffect;
+}
+
+/// <summary>Radio button: buttons under one parent form a group, one of them on; a tap turns it on.</summary>
+public class UIRadioBtn : AutoSpriteControlBase
+{
+	public bool disableHoverEffect;
+	public bool defaultValue;
+	bool btnValue, valueSet;
+
+	public bool Value
+	{
+		get { return valueSet ? btnValue : defaultValue; }
+		set
+		{
+			valueSet = true;
+			btnValue = value;
+			if (value && transform.parent != null)
+				foreach (Component c in transform.parent.GetComponentsInChildren(typeof(UIRadioBtn), true))
+					if (c != this && c.transform.parent == transform.parent) ((UIRadioBtn)c).Value = false;
+		}
+	}
+
+	protected override void OnInput(POINTER_INFO.INPUT_EVENT evt) { if (evt == POINTER_INFO.INPUT_EVENT.TAP) Value = true; }
+}
+
+/// <summary>Button that steps to its next named state on each tap.</summary>
+public class UIStateToggleBtn : AutoSpriteControlBase
+{
+	public bool hideAtStart;
+	public List<string> states = new List<string>();
+	public int StateNum;
+
+	public void SetToggleState(string stateName)
+	{
+		if (!states.Contains(stateName)) states.Add(stateName);
+		StateNum = states.IndexOf(stateName);
+	}
+
+	protected override void OnInput(POINTER_INFO.INPUT_EVENT evt)
+	{
+		if (evt == POINTER_INFO.INPUT_EVENT.TAP) StateNum = (StateNum + 1) % Mathf.Max(states.Count, 2);
+	}
+}
+
+public class UISlider : AutoSpriteControlBase
+{
+	public float Value;
+}
+
+/// <summary>Text entry; its text is set by Text (the keyboard) and read by GetInputText.</summary>
+public class UITextField : AutoSpriteControlBase
+{
+	public string GetInputText(ref KEYBOARD_INFO info) { return text; }
+}

@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine: WWW reading file:// and http:// addresses at once, WWWForm, Ping.
+using System;
+using System.IO;
+using System.Net.Http;
+
+namespace UnityEngine
+{
+	public class WWW
+	{
+		static readonly HttpClient http = new HttpClient();
+		public byte[] bytes { get; private set; }
+		public string error { get; private set; }
+		public bool isDone { get { return true; } }
+		public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
+		public Texture2D texture { get { var t = new Texture2D(2, 2); if (bytes != null) t.LoadImage(bytes); return t; } }
+
+		public WWW(string url) : this(url, null) { }
+		public WWW(string url, WWWForm form)
+		{
+			try
+			{
+				if (url.StartsWith("file://")) { bytes = File.ReadAllBytes(new Uri(url).LocalPath); return; }
+				var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url) { Content = form?.content };
+				HttpResponseMessage response = http.Send(request);
+				bytes = response.Content.ReadAsByteArrayAsync().Result;
+				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+			}
+			catch (Exception e)
+			{
+				error = e.Message;
+			}
+		}
+	}
+
+	// A form posted as multipart data, as the engine does.
+	public class WWWForm
+	{
+		internal readonly MultipartFormDataContent content = new MultipartFormDataContent();
+		public void AddField(string fieldName, string value) { content.Add(new StringContent(value), fieldName); }
+		public void AddBinaryData(string fieldName, byte[] contents) { content.Add(new ByteArrayContent(contents), fieldName, "file.dat"); }
+	}
+
+	// Sends nothing (no address the code names is contacted): done at once, time 0.
+	public sealed class Ping
+	{
+		public string ip { get; private set; }
+		public int time { get { return 0; } }
+		public bool isDone { get { return true; } }
+		public Ping(string address) { ip = address; }
+	}
+}
