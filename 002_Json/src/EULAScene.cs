@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using System.Diagnostics;
 using UnityEngine;
 using NXMPUnity;
 

@@ -69,7 +69,7 @@ public class GUIResult : MonoBehaviourEx
 				// Mission mode clears the saved-mission value and copies the player kart's race
 				// time into the statistics before the completion request goes out.
 				KartOptions.Instance.MissionDataSaved = 0;
-				Statistics.Instance.mRaceTime = KartManager.Instance.result_.elems_[ KartManager.PLAYER_KART_IDX ].raceTime_;
+				Statistics.Instance.mRaceTime = KartManager.Instance.result_.GetRaceTime( KartManager.PLAYER_KART_IDX );
 				MonoBehaviourMessage2Param<int,int> requestmissioncompletion = (MonoBehaviourMessage2Param<int,int>)MonoBehaviourMessageFactory.Instance.GetMessage(MonoBehaviourMessageType.RUSHCLIENT_MESSAGE);
 				requestmissioncompletion.Initialize( RushClientMessageType.OTHERS,(int)RushClientMessageType.REQUEST_MISSIONCOMPLETION );
 				MonoBehaviourExCenter.Instance.SendMessage( MonoBehaviourType.GAME_APPLICATION_TYPE,

@@ -94,6 +94,7 @@ public class MenuScene : MonoBehaviourStage
         StageController.Instance.BeginStage();
 
         MonoBehaviourExCenter.Instance.RegistMonoBehaviour(1024, RushNetworkController.Instance);
+        MonoBehaviourExCenter.Instance.RegistMonoBehaviour((int)MonoBehaviourMessageType.RUSHCLIENT_MESSAGE, RushNetworkController.Instance);
 
         lastInterval = Time.realtimeSinceStartup;
 
@@ -129,7 +130,7 @@ public class MenuScene : MonoBehaviourStage
         // prevStage_ of NONE means the menu is the first stage reached, so notices and banners
         // show only then, and only when online. Returning from another stage instead restores the
         // previous user, idles the state machine and sets MAX_KART to 6.
-        if (GameLoadingStageStaticVariable.prevStage_ == stageType.NONE)
+        if (GameLoadingStageStaticVariable.prevStage_ == StageType.NONE)
         {
             if (Env.IsConnectedToInternet)
             {

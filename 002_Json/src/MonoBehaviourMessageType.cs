@@ -57,4 +57,5 @@ public enum MonoBehaviourMessageType
     /// ADDFRIEND lies past SIZE, so an array sized by SIZE has no slot for it.
     /// </summary>
     ADDFRIEND,
+    RUSHNETWORK_MESSAGE = 1024,
 }

@@ -3,7 +3,6 @@
  */
 using UnityEngine;
 using KartGame.KartSystems;
-using UnityEngine.Events;
 
 public class RegenInfo
 {

@@ -101,7 +101,7 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
     const float SERVER_CHECK_RATE = 0.1f;
     const float FAST_REFRESH_RATE = 0.5f;
     const float SLOW_REFRESH_RATE = 30.0f;
-    const float SERVER_TIMEOUT_INTERVAL = 10.0f;
+    const short SERVER_TIMEOUT_INTERVAL = 10;
 
     float lastServerCheck_ = 0.0f;
     double lastInterval_ = 0.0f;

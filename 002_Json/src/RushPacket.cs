@@ -503,6 +503,7 @@ public class ReComFriendPacket : RushPacket
 
     public override void ReadFrom(BinaryReader reader)
     {
+        base.ReadFrom(reader);
         Int16 recomFriendLength = reader.ReadInt16();
 
         for (int i = 0; i < recomFriendLength; ++i)
@@ -553,6 +554,7 @@ public class NoticeSavePacket : RushPacket
 
     public override void ReadFrom(BinaryReader reader)
     {
+        base.ReadFrom(reader);
         cType = reader.ReadByte();
         Int16 nameSize = reader.ReadInt16();
         Content = Encoding.UTF8.GetString(reader.ReadBytes(nameSize));

@@ -191,7 +191,7 @@ public class RushServer
             return;
         }
 
-        ReceiveDataMode = (mode == RushSendDataMode.SendWithReceive) ? (1) : (0);
+        ReceiveDataMode = (mode == RushSendDataMode.RELIABLE) ? (1) : (0);
 
         Socket socket = null;
 

@@ -26,7 +26,7 @@ public class RushServerInfo : RushData
 
     private RushServerInfo()
     {
-        const int MAX_SESSION_COUNT = (int)RushServerType.eMaxRushServer;
+        const int MAX_SESSION_COUNT = (int)RushServerType.TYPE_MAX;
         m_ip = new string[MAX_SESSION_COUNT];
         m_port = new int[MAX_SESSION_COUNT];
 
@@ -57,7 +57,7 @@ public class RushServerInfo : RushData
 
     public void ResetRelay()
     {
-        const int RELAY_IDX = (int)RushServerType.eRelayServer;
+        const int RELAY_IDX = (int)RushServerType.TYPE_RELAY;
 
         m_ip[RELAY_IDX] = null;
         m_port[RELAY_IDX] = -1;
@@ -68,7 +68,7 @@ public class RushServerInfo : RushData
     public void ResetGame()
     {
 
-        const int GAME_IDX = (int)RushServerType.eGameServer;
+        const int GAME_IDX = (int)RushServerType.TYPE_GAME;
 
         m_ip[GAME_IDX] = null;
         m_port[GAME_IDX] = -1;
@@ -78,7 +78,7 @@ public class RushServerInfo : RushData
 
     public void ResetLogin()
     {
-        const int LOGIN_INDEX = (int)RushServerType.eLoginServer;
+        const int LOGIN_INDEX = (int)RushServerType.TYPE_LOGIN;
 
         // Login keeps no address here; clearing the ticket also makes IsGetSession false for every
         // server, e.g. a game key of 42 with ticket -1 gives false.
@@ -109,11 +109,11 @@ public class RushServerInfo : RushData
 
     public long GetLServerKey()
     {
-        return m_sessionKey[(int)RushServerType.eLoginServer];
+        return m_sessionKey[(int)RushServerType.TYPE_LOGIN];
     }
 	
     public long GetGServerKey()
     {
-        return m_sessionKey[(int)RushServerType.eGameServer];
+        return m_sessionKey[(int)RushServerType.TYPE_GAME];
     }
 }

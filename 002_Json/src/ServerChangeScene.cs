@@ -6,7 +6,6 @@
  * holds one racer's race state, and FxClipSetting pairs an audio clip with a loop flag.
  */
 using UnityEngine;
-using Dalvivel;
 
 
 public class ServerChangeScene : MonoBehaviour {

@@ -247,7 +247,7 @@ public class challengelist : MonoBehaviour
 		cm.cancelText.Text = RushPacketFactory.Inst.getAcceptChallengeResultPacket.creatorName + SysTextManager.Inst.GetText("CHALLANGE_NAME");
         cm.model_text.Text = RushPacketFactory.Inst.getAcceptChallengePacket.gamemodel == 0 ? MenuTextManager.Inst.GetText("MENU_CHALLENGE_ITEM") : MenuTextManager.Inst.GetText("MENU_CHALLENGE_SPEED");
 		int trackid = RushPacketFactory.Inst.getAcceptChallengePacket.gametrackid; ;
-        cm.track_text.Text = TextManager.Instance.getValue((int)AssetType.TRACKS, (int)RushPacketFactory.Inst.getAcceptChallengePacket.gametrackid, "Name");
+        cm.track_text.Text = TextManager.Instance.getValue((int)AssetType.TRACK, (int)RushPacketFactory.Inst.getAcceptChallengePacket.gametrackid, "Name");
 
 		
 		cm.why.gameObject.SetActive(false);

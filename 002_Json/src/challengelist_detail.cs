@@ -65,7 +65,7 @@ public class challengelist_detail : MonoBehaviour
                     
                     string trackID = MissionAssetDefinitionManager.Instance.GetXmlData("Asset", RushPacketFactory.Inst.getChallengeListDetailPacket.mapID);
                     int trackasset = MissionAssetDefinitionManager.Instance.GetAssetIdByAssetName(trackID);
-                    ((SpriteText)spriteTextArray[i]).Text = TextManager.Instance.getValue((int)AssetType.TRACKS, trackasset, "Name");
+                    ((SpriteText)spriteTextArray[i]).Text = TextManager.Instance.getValue((int)AssetType.TRACK, trackasset, "Name");
                 }
                 else if (((Component)spriteTextArray[i]).name == "totalscore")
                 {

@@ -339,7 +339,7 @@ public class comp_explain_shop : MonoBehaviour {
 					string	priceLocal = (product_.PriceLocal != null ? product_.PriceLocal : MenuTextManager.Inst.GetText("MAIN_PRICE_TEXT"));
 					// RP prices use the local price string, or the default price text when none is
 					// set; other currencies use the Lucci text.
-					string	priceLocalCurrency = (product_.Currency == RushCurrencyType.CURRENCY_TYPE_RP ? priceLocal : MenuTextManager.Inst.GetText("MAIN_LUCCI_TEXT"));
+					string	priceLocalCurrency = (product_.Currency == RushCurrencyType.CURRENCY_CASH ? priceLocal : MenuTextManager.Inst.GetText("MAIN_LUCCI_TEXT"));
 
 					switch(product_.ItemType) {
 					case RushItemUseType.USE_PERMANENT:
@@ -362,7 +362,7 @@ public class comp_explain_shop : MonoBehaviour {
 							if((int) product2.storeID == iOSUtil.STORE_TYPE && product2.ForSale && time[labelIndex] != null && Convert.ToSingle(product2.Price) > 0) {
 								
 								time[labelIndex].Text = string.Format("{0}{1}", product2.Cnt, MenuTextManager.Inst.GetText("MAIN_NUMBER_TEXT"));
-								if(product2.Currency == RushCurrencyType.CURRENCY_TYPE_RP) {
+								if(product2.Currency == RushCurrencyType.CURRENCY_CASH) {
 									price[labelIndex].Text = product2.Price + MenuTextManager.Inst.GetText("MAIN_PRICE_TEXT");
 								} else {
 									price[labelIndex].Text = product2.Price + MenuTextManager.Inst.GetText("MAIN_LUCCI_TEXT");
@@ -378,7 +378,7 @@ public class comp_explain_shop : MonoBehaviour {
 
 							if((int) product2.storeID == iOSUtil.STORE_TYPE && product2.ForSale && time[labelIndex] != null && Convert.ToSingle(product2.Price) > 0) {
 								time[labelIndex].Text = string.Format("{0}{1}", product2.Period, MenuTextManager.Inst.GetText("MAIN_DAY_TEXT"));
-								if(product2.Currency == RushCurrencyType.CURRENCY_TYPE_RP) {
+								if(product2.Currency == RushCurrencyType.CURRENCY_CASH) {
 									price[labelIndex].Text = product2.Price + MenuTextManager.Inst.GetText("MAIN_PRICE_TEXT");
 								} else {
 									price[labelIndex].Text = product2.Price + MenuTextManager.Inst.GetText("MAIN_LUCCI_TEXT");
@@ -394,7 +394,7 @@ public class comp_explain_shop : MonoBehaviour {
 							
 							if((int) product2.storeID == iOSUtil.STORE_TYPE && product2.ForSale && time[labelIndex] != null && Convert.ToSingle(product2.Price) > 0) {
 								time[labelIndex].Text = string.Format("{0}{1}", product2.Cnt, MenuTextManager.Inst.GetText("MAIN_NUMBER_TEXT"));
-								if(product2.Currency == RushCurrencyType.CURRENCY_TYPE_RP) {
+								if(product2.Currency == RushCurrencyType.CURRENCY_CASH) {
 									price[labelIndex].Text = product2.Price + MenuTextManager.Inst.GetText("MAIN_PRICE_TEXT");
 								} else {
 									price[labelIndex].Text = product2.Price + MenuTextManager.Inst.GetText("MAIN_LUCCI_TEXT");

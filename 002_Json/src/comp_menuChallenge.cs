@@ -248,7 +248,7 @@ public class comp_menuChallenge : MonoBehaviour
         {
             ranTrackIndex = UnityEngine.Random.Range(0, MissionAssetDefinitionManager.Instance.GetAssetCount());
             // Each mode has an even chance.
-            ranChallengeMode = UnityEngine.Random.Range(0, 2) == 0 ? (int)GameMode.ITEM : (int)GameMode.SPEED;
+            ranChallengeMode = UnityEngine.Random.Range(0, 2) == 0 ? (int)GameMode.ITEM_MODE : (int)GameMode.SPEED_MODE;
 
             string tempAssetName = MissionAssetDefinitionManager.Instance.GetXmlData("Asset", ranTrackIndex);
             trackId = MissionAssetDefinitionManager.Instance.GetAssetIdByAssetName(tempAssetName);

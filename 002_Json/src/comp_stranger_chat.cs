@@ -1,6 +1,5 @@
 using System.Text;
 using System.Collections.Generic;
-using Rush;
 using UnityEngine;
 
 /// <summary>

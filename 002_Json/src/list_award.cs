@@ -48,7 +48,7 @@ public class list_award : MonoBehaviour {
 				if (KartOptions.Instance.awardInfos[newItem.Index].type == 1)
 				{
 					RushProduct product = shopManager.Instance.productToProductID(KartOptions.Instance.awardInfos[newItem.Index].count);
-					if (product.ItemType == RushItemUseType.USE_PERMANENCE)
+					if (product.ItemType == RushItemUseType.USE_PERMANENT)
 					{
 						spriteText.Text = SysTextManager.Inst.GetText("AWARD_INFO_PERMANENT");	
 					}

@@ -87,7 +87,7 @@ public class list_shop_menu_front : MonoBehaviour {
 
 				// Only EXP products show the money icon; every other currency shows the lucci
 				// icon.
-				if (productDisplay.Currency == RushCurrencyType.CURRENCY_EXP) {
+				if (productDisplay.Currency == RushCurrencyType.CURRENCY_CASH) {
 					lucciIcon.renderer.material.SetTexture("_MainTex", (Texture2D)Resources.Load("image/common/money", typeof(Texture2D)));
 				} else {
 					lucciIcon.renderer.material.SetTexture("_MainTex", (Texture2D)Resources.Load("image/common/lucci_img", typeof(Texture2D)));

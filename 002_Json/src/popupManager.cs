@@ -10,6 +10,8 @@ public class popupManager
     // Singleton
     // -------------------------------
     public static popupManager instance_ = null;
+    public static class MessageType { public const int SINGLE = 2, CONFIRM = 2; }
+    public static class MessageBoxType { public const int BT_OK = 2; }
 
     public static popupManager Instance
     {

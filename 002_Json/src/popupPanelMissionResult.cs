@@ -54,7 +54,7 @@ public class popupPanelMissionResult : MonoBehaviour
 			string infoStr = MenuTextManager.Inst.GetText("MAIN_MISSION_RESULT_FAIL");
 			// On failure, the track's "Condition" text is appended to the message so the player
 			// sees what was required.
-			string conditionStr = TextManager.Instance.getValue(( int )AssetType.GROUND, missionId, "Condition");
+			string conditionStr = TextManager.Instance.getValue(( int )AssetType.MISSION, missionId, "Condition");
 			messageStr = infoStr + conditionStr;
 			
 			Debug.Log("Mission "+missionId+"  has been failed");

@@ -94,6 +94,9 @@ public class shopManager
     public Dictionary<int, RushProduct> productsToBuy;
     public RushItemInfo itemToBuy = new RushItemInfo();
 
+	// The power packs' product ids, as comp_menuChallenge.addPower picks them by purchase count.
+	public enum ePRODUCT { PPU_KDANG_TEST = 101, PPU_TWOKDANG_TEST, PPU_THREEKDANG_TEST, PPU_FOURKDANG_TEST }
+
 	/// <summary>
 	/// Starts true and is set only by the store callbacks, so it reads true until a request fails.
 	/// </summary>

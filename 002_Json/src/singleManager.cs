@@ -49,7 +49,7 @@ public class singleManager
         {
             KartManager.Instance.parameter_.track_ = (byte)KartOptions.Instance.SelectMissionTrack;
         }
-        else if (KartManager.Instance.parameter_.gameMode_ == GameMode.USE_ITEM)
+        else if (KartManager.Instance.parameter_.gameMode_ == GameMode.ITEM_MODE)
         {
             KartManager.Instance.parameter_.track_ = (byte)KartOptions.Instance.SelectItemTrack;
         }

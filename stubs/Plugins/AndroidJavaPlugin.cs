@@ -34,6 +34,21 @@ public static class AndroidJavaPlugin
 	/// <summary>The store's pay page: nothing is bought here.</summary>
 	public static void ShowTxPayproxy() { Debug.Log("native: pay page closed, unpaid"); }
 
+	/// <summary>The device's store: 1, the store id the product list is written for.</summary>
+	public static int getStoreType() { return 1; }
+	public static void setStoreKey(int storeType) { Debug.Log("native: store key for store " + storeType); }
+	public static string getAppVersion() { return "1.0"; }
+
+	public static void Alert(string message) { Debug.Log("native alert: " + message); }
+	/// <summary>The store takes no payment here: every charge stays unpaid and nothing is granted.</summary>
+	public static void ChargeRequest(string[] chargeInfo) { Debug.Log("native: charge " + string.Join("/", chargeInfo) + " refused, unpaid"); }
+	/// <summary>The store lists no prices here, so no product info comes back.</summary>
+	public static void ProductInfo(string[] productIds) { Debug.Log("native: no store prices for " + string.Join(",", productIds)); }
+	public static void HideIndicator() { }
+	public static void LockUserInteraction() { }
+	public static void ShowAllNotice(string noticeDir) { Debug.Log("native: notices in " + noticeDir); }
+	public static void ShowExitPopup() { Debug.Log("native: exit popup"); }
+
 	public static void NXMPFriendListClose() { Debug.Log("native: friend list closed"); }
 	public static void NXMPFriendProcessResult(bool success, string message) { Debug.Log("native: friend result " + success + " " + message); }
 	public static void NXMPFriendListResult(int count, string friendsJson) { Debug.Log("native: friend list (" + count + ") " + friendsJson); }

@@ -8,6 +8,8 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
+		public TextAsset() { }
+		public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
 		public string text { get; internal set; }
 		public byte[] bytes { get; internal set; }
 	}
@@ -73,10 +75,12 @@ namespace UnityEngine
 			return asset;
 		}
 
-		// One object a line, two spaces of indent a level: "name: Component, Component".
+		// One object a line, two spaces of indent a level: "name: Component, Component(field=value, field=value)".
+		// A field value names a child path from the root ("." the root) for object fields, else a plain value.
 		static GameObject ReadPrefab(string file)
 		{
 			var stack = new List<GameObject>();
+			var fields = new List<(Component c, string field, string value)>();
 			loadingAsset = true;
 			try
 			{
@@ -89,16 +93,37 @@ namespace UnityEngine
 					stack.RemoveRange(level, stack.Count - level);
 					stack.Add(go);
 					if (parts.Length > 1)
-						foreach (string n in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0 && s != "Transform"))
+						foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(parts[1], @"(\w+)\s*(?:\(([^)]*)\))?"))
 						{
+							string n = m.Groups[1].Value;
+							if (n == "Transform") continue;
 							Type t = EngineLoop.FindType(n);
-							if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogError(file + ": no component class " + n);
-							else go.AddComponent(t);
+							if (t == null || !typeof(Component).IsAssignableFrom(t)) { Debug.LogError(file + ": no component class " + n); continue; }
+							Component c = go.AddComponent(t);
+							foreach (string a in m.Groups[2].Value.Split(',').Where(a => a.Contains("=")))
+								fields.Add((c, a.Split('=')[0].Trim(), a.Substring(a.IndexOf('=') + 1).Trim()));
 						}
 				}
+				foreach (var (c, field, value) in fields) SetField(stack[0], c, field, value);
 			}
 			finally { loadingAsset = false; }
 			return stack[0];
+		}
+
+		static void SetField(GameObject root, Component c, string field, string value)
+		{
+			System.Reflection.FieldInfo f = null;
+			for (Type t = c.GetType(); t != null && f == null; t = t.BaseType)
+				f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f == null) { Debug.LogError(c.GetType().Name + " has no field " + field); return; }
+			object v;
+			if (typeof(Object).IsAssignableFrom(f.FieldType))
+			{
+				Transform target = value == "." ? root.transform : root.transform.Find(value);
+				v = target == null ? null : f.FieldType == typeof(GameObject) ? (object)target.gameObject : target.GetComponent(f.FieldType);
+			}
+			else v = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+			f.SetValue(c, v);
 		}
 	}
 }

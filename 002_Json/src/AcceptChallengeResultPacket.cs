@@ -1,0 +1,39 @@
+using System.IO;
+
+/// <summary>
+/// Takes up the challenge of creator keyId (a friend or a stranger) in group keyGroupId; the
+/// reply's result is 0 when the server refuses it.
+/// </summary>
+public class AcceptChallengeResultPacket : RushPacket
+{
+    public const int FRIEND = 0;
+    public const int STRANGER = 1;
+
+    public int keyId;
+    public string keyGroupId;
+    public int type;
+    public string creatorName;
+    public int result = -1;
+
+    public void initializeData(int groupId, int userId, int _type, string name)
+    {
+        keyGroupId = groupId.ToString();
+        keyId = userId;
+        type = _type;
+        creatorName = name;
+    }
+
+    public override void WriteTo(BinaryWriter writer)
+    {
+        base.WriteTo(writer);
+        writer.Write(keyId);
+        WriteString(writer, keyGroupId);
+        writer.Write(type);
+    }
+
+    public override void ReadFrom(BinaryReader reader)
+    {
+        base.ReadFrom(reader);
+        result = reader.ReadInt32();
+    }
+}

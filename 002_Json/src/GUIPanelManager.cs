@@ -1,0 +1,6 @@
+/// <summary>
+/// Owner of the GUI panels that a GUIInterface registers with.
+/// </summary>
+public class GUIPanelManager
+{
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace KartGame.KartSystems
+{
+	/// <summary>
+	/// A computer kart: its AIController's delta tick (record seconds played a frame) sets its
+	/// speed. The recorded runs it names are kept; none are replayed here.
+	/// </summary>
+	public class GoAIKart : GoKart
+	{
+		public const float SPEED_PER_TICK = 600.0f;
+
+		private string[] recordName_;
+		private bool isRecordInAssetBundle_;
+		private AIController ai_;
+
+		public GoAIKart( int kartIndex, string[] recordName, bool isRecordInAssetBundle ) : base( kartIndex )
+		{
+			recordName_ = recordName;
+			isRecordInAssetBundle_ = isRecordInAssetBundle;
+			ai_ = m_kart.AddComponent<AIController>();
+		}
+
+		public override void Drive( float deltaTime )
+		{
+			m_KartWLVel = ai_.GetCurrentDeltaTick() * SPEED_PER_TICK;
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// A kart in the race: its scene object (m_kart) with its KartBasicController, and its forward
+/// wheel speed m_KartWLVel in metres a second, which Drive sets each frame and GoCourse moves it by.
+/// </summary>
+public abstract class GoKart
+{
+	public GameObject m_kart;
+	public KartBasicController controller_;
+	public float m_KartWLVel;
+	public bool bSiren;
+
+	protected int kartIndex_;
+
+	public int KartIndex { get { return kartIndex_; } }
+
+	protected GoKart( int kartIndex )
+	{
+		kartIndex_ = kartIndex;
+		m_kart = new GameObject( "kart" + kartIndex );
+		controller_ = m_kart.AddComponent<KartBasicController>();
+		controller_.SetGoKart( this );
+	}
+
+	public abstract void Drive( float deltaTime );
+
+	/// <summary>
+	/// Speed in km/h.
+	/// </summary>
+	public float GetKartRealSpeed()
+	{
+		return Mathf.Abs( m_KartWLVel ) * 3.6f;
+	}
+
+	public bool IsMovingForward()
+	{
+		return m_KartWLVel >= 0.0f;
+	}
+
+	/// <summary>
+	/// An item that hit this kart: a rocket stops it.
+	/// </summary>
+	public virtual void ApplyItem( GameItem item , ApplyItemParam param )
+	{
+		if( item == GameItem.ROCKET )
+			m_KartWLVel = 0.0f;
+	}
+}

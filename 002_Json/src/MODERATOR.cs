@@ -1,0 +1,7 @@
+/// <summary>
+/// MultiUserData.Moderators of the room host.
+/// </summary>
+public enum MODERATOR
+{
+	MODERATOR_TRUE = 1,
+}

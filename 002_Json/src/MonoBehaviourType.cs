@@ -1,0 +1,10 @@
+/// <summary>
+/// Ids GUIResult uses: it registers as GUI_RESULT_TYPE, the id the result popups send SHOW_RESULT
+/// to ((int)MonoBehaviourMessageType.SHOW_RESULT). Nothing registers as RUSHCLIENT_TYPE.
+/// </summary>
+public static class MonoBehaviourType
+{
+    public const int GAME_APPLICATION_TYPE = 0;
+    public const int RUSHCLIENT_TYPE = 1;
+    public const int GUI_RESULT_TYPE = (int)MonoBehaviourMessageType.SHOW_RESULT;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the network data holders (RushServerInfo).
+/// </summary>
+public class RushData
+{
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Menu positions (MENUScript.currentMenuPos) of the shop tabs and the challenge menu.
+/// </summary>
+public enum UIMenuType
+{
+	UI_SHOP_CHARACTERT_MENU = MENUScript.SUBMENU_CONTENTS_STR.SHOP_CHARACTER,
+	UI_SHOP_KART_MENU = MENUScript.SUBMENU_CONTENTS_STR.SHOP_KART,
+	UI_SHOP_ITEM_MENU = MENUScript.SUBMENU_CONTENTS_STR.SHOP_ITEM,
+	UI_CHANLLENGE_RECOMMEND_FRIEND_MENU = MENUScript.SUBMENU_CONTENTS_STR.CHALLENGE,
+}

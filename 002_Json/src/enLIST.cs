@@ -1,0 +1,7 @@
+/// <summary>
+/// Lists counted by userData.getFriendCount.
+/// </summary>
+public enum enLIST
+{
+	Friend = 0,
+}

@@ -1,0 +1,111 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>A message box's obj: receives callback1 when the box is answered yes.</summary>
+    public class AnswerReceiver : MonoBehaviour
+    {
+        public int answers;
+        void Answered() { answers++; }
+    }
+
+    /// <summary>Stands at the network controller's id (1024) and keeps the last request.</summary>
+    public class RequestCapture : MonoBehaviourEx
+    {
+        public MonoBehaviourMessage2Param<int, int> last;
+        public override void ReceiveMessage(int senderId, MonoBehaviourMessage msg)
+        {
+            last = (MonoBehaviourMessage2Param<int, int>)msg;
+        }
+    }
+
+    public class UiTests
+    {
+        static T Widget<T>(GameObject screen, string name) where T : Component
+        {
+            return screen.transform.Find(name).GetComponent<T>();
+        }
+
+        [Fact]
+        public void Screen_opened_by_playPrefab_shows_the_balances_of_KartOptions()
+        {
+            EngineLoop.Reset();
+            KartOptions.Instance.Lucci = 1234;
+            KartOptions.Instance.Silver = 56;
+            KartOptions.Instance.RushPoint = 789;
+
+            GameObject screen = MENUScript.playPrefab("comp_mylucci");
+            EngineLoop.Step();
+
+            Assert.Equal("1234", Widget<SpriteText>(screen, "myLucci_title").Text);
+            Assert.Equal("56", Widget<SpriteText>(screen, "mainmenu_myInfo_diamond_text").Text);
+            Assert.Equal("789", Widget<SpriteText>(screen, "mainmenu_myInfo_myRp_text").Text);
+        }
+
+        [Fact]
+        public void Menu_root_opens_the_main_menu_with_its_entries_and_the_friend_list()
+        {
+            EngineLoop.Reset();
+            MENUScript.currentMenuPos = 0;
+            new GameObject("MENU").AddComponent<MENUScript>();
+            EngineLoop.Step();
+
+            Assert.Equal(GameObject.Find("comp_friendList(Clone)"), KartOptions.Instance.friendList);
+            Assert.NotNull(GameObject.Find("comp_mainmenu_myInfo(Clone)/_script"));
+            list_main_menu multi = MENUScript.list.GetItem(3).gameObject.GetComponentInChildren<list_main_menu>();
+            Assert.Equal((int)MENUScript.SUBMENU_CONTENTS_STR.MP_MULTI, multi.touchCount);
+        }
+
+        [Fact]
+        public void Brake_button_press_reaches_the_delegate_the_race_panel_bound()
+        {
+            EngineLoop.Reset();
+            MenuAssetDefinitionManager.Instance.Initialize((TextAsset)Resources.Load("Xml/MenuDefinition"));
+            GameObject panel = MENUScript.playPrefab("gamePanelControllerA");
+            EngineLoop.Step();
+            InputController.Instance.Accel = false;
+
+            Widget<UIButton>(panel, "breakBtn").Tap();
+
+            Assert.True(InputController.Instance.Accel);
+            Assert.False(InputController.Instance.Break);
+        }
+
+        [Fact]
+        public void Message_box_shows_its_text_and_a_yes_reaches_the_callback_then_no_closes_it()
+        {
+            EngineLoop.Reset();
+            AnswerReceiver receiver = new GameObject("asker").AddComponent<AnswerReceiver>();
+
+            popupManager.Instance.ShowMessageBox((int)UIMsgBox.MSGBOX_STYLE.RETRY_CANCEL, receiver, "Really?", 0f, "Answered");
+            EngineLoop.Step();
+            GameObject box = GameObject.Find("msgBox(Clone)");
+            Assert.Equal("Really?", Widget<SpriteText>(box, "msgBox_text").Text);
+
+            Widget<UIButton>(box, "msgBox_Btn1").Tap();
+            Assert.Equal(1, receiver.answers);
+
+            Widget<UIButton>(box, "msgBox_Btn2").Tap();
+            Assert.False(box.activeSelf);
+        }
+
+        [Fact]
+        public void Joining_a_room_asks_the_network_controller_for_the_selected_room()
+        {
+            EngineLoop.Reset();
+            MonoBehaviourMessageFactory.Instance.Initialize();
+            RequestCapture network = new GameObject("network").AddComponent<RequestCapture>();
+            MonoBehaviourExCenter.Instance.RegistMonoBehaviour(MonoBehaviourID.STAGE_CLIENT_SEND, network);
+            new GameObject("MENU").AddComponent<MENUScript>();
+            GameObject row = (GameObject)Resources.Load("Prefabs/default/list/list_main_menu");
+            for (int i = 0; i < 4; i++) MENUScript.list.CreateItem(row);
+            MENUScript.list.ScrollToItem(2, 0f);
+
+            MENUScript.InvokeRoomIn();
+
+            Assert.Equal((int)RUSH_CODE.CHECKIN_ROOM, network.last.rparam_);
+            Assert.Equal(2, network.last.lparam_);
+        }
+    }
+}
