@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Delivers messages by id: a message sent to a target id reaches the ReceiveMessage of the
 /// behaviour last registered under that id (1024 the network controller, 512 the current stage).
-/// An id with no live behaviour drops the message.
+/// An id with no live behaviour drops the message, and SendMessage answers false.
 /// </summary>
 public class MonoBehaviourExCenter
 {
@@ -26,15 +26,17 @@ public class MonoBehaviourExCenter
         behaviours_[id] = behaviour;
     }
 
-    public void SendMessage(int senderId, int targetId, MonoBehaviourMessage msg)
+    public bool SendMessage(int senderId, int targetId, MonoBehaviourMessage msg)
     {
         MonoBehaviourEx target;
-        if (behaviours_.TryGetValue(targetId, out target) && target != null)
-            target.ReceiveMessage(senderId, msg);
+        if (!behaviours_.TryGetValue(targetId, out target) || target == null)
+            return false;
+        target.ReceiveMessage(senderId, msg);
+        return true;
     }
 
-    public void SendMessage(MonoBehaviourMessageType senderId, MonoBehaviourMessageType targetId, MonoBehaviourMessage msg)
+    public bool SendMessage(MonoBehaviourMessageType senderId, MonoBehaviourMessageType targetId, MonoBehaviourMessage msg)
     {
-        SendMessage((int)senderId, (int)targetId, msg);
+        return SendMessage((int)senderId, (int)targetId, msg);
     }
 }

@@ -19,4 +19,13 @@ public class ServerChange : MonoBehaviour
         RushServerInfo.serverInfo.m_ip[(int)RushServerType.TYPE_LOGIN] = ip;
         RushServerInfo.serverInfo.m_port[(int)RushServerType.TYPE_LOGIN] = int.Parse(port);
     }
+
+    /// <summary>
+    /// The picker's button: closes the picker and has the menu log in to the chosen server.
+    /// </summary>
+    void OnChangeBtn()
+    {
+        Destroy(GameObject.Find("ui_server(Clone)"));
+        GameObject.Find("stage").SendMessage("ServerLoginFinish", 1);
+    }
 }

@@ -50,7 +50,7 @@ public class NXMPLoginRegs : MonoBehaviour
 	public const string LOGRES_KEY_ACCESS_TOKEN = "NXMP_ACCESS_TOKEN";
 	public const string LOGRES_KEY_PUSH_REGIST_ACCEPT = "NXMP_PUSH_REGIST_ACCEPT";
 
-	public void StartCyletixLogin() { NXMP.NXMPAccount.SignIn(); }
+	public void StartCyletixLogin() { PlayerPrefs.SetString(LOGRES_KEY_ACCESS_TOKEN, NXMP.NXMPAccount.UserName); NXMPUnity.NXMPCallback.Send("stage", "loginReturnToken", NXMP.NXMPAccount.UserName); }
 	public void CyletixLogout() { NXMP.NXMPAccount.SignOut(); }
 
 	/// <summary>Hands the stored token of the signed-in user back to the stage.</summary>

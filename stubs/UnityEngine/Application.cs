@@ -57,7 +57,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Vector3 acceleration { get { return Vector3.zero; } }
-		public static bool anyKeyDown { get { return false; } }
+		public static bool anyKeyDown { get; internal set; }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static bool GetMouseButton(int button) { return false; }
 	}

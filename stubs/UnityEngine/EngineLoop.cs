@@ -16,7 +16,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (dataPath == null) dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "kart-client");
+				if (dataPath == null) dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "kart-client");
 				Directory.CreateDirectory(dataPath);
 				return dataPath;
 			}
@@ -62,6 +62,9 @@ namespace UnityEngine
 
 		internal static void LoadLater(string name, AsyncOperation additive) { loads.Add(new KeyValuePair<string, AsyncOperation>(name, additive)); }
 
+		// A touch on the screen: Input.anyKeyDown holds for the next frame.
+		public static void Touch() { Input.anyKeyDown = true; }
+
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
 
 		// One frame: Start of new behaviours, FixedUpdate, Update, coroutines, invokes, LateUpdate, destroys, level loads.
@@ -87,6 +90,7 @@ namespace UnityEngine
 				CallByName(i.owner, i.method, null);
 			}
 			foreach (MonoBehaviour mb in Live(true)) Call(mb, "LateUpdate");
+			Input.anyKeyDown = false;
 			foreach (var d in doomed.Where(d => d.Value <= Time.time).ToList()) { doomed.Remove(d); if (d.Key) DestroyNow(d.Key); }
 			foreach (var l in loads.ToList())
 			{

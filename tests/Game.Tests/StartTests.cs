@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class StartTests
+	{
+		static void ClearSettings()
+		{
+			foreach (string setting in new[] { "GAME_SERVER_HOST", "GAME_SERVER_PORT", "GAME_HTTP_ROOT" })
+				Environment.SetEnvironmentVariable(setting, null);
+		}
+
+		[Fact]
+		public void TypedTouchesTakeTheGameFromTheFirstSceneToTheLoggedInMainMenu()
+		{
+			EngineLoop.Reset();
+			EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+			PlayerPrefs.FilePath = Path.Combine(EngineLoop.DataPath, "prefs.json");
+			KartOptions.instance_ = null;
+			// A new process: no web data read yet, not logged in.
+			iOSUtil.isXMLParsingDone = iOSUtil.nXmlFileCount = 0;
+			InitScene.statusFile = null;
+			iOSUtil.bIsLogin = false;
+			ClearSettings();
+			StringWriter screen = new StringWriter();
+			try
+			{
+				Program.Setup(new string[0]);
+				// The first scene waits for a touch, the licence passes, the menu signs in and opens the server picker.
+				Program.Run(new StringReader("wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\nshow\n"), screen);
+
+				Assert.True(iOSUtil.bIsLogin);
+				Assert.NotEqual(0, KartOptions.Instance.Lucci);
+				Assert.Contains("MENU/comp_mylucci(Clone)/myLucci_title: \"" + KartOptions.Instance.Lucci + "\"", screen.ToString());
+			}
+			finally
+			{
+				// Closed as the menu's sign-out does, for the tests after this one.
+				RushServer.Inst.AllClose();
+				RushServerInfo.serverInfo.ResetSession();
+				Program.Server.Stop();
+				ClearSettings();
+			}
+		}
+	}
+}
