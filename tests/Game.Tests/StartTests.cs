@@ -24,6 +24,7 @@ namespace Game.Tests
 			iOSUtil.isXMLParsingDone = iOSUtil.nXmlFileCount = 0;
 			InitScene.statusFile = null;
 			iOSUtil.bIsLogin = false;
+			MENUScript.currentMenuPos = 0;
 			ClearSettings();
 			StringWriter screen = new StringWriter();
 			try

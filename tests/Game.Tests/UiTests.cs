@@ -20,6 +20,11 @@ namespace Game.Tests
         }
     }
 
+    /// <summary>A stage at the server-result id (512), as MenuScene is.</summary>
+    public class StageStandIn : MonoBehaviourStage
+    {
+    }
+
     public class UiTests
     {
         static T Widget<T>(GameObject screen, string name) where T : Component
@@ -106,6 +111,24 @@ namespace Game.Tests
 
             Assert.Equal((int)RUSH_CODE.CHECKIN_ROOM, network.last.rparam_);
             Assert.Equal(2, network.last.lparam_);
+        }
+
+        [Fact]
+        public void Room_created_result_sent_to_the_stage_opens_the_host_waiting_room()
+        {
+            EngineLoop.Reset();
+            MonoBehaviourMessageFactory.Instance.Initialize();
+            MENUScript.currentMenuPos = 0;
+            new GameObject("MENU").AddComponent<MENUScript>();
+            MonoBehaviourExCenter.Instance.RegistMonoBehaviour(MonoBehaviourID.STAGE_SERVER_RECEIVE, new GameObject("Stage").AddComponent<StageStandIn>());
+            EngineLoop.Step();
+
+            MonoBehaviourMessage2Param<int, int> msg = (MonoBehaviourMessage2Param<int, int>)MonoBehaviourMessageFactory.Instance.GetMessage(MonoBehaviourMessageType.RUSHSERVER_MESSAGE);
+            msg.Initialize((int)RUSH_RESULT.RES_OK, (int)RUSH_CODE.ROOM_CREATE);
+            MonoBehaviourExCenter.Instance.SendMessage(MonoBehaviourID.NO_TYPE, MonoBehaviourID.STAGE_SERVER_RECEIVE, msg);
+
+            Assert.Equal((int)MENUScript.SUBMENU_CONTENTS_STR.MP_WAITINGROOM_HOST, MENUScript.currentMenuPos);
+            Assert.NotNull(GameObject.Find("comp_explain_multi_waitingroom_s(Clone)"));
         }
     }
 }
