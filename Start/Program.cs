@@ -72,6 +72,12 @@ public static class Program
 				GameObject cam = new GameObject("Main Camera");
 				cam.AddComponent<Camera>();
 				cam.AddComponent<CameraManager>();
+				// The result popup waits hidden under GUIResult, which the race's SHOW_RESULT shows.
+				GameObject result = new GameObject("GUIResult");
+				result.AddComponent<GUIResult>();
+				GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/popup_result"));
+				popup.transform.parent = result.transform;
+				popup.SetActive(false);
 			});
 		EngineLoop.RegisterScene(Scenes[(int)StageType.LOADING_GAME], () =>
 		{

@@ -11,7 +11,7 @@ public class SpeedChampionRankingPacket : RushPacket
     public const int NOT_JOIN = -1;
     public const int NOT_UP = -2;
 
-    public class SpeedChampionRoleInfo
+    public struct SpeedChampionRoleInfo
     {
         public int id;
         public int rank;

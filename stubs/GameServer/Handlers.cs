@@ -76,7 +76,9 @@ static class Handlers
         }
         if (q.U == null && !Open.Contains(code))
         {
-            q.Result(NOTEXISTUSER);
+            // The ranking reply has no result field: before login it is an empty ranking of the asked type.
+            if (code == MID.GETRANKINGINFO) { byte type = q.R.ReadByte(); q.Reply(w => { w.Write(type); w.Write(0); w.Write((short)0); }); }
+            else q.Result(NOTEXISTUSER);
             return;
         }
         try
@@ -957,6 +959,7 @@ static class Handlers
 
     static void SpeedRoles(Req q, BinaryWriter w, List<User> users, List<User> ranked)
     {
+        users = users.Where(u => u != q.U).ToList(); // The client adds the player's own row itself.
         w.Write((short)users.Count);
         foreach (User u in users)
         {

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	public class StartTests
 	{
-		static void ClearSettings()
+		internal static void ClearSettings()
 		{
 			foreach (string setting in new[] { "GAME_SERVER_HOST", "GAME_SERVER_PORT", "GAME_HTTP_ROOT" })
 				Environment.SetEnvironmentVariable(setting, null);
@@ -25,6 +25,7 @@ namespace Game.Tests
 			InitScene.statusFile = null;
 			iOSUtil.bIsLogin = false;
 			MENUScript.currentMenuPos = 0;
+			SingleRaceTests.NewProcess();
 			ClearSettings();
 			StringWriter screen = new StringWriter();
 			try
