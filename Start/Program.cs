@@ -78,6 +78,9 @@ public static class Program
 				GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/popup_result"));
 				popup.transform.parent = result.transform;
 				popup.SetActive(false);
+				// The race display: lap, time, ranks, speed, map and the panel of the chosen controls.
+				foreach (string hud in new[] { "ingame_timer", "ingame_lapInfo", "ingame_ranking", "comp_speedgun", "comp_minimap", "gamePanelController" + "ABC"[Mathf.Clamp(KartOptions.Instance.Controller, 0, 2)] })
+					UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + hud));
 			});
 		EngineLoop.RegisterScene(Scenes[(int)StageType.LOADING_GAME], () =>
 		{
