@@ -72,10 +72,11 @@ public static class Program
 				GameObject cam = new GameObject("Main Camera");
 				cam.AddComponent<Camera>();
 				cam.AddComponent<CameraManager>();
-				// The result popup waits hidden under GUIResult, which the race's SHOW_RESULT shows.
+				// The result popup of the race kind waits hidden under GUIResult, which the race's SHOW_RESULT shows.
 				GameObject result = new GameObject("GUIResult");
 				result.AddComponent<GUIResult>();
-				GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/popup_result"));
+				string resultPopup = KartManager.Instance.parameter_.gameType_ == GameType.MISSION ? "popupPanelMissionResult" : "popup_result";
+				GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + resultPopup));
 				popup.transform.parent = result.transform;
 				popup.SetActive(false);
 				// The race display: lap, time, ranks, speed, map and the panel of the chosen controls.

@@ -25,5 +25,15 @@ namespace KartGame.KartSystems
 		{
 			m_KartWLVel = ai_.GetCurrentDeltaTick() * SPEED_PER_TICK;
 		}
+
+		/// <summary>
+		/// A rocket stops it; its pace then comes back over the recovery time, as the player's does.
+		/// </summary>
+		public override void ApplyItem( GameItem item , ApplyItemParam param )
+		{
+			base.ApplyItem( item , param );
+			if( item == GameItem.ROCKET )
+				ai_.SetSpeedController( new MaintainedLerpSpeedController( 0.0f, ai_.deltaTick_, GoPlayKart.MAX_SPEED / GoPlayKart.ACCELERATION, 0.0f ) );
+		}
 	}
 }

@@ -25,9 +25,13 @@ public class Statistics
 		mRaceTime = 0.0f;
 	}
 
+	/// <summary>
+	/// Cleared as of the last mission result seen: a clear that the save request has just counted
+	/// shows as a first clear until its result popup has granted the rewards.
+	/// </summary>
 	public bool IsMissionCleared(int missionId)
 	{
-		return missionId < KartOptions.Instance.TotalClearedMission;
+		return missionId < KartOptions.Instance.LastClearedMission;
 	}
 
 	/// <summary>

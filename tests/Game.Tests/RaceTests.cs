@@ -136,18 +136,30 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RocketHitStopsTheTargetKart()
+        public void LaunchedRocketStopsTheTargetKartAtTheEndOfItsFlight()
         {
             Race(GameType.SINGLE, 1, 1000f, 0, 1);
             EngineLoop.RunFrames(30);
             GoKart target = KartManager.Instance.goKart_[1];
             Assert.True(target.m_KartWLVel > 0f);
 
-            MonoBehaviourMessage2Param<GameItem, ApplyItemParam> hit = (MonoBehaviourMessage2Param<GameItem, ApplyItemParam>)MonoBehaviourMessageFactory.Instance.GetMessage(MonoBehaviourMessageType.APPLY_ITEM);
-            hit.Initialize(GameItem.ROCKET, new ApplyItemParam(0));
-            MonoBehaviourExCenter.Instance.SendMessage(0, 24 + 1, hit);
+            GameObject cam = new GameObject("Main Camera");
+            cam.AddComponent<Camera>();
+            cam.AddComponent<CameraManager>();
+            GameObject rocket = new GameObject("rocket");
+            foreach (string part in new[] { "fly", "explore" })
+            {
+                GameObject child = new GameObject(part);
+                child.AddComponent<Animation>();
+                child.transform.parent = rocket.transform;
+            }
+            rocket.AddComponent<GoItemRocket>().Initialize(new ItemRocketParam(0, 1));
 
-            Assert.Equal(0f, target.m_KartWLVel);
+            // The rocket flies for its 2 s lifetime, then explodes on the target.
+            EngineLoop.RunFrames(30);
+            Assert.True(target.m_KartWLVel > 0f);
+            EngineLoop.RunFrames(32);
+            Assert.True(target.m_KartWLVel < 1f, "stopped, then a frame of speeding up again");
         }
     }
 }

@@ -23,8 +23,8 @@ namespace Game.Tests
 			return screen.ToString();
 		}
 
-		[Fact]
-		public void ASpeedRaceStartedFromTheMenuShowsItsResultAndGoesBackToTheMenu()
+		/// <summary>Starts the game with its server, logs in and runs the typed race; the game closes after it.</summary>
+		static void FromTheStart(Action race)
 		{
 			EngineLoop.Reset();
 			EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
@@ -39,17 +39,8 @@ namespace Game.Tests
 			try
 			{
 				Program.Setup(new string[0]);
-				// The third main menu entry opens the speed race screen; its start asks the server, then the race loads.
-				Type("wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\ntap touchArea 3\nwait 30\ntap btn\nwait 60\n");
-				Assert.Equal("track_game", Application.loadedLevelName);
-				Assert.Equal(GameMode.SPEED_MODE, KartManager.Instance.parameter_.gameMode_);
-
-				EngineLoop.RunFrames(4500);
-				string result = Type("show\n");
-				Assert.Contains("GUIResult/popup_result(Clone)/result1/name: \"" + KartOptions.Instance.DefaultUserName + "\"", result);
-
-				Type("tap popup_result_backBtn\nwait 200\n");
-				Assert.Equal("track_mainmenu", Application.loadedLevelName);
+				Type("wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\n");
+				race();
 			}
 			finally
 			{
@@ -59,6 +50,47 @@ namespace Game.Tests
 				StartTests.ClearSettings();
 				NewProcess();
 			}
+		}
+
+		[Fact]
+		public void ASpeedRaceStartedFromTheMenuShowsItsResultAndGoesBackToTheMenu()
+		{
+			FromTheStart(() =>
+			{
+				// The third main menu entry opens the speed race screen; its start asks the server, then the race loads.
+				Type("tap touchArea 3\nwait 30\ntap btn\nwait 60\n");
+				Assert.Equal("track_game", Application.loadedLevelName);
+				Assert.Equal(GameMode.SPEED_MODE, KartManager.Instance.parameter_.gameMode_);
+
+				EngineLoop.RunFrames(4500);
+				string result = Type("show\n");
+				Assert.Contains("GUIResult/popup_result(Clone)/result1/name: \"" + KartOptions.Instance.DefaultUserName + "\"", result);
+
+				Type("tap popup_result_backBtn\nwait 200\n");
+				Assert.Equal("track_mainmenu", Application.loadedLevelName);
+			});
+		}
+
+		[Fact]
+		public void AFirstMissionClearShowsTheFirstRewardsAndOpensTheNextMission()
+		{
+			FromTheStart(() =>
+			{
+				// The first main menu entry opens the missions; the first one races within its time limit.
+				Type("tap touchArea 1\nwait 30\ntap btn\nwait 60\n");
+				Assert.Equal(GameType.MISSION, KartManager.Instance.parameter_.gameType_);
+
+				EngineLoop.RunFrames(4500);
+				string result = Type("show\n");
+				Assert.Contains("popupPanelMissionResult(Clone)/textTitle: \"" + MenuTextManager.Inst.GetText("MAIN_MISSION_SUCCESS") + "\"", result);
+				// Reward1 of mission 0 names the desert track.
+				Assert.Contains("popupPanelMissionResult(Clone)/text3: \"" + TextManager.Instance.getValue((int)AssetType.TRACK, TrackAssetDefinitionManager.Instance.GetAssetIdByAssetName("desert"), "Name") + "\"", result);
+				Assert.Equal(1, KartOptions.Instance.TotalClearedMission);
+				Assert.True(Statistics.Instance.IsMissionCleared(0));
+
+				Type("tap pop_startBtn\nwait 200\n");
+				Assert.Equal("track_mainmenu", Application.loadedLevelName);
+			});
 		}
 	}
 }
