@@ -68,6 +68,7 @@ public static class Program
 		foreach (StageType s in new[] { StageType.GAME, StageType.GAME_WIFI })
 			EngineLoop.RegisterScene(Scenes[(int)s], () =>
 			{
+				new GameObject("stage").AddComponent<GameStage>();
 				new GameObject("Course").AddComponent<GoCourse>();
 				GameObject cam = new GameObject("Main Camera");
 				cam.AddComponent<Camera>();
@@ -75,13 +76,13 @@ public static class Program
 				// The result popup of the race kind waits hidden under GUIResult, which the race's SHOW_RESULT shows.
 				GameObject result = new GameObject("GUIResult");
 				result.AddComponent<GUIResult>();
-				string resultPopup = KartManager.Instance.parameter_.gameType_ == GameType.MISSION ? "popupPanelMissionResult" : "popup_result";
-				GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + resultPopup));
+				bool mission = KartManager.Instance.parameter_.gameType_ == GameType.MISSION;
+				GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + (mission ? "popupPanelMissionResult" : "popup_result")));
 				popup.transform.parent = result.transform;
 				popup.SetActive(false);
-				// The race display: lap, time, ranks, speed, map and the panel of the chosen controls.
+				// The race display: a mission's time left, lap, ranks, speed, map and the panel of the chosen controls.
 				foreach (string hud in new[] { "ingame_timer", "ingame_lapInfo", "ingame_ranking", "comp_speedgun", "comp_minimap", "gamePanelController" + "ABC"[Mathf.Clamp(KartOptions.Instance.Controller, 0, 2)] })
-					UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + hud));
+					if (mission || hud != "ingame_timer") UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + hud));
 			});
 		EngineLoop.RegisterScene(Scenes[(int)StageType.LOADING_GAME], () =>
 		{

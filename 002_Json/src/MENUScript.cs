@@ -233,8 +233,9 @@ public class MENUScript : MonoBehaviour
 	public static void InvokeTrackRanking(int trackIndex) { Request((int)RUSH_CODE.GET_TRACK_RANKING, trackIndex); }
 
 	/// <summary>
-	/// An AI room (number 0) has no server side: the player alone takes the selected room's track
-	/// and mode into the waiting room, which counts down at once.
+	/// An AI room (number 0) has no server side: the player (slot 0), the room's AI host and AI
+	/// riders in the other slots take the selected room's track and mode into the waiting room,
+	/// which counts down at once.
 	/// </summary>
 	public static void InvokeAIRoomIn()
 	{
@@ -245,6 +246,12 @@ public class MENUScript : MonoBehaviour
 		KartOptions o = KartOptions.Instance;
 		data.mUserDataDict.Clear();
 		data.mUserDataDict.Add(0, new MultiUserData(false, o.DefaultUserSN, o.DefaultUserName, o.Character, o.Kart, o.ItemHand, o.ItemHead, o.ItemKart, o.ItemFace, 1, o.RushPoint, 0, (int)LOCATION.HOST, o.Lucci));
+		for (int slot = 1; slot < KartManager.MAX_MULTIKART; ++slot)
+		{
+			string name = slot == 1 ? room.Name : TextManager.Instance.getValue(TextKind.CHARACTER, Random.Range(0, CharacterAssetDefinitionManager.Instance.GetAssetCount()), "Name");
+			data.mUserDataDict.Add(slot, new MultiUserData(true, string.Empty, name, 0, 0, 255, 255, 255, 255, 1, 0, slot, (int)LOCATION.NOT_IN_ROOM, 0));
+		}
+		KartManager.PLAYER_KART_IDX = 0;
 		SetCurrentMenu((int)SUBMENU_CONTENTS_STR.MP_WAITINGROOM);
 	}
 

@@ -71,7 +71,7 @@ public class StageController : MonoBehaviour
         state_ = StageControllerState.FADE_OUT_END;
         MonoBehaviourMessage changeScene = ((MonoBehaviourMessage1Param<StageType>)MonoBehaviourMessageFactory.Instance.GetMessage(MonoBehaviourMessageType.CHANGE_SCENE)).Initialize(nextStage_);
         MonoBehaviourExCenter.Instance.SendMessage(MonoBehaviourID.NO_TYPE, MonoBehaviourID.STAGE_CLIENT_SEND, changeScene);
-        // A scene with no stage to answer ReadyToChangeScene (the race) moves on at once.
+        // A scene with no stage to answer ReadyToChangeScene moves on at once.
         if (!MonoBehaviourExCenter.Instance.SendMessage(MonoBehaviourID.NO_TYPE, MonoBehaviourID.STAGE_SERVER_RECEIVE, changeScene))
             LoadNextStage();
     }

@@ -4,6 +4,6 @@
 /// </summary>
 public enum enProtocol
 {
-    C2S_START_GAME = (int)RUSH_CODE.GAME_START,
+    C2S_START_GAME = (int)RUSH_CODE.SINGLE_START,
     S2S_GAME_HURRY_FINISH_BACK = (int)RUSH_CODE.ROOM_OUT,
 }

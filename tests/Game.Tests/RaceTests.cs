@@ -121,6 +121,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PauseButtonStopsTheRaceClockUntilThePauseMenuResumesIt()
+        {
+            GoCourse course = Race(GameType.SINGLE, 3, 1000f, 0);
+            new GameObject("stage").AddComponent<GameStage>();
+            MenuAssetDefinitionManager.Instance.Initialize((TextAsset)Resources.Load("Xml/MenuDefinition"));
+            GameObject panel = MENUScript.playPrefab("gamePanelControllerB");
+            EngineLoop.RunFrames(30);
+
+            panel.transform.Find("pauseBtn").GetComponent<UIButton>().Tap();
+            float paused = course.PlayTime;
+            EngineLoop.RunFrames(30);
+            Assert.Equal(paused, course.PlayTime);
+
+            GameObject.Find("gamePanelPause1(Clone)/backBtn").GetComponent<UIButton>().Tap();
+            EngineLoop.RunFrames(30);
+            Assert.True(course.PlayTime > paused + 0.9f);
+        }
+
+        [Fact]
         public void MissionTimeOverEndsTheRaceWithThePlayerUnfinished()
         {
             EngineLoop.FrameSeconds = 1f;

@@ -65,9 +65,28 @@ namespace Game.Tests
 				EngineLoop.RunFrames(4500);
 				string result = Type("show\n");
 				Assert.Contains("GUIResult/popup_result(Clone)/result1/name: \"" + KartOptions.Instance.DefaultUserName + "\"", result);
+				Assert.DoesNotContain("msgBox", result);
 
 				Type("tap popup_result_backBtn\nwait 200\n");
 				Assert.Equal("track_mainmenu", Application.loadedLevelName);
+			});
+		}
+
+		[Fact]
+		public void AnAIRoomRacesItsRidersAndShowsTheirResultAfterTheServerAnswers()
+		{
+			FromTheStart(() =>
+			{
+				// The fourth main menu entry lists the rooms; the first is an AI room, joined with enter_btn.
+				Type("tap touchArea 4\nwait 60\ntap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\nwait 30\n");
+				string room = Type("show\n");
+				Assert.Contains("user2/name: \"" + userData.Instance.mRoomDataDict[0].Name + "\"", room);
+
+				EngineLoop.RunFrames(4800);
+				Assert.Equal(GameType.MULTI_SINGLE, KartManager.Instance.parameter_.gameType_);
+				string result = Type("show\n");
+				Assert.Contains("GUIResult/popup_result(Clone)/result1/name: \"" + KartOptions.Instance.DefaultUserName + "\"", result);
+				Assert.Contains("GUIResult/popup_result(Clone)/result2/name: \"" + KartManager.Instance.result_.elems_[1].name_ + "\"", result);
 			});
 		}
 

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// The race scene's stage. Under the game stage id (2) it takes the race panels' commands: PAUSE
+/// stops game time, RESUME starts it again and RESTART races the track again. As the scene's stage
+/// (512) it answers a stage change, and the server's answer to a multiplayer race end (GAME_END)
+/// shows the result.
+/// </summary>
+public class GameStage : MonoBehaviourStage
+{
+	public const int GAME_STAGE_ID = 2;
+
+	void Awake()
+	{
+		RegistMonoBehaviour( GAME_STAGE_ID );
+		RegistMonoBehaviour( MonoBehaviourID.STAGE_SERVER_RECEIVE );
+	}
+
+	public override void ReceiveMessage( int senderId, MonoBehaviourMessage msg )
+	{
+		if( msg.type_ == MonoBehaviourMessageType.GAMESTAGE_COMMAND )
+		{
+			switch( ( (MonoBehaviourMessage1Param<GameStageCommand>)msg ).param_ )
+			{
+			case GameStageCommand.PAUSE: Time.timeScale = 0f; break;
+			case GameStageCommand.RESUME: Time.timeScale = 1f; break;
+			case GameStageCommand.RESTART:
+				Time.timeScale = 1f;
+				StageController.Instance.ChangeStage( StageType.GAME );
+				break;
+			}
+		}
+		else if( msg.type_ == MonoBehaviourMessageType.CHANGE_SCENE )
+		{
+			ReadyToChangeScene();
+		}
+		else if( msg.type_ == MonoBehaviourMessageType.RUSHSERVER_MESSAGE && ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_ == (int)RUSH_CODE.GAME_END )
+		{
+			MonoBehaviourExCenter.Instance.SendMessage( (int)MonoBehaviourMessageChannel.CONTROL, (int)MonoBehaviourMessageType.SHOW_RESULT, ( (MonoBehaviourMessage2Param<bool, bool>)MonoBehaviourMessageFactory.Instance.GetMessage( MonoBehaviourMessageType.SHOW_RESULT ) ).Initialize( true, true ) );
+		}
+		else
+		{
+			base.ReceiveMessage( senderId, msg );
+		}
+	}
+}
