@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The race scene's stage. Under the game stage id (2) it takes the race panels' commands: PAUSE
 /// stops game time, RESUME starts it again and RESTART races the track again. As the scene's stage
-/// (512) it answers a stage change, and the server's answer to a multiplayer race end (GAME_END)
-/// shows the result.
+/// (512) it answers a stage change, the server's answer to a multiplayer race end (GAME_END)
+/// shows the result, and server errors show their message box.
 /// </summary>
 public class GameStage : MonoBehaviourStage
 {
@@ -34,13 +34,14 @@ public class GameStage : MonoBehaviourStage
 		{
 			ReadyToChangeScene();
 		}
-		else if( msg.type_ == MonoBehaviourMessageType.RUSHSERVER_MESSAGE && ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_ == (int)RUSH_CODE.GAME_END )
+		else if( msg.type_ == MonoBehaviourMessageType.RUSHSERVER_MESSAGE )
 		{
-			MonoBehaviourExCenter.Instance.SendMessage( (int)MonoBehaviourMessageChannel.CONTROL, (int)MonoBehaviourMessageType.SHOW_RESULT, ( (MonoBehaviourMessage2Param<bool, bool>)MonoBehaviourMessageFactory.Instance.GetMessage( MonoBehaviourMessageType.SHOW_RESULT ) ).Initialize( true, true ) );
-		}
-		else
-		{
-			base.ReceiveMessage( senderId, msg );
+			// Errors (code 0, -1) show their message box as in the menu; the menu's screens are not here.
+			int code = ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_;
+			if( code == (int)RUSH_CODE.GAME_END )
+				MonoBehaviourExCenter.Instance.SendMessage( (int)MonoBehaviourMessageChannel.CONTROL, (int)MonoBehaviourMessageType.SHOW_RESULT, ( (MonoBehaviourMessage2Param<bool, bool>)MonoBehaviourMessageFactory.Instance.GetMessage( MonoBehaviourMessageType.SHOW_RESULT ) ).Initialize( true, true ) );
+			else if( code <= 0 )
+				base.ReceiveMessage( senderId, msg );
 		}
 	}
 }

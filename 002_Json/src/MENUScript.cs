@@ -268,8 +268,10 @@ public class MENUScript : MonoBehaviour
 		popupManager.Instance.ShowMessageBox(3, KartOptions.Instance.PresentQueue.Dequeue().ToString(), SysTextManager.Inst.GetText("MAIN_EVENT_POPUP"), "Present");
 	}
 
+	/// <summary>Opens the speed champion ranking and asks for it; the answer fills its rows (initPlayer).</summary>
 	public static void initSpeedChampionRanking()
 	{
+		Request((int)RUSH_CODE.GET_SPEED_CHAMPO_RANK, 0);
 		KartOptions.Instance.speedChampionRank = playPrefab("comp_speedchampion_ranking");
 		KartOptions.Instance.speedChampionRankScript = KartOptions.Instance.speedChampionRank.GetComponentInChildren<comp_speedchampion_ranking>();
 	}

@@ -34,6 +34,8 @@ static class Handlers
     const int HAND = 0, HEAD = 1, FACE = 2, KART = 3;
     // Message types the message list shows: chat, challenge (group id in Par), power gift, notice.
     const int CHAT = 0, CHALLENGE = 1, POWER = 2, NOTICE = 4;
+    // The speed champion race's rivals, as many as the client's race and screen read.
+    const int SPEED_RIVALS = 5;
 
     static readonly HashSet<int> Open = new HashSet<int> { MID.LOGIN, MID.GAME_LOGIN, MID.RELAY_LOGIN, MID.GAME_RELOGIN, HEARTBEAT, RELAY_HEARTBEAT };
 
@@ -957,16 +959,23 @@ static class Handlers
 
     // ---- speed champion
 
-    static void SpeedRoles(Req q, BinaryWriter w, List<User> users, List<User> ranked)
+    static void SpeedRoles(Req q, BinaryWriter w, List<User> users, List<User> ranked, int least = 0)
     {
         users = users.Where(u => u != q.U).ToList(); // The client adds the player's own row itself.
-        w.Write((short)users.Count);
+        w.Write((short)Math.Max(users.Count, least));
         foreach (User u in users)
         {
             int time = q.S.SpeedTime(u);
             int rank = ranked.IndexOf(u);
             w.Write(u.Id); w.Write(rank >= 0 ? rank + 1 : -1);
             Str(w, u.Name); Str(w, time > 0 ? ServerState.TimeText(time) : string.Empty); Img(w, PhotoOf(q, u)); Role(w, u);
+        }
+        // The rows the race needs past the racers: rivals with no user (id -1) and no rank, each a character of the game.
+        for (int i = users.Count; i < least && q.S.Characters.Count > 0; i++)
+        {
+            KeyValuePair<int, string> c = q.S.Characters[i % q.S.Characters.Count];
+            w.Write(-1); w.Write(0); Str(w, c.Value); Str(w, string.Empty); Img(w, null);
+            foreach (int v in new[] { c.Key, 0, 255, 255, 255, 255 }) w.Write(v);
         }
     }
 
@@ -989,7 +998,7 @@ static class Handlers
         {
             w.Write(q.S.WeekId); w.Write(q.S.WeekTrack); w.Write(remain);
             w.Write(mine == 0 ? -1 : mine > 50 ? -2 : mine); w.Write(time); Str(w, time > 0 ? ServerState.TimeText(time) : string.Empty);
-            SpeedRoles(q, w, ranked.Take(50).ToList(), ranked);
+            SpeedRoles(q, w, ranked.Take(50).ToList(), ranked, SPEED_RIVALS);
         });
     }
 

@@ -100,6 +100,7 @@ class ServerState
     public Dictionary<long, byte[]> Photos = new Dictionary<long, byte[]>();
     public Dictionary<int, Product> Products = new Dictionary<int, Product>();
     public List<int> Tracks = new List<int>();
+    public List<KeyValuePair<int, string>> Characters = new List<KeyValuePair<int, string>>(); // id, asset
     public Random Random = new Random();
     long nextIdx_ = 1;
 
@@ -117,6 +118,7 @@ class ServerState
             Products[product.ProductId] = product;
         }
         Tracks = Load(xml, "Trackdefinition.xml").Select(t => Int(t, "Id")).ToList();
+        Characters = Load(xml, "CharacterDefinition.xml").Select(c => new KeyValuePair<int, string>(Int(c, "Id"), (string)c.Element("Asset"))).ToList();
     }
 
     static string FindXml()

@@ -91,6 +91,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASpeedChampionRaceRunsAgainstTheRankingsRivals()
+		{
+			FromTheStart(() =>
+			{
+				// The last main menu entry opens the week's ranking; its start opens the race screen.
+				Type("tap touchArea 13\nwait 60\ntap startCompete\nwait 30\ntap startBtn\nwait 100\n");
+				Assert.Equal(GameType.SPEED_CHAMPION, KartManager.Instance.parameter_.gameType_);
+				string rival = RushPacketFactory.Inst.getSpeedChampionRankingPacket.SpeedChampionRoleInfos[0].name;
+
+				EngineLoop.RunFrames(4500);
+				string result = Type("show\n");
+				Assert.Contains("GUIResult/popup_result(Clone)/result2/name: \"" + rival + "\"", result);
+			});
+		}
+
+		[Fact]
 		public void AFirstMissionClearShowsTheFirstRewardsAndOpensTheNextMission()
 		{
 			FromTheStart(() =>
