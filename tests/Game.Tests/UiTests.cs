@@ -78,6 +78,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Challenge_roll_button_picks_an_open_track_and_a_mode()
+        {
+            EngineLoop.Reset();
+            MissionAssetDefinitionManager.Instance.Initialize((TextAsset)Resources.Load("Xml/MissionDefinition"));
+            KartOptions.Instance.launchchallenge = true;
+            KartOptions.Instance.TotalClearedMission = 0; // only the first track is open
+            GameObject panel = MENUScript.playPrefab("comp_menuChallenge");
+            EngineLoop.Step();
+
+            Widget<UIButton>(panel, "btn").Tap();
+
+            Assert.Equal(TextManager.Instance.getValue(2, 0, "Name"), Widget<SpriteText>(panel, "trackname").Text);
+            Assert.NotEqual(MenuTextManager.Inst.GetText("MENU_CHALLENGE_RADOM"), Widget<SpriteText>(panel, "modelname").Text);
+        }
+
+        [Fact]
         public void Message_box_shows_its_text_and_a_yes_reaches_the_callback_then_no_closes_it()
         {
             EngineLoop.Reset();
