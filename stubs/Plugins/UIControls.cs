@@ -38,14 +38,17 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 
 	protected virtual void OnInput(POINTER_INFO.INPUT_EVENT evt) { }
 
-	/// <summary>Calls a parameterless method by name on the script, as EZ GUI's Invoke does.</summary>
+	/// <summary>Calls a parameterless method by name on the script, as EZ GUI's Invoke does; what it throws is logged, as the engine does.</summary>
 	static void InvokeMethod(MonoBehaviour script, string method)
 	{
 		if (script == null || string.IsNullOrEmpty(method)) return;
 		for (System.Type t = script.GetType(); t != null; t = t.BaseType)
 		{
 			MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
-			if (m != null) { m.Invoke(script, null); return; }
+			if (m == null) continue;
+			try { m.Invoke(script, null); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			return;
 		}
 		Debug.LogError("methodToInvoke " + method + " not found on " + script.GetType().Name);
 	}

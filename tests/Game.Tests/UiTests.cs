@@ -94,6 +94,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Option_radio_buttons_choose_the_controls_the_race_panel_uses()
+        {
+            EngineLoop.Reset();
+            KartOptions.Instance.Controller = 0;
+            GameObject screen = MENUScript.playPrefab("comp_explain_option");
+            EngineLoop.Step();
+
+            Widget<UIRadioBtn>(screen, "selectCtl3").Tap();
+
+            Assert.Equal(2, KartOptions.Instance.Controller);
+        }
+
+        [Fact]
+        public void Lucci_pack_asks_to_confirm_its_price_and_without_silver_says_so()
+        {
+            EngineLoop.Reset();
+            shopManager.instance_ = null;
+            ShopAssetDefinitionManager.Instance.Initialize((TextAsset)Resources.Load("Xml/Productdefinition"));
+            shopManager.Instance.InitializeStore();
+            KartOptions.Instance.Silver = 0;
+            GameObject screen = MENUScript.playPrefab("comp_buylucci");
+            EngineLoop.Step();
+
+            Widget<UIButton>(screen, "luccibtn2").Tap();
+            EngineLoop.Step();
+            Assert.Equal(string.Format(SysTextManager.Inst.GetText("SHOP_BUY_LUCCI"), 3000, 25), GameObject.Find("msgBox2(Clone)/msgBox_text").GetComponent<SpriteText>().Text);
+
+            GameObject.Find("msgBox2(Clone)/msgBox_Btn1").GetComponent<UIButton>().Tap();
+            EngineLoop.Step();
+            Assert.NotNull(GameObject.Find("msgBox(Clone)"));
+        }
+
+        [Fact]
         public void Message_box_shows_its_text_and_a_yes_reaches_the_callback_then_no_closes_it()
         {
             EngineLoop.Reset();
