@@ -163,6 +163,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Back_button_of_an_AI_room_asks_for_the_room_list_again()
+        {
+            EngineLoop.Reset();
+            MonoBehaviourMessageFactory.Instance.Initialize();
+            RequestCapture network = new GameObject("network").AddComponent<RequestCapture>();
+            MonoBehaviourExCenter.Instance.RegistMonoBehaviour(MonoBehaviourID.STAGE_CLIENT_SEND, network);
+            MonoBehaviourExCenter.Instance.RegistMonoBehaviour(MonoBehaviourID.STAGE_SERVER_RECEIVE, new GameObject("Stage").AddComponent<StageStandIn>());
+            MENUScript.currentMenuPos = 0;
+            new GameObject("MENU").AddComponent<MENUScript>();
+            userData.Instance.mWaitRoomData.RoomNumber = 0;
+            GameObject back = MENUScript.playPrefab("comp_multiRoomBackBtn");
+            EngineLoop.Step();
+
+            Widget<UIButton>(back, "menuBack_Btn").Tap();
+
+            Assert.Equal((int)RUSH_CODE.UPDATE_ROOM_LIST, network.last.rparam_);
+        }
+
+        [Fact]
         public void Room_created_result_sent_to_the_stage_opens_the_host_waiting_room()
         {
             EngineLoop.Reset();
