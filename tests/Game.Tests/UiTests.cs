@@ -144,14 +144,22 @@ namespace Game.Tests
             Assert.False(box.activeSelf);
         }
 
-        [Fact]
-        public void Joining_a_room_asks_the_network_controller_for_the_selected_room()
+        /// <summary>A new scene with the menu root on the main menu and a capture at the network controller's id.</summary>
+        static RequestCapture MenuWithNetwork()
         {
             EngineLoop.Reset();
             MonoBehaviourMessageFactory.Instance.Initialize();
             RequestCapture network = new GameObject("network").AddComponent<RequestCapture>();
             MonoBehaviourExCenter.Instance.RegistMonoBehaviour(MonoBehaviourID.STAGE_CLIENT_SEND, network);
+            MENUScript.currentMenuPos = 0;
             new GameObject("MENU").AddComponent<MENUScript>();
+            return network;
+        }
+
+        [Fact]
+        public void Joining_a_room_asks_the_network_controller_for_the_selected_room()
+        {
+            RequestCapture network = MenuWithNetwork();
             GameObject row = (GameObject)Resources.Load("Prefabs/default/list/list_main_menu");
             for (int i = 0; i < 4; i++) MENUScript.list.CreateItem(row);
             MENUScript.list.ScrollToItem(2, 0f);
@@ -165,13 +173,8 @@ namespace Game.Tests
         [Fact]
         public void Back_button_of_an_AI_room_asks_for_the_room_list_again()
         {
-            EngineLoop.Reset();
-            MonoBehaviourMessageFactory.Instance.Initialize();
-            RequestCapture network = new GameObject("network").AddComponent<RequestCapture>();
-            MonoBehaviourExCenter.Instance.RegistMonoBehaviour(MonoBehaviourID.STAGE_CLIENT_SEND, network);
+            RequestCapture network = MenuWithNetwork();
             MonoBehaviourExCenter.Instance.RegistMonoBehaviour(MonoBehaviourID.STAGE_SERVER_RECEIVE, new GameObject("Stage").AddComponent<StageStandIn>());
-            MENUScript.currentMenuPos = 0;
-            new GameObject("MENU").AddComponent<MENUScript>();
             userData.Instance.mWaitRoomData.RoomNumber = 0;
             GameObject back = MENUScript.playPrefab("comp_multiRoomBackBtn");
             EngineLoop.Step();
