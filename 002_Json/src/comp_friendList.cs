@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The main menu's friend list: one list_friend_List row per KartOptions.FriendsInfo entry, in the
-/// child scroll list "friendList". It registers itself and its root with KartOptions.
+/// child scroll list "friendList", and an edit button for deleting friends. It registers itself and
+/// its root with KartOptions.
 /// </summary>
 public class comp_friendList : MonoBehaviour
 {
@@ -43,6 +44,13 @@ public class comp_friendList : MonoBehaviour
 				list.BroadcastMessage("ResetNum", SendMessageOptions.DontRequireReceiver);
 				break;
 		}
+	}
+
+	/// <summary>Edit mode shows each row's delete button (list_friend_List.ShowDelete); leaving it hides them.</summary>
+	void editBtn()
+	{
+		isedit = !isedit;
+		list.BroadcastMessage(isedit ? "ShowDelete" : "HiddenDelete", SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// <summary>Scrolls back to the first friend.</summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -182,6 +183,24 @@ namespace Game.Tests
             Widget<UIButton>(back, "menuBack_Btn").Tap();
 
             Assert.Equal((int)RUSH_CODE.UPDATE_ROOM_LIST, network.last.rparam_);
+        }
+
+        [Fact]
+        public void Friend_deleted_in_edit_mode_after_the_confirmation_is_asked_of_the_server()
+        {
+            KartOptions.Instance.FriendsInfo = new System.Collections.Generic.List<GLoginPacket.SFriendsInfo> { new GLoginPacket.SFriendsInfo { UserID = 7, UserName = "Kai" } };
+            RequestCapture network = MenuWithNetwork();
+            EngineLoop.RunFrames(3);
+
+            GameObject.Find("comp_friendList(Clone)/editBtn").GetComponent<UIButton>().Tap();
+            UIButton delete = GameObject.Find("comp_friendList(Clone)").GetComponentsInChildren<UIButton>().First(b => b.name == "delete");
+            delete.Tap();
+            EngineLoop.Step();
+            GameObject.Find("msgBox2(Clone)/msgBox_Btn1").GetComponent<UIButton>().Tap();
+
+            Assert.Equal(68, network.last.rparam_);
+            Assert.Equal(7, network.last.lparam_);
+            KartOptions.Instance.FriendsInfo.Clear();
         }
 
         [Fact]
