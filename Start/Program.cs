@@ -81,8 +81,9 @@ public static class Program
 				popup.transform.parent = result.transform;
 				popup.SetActive(false);
 				// The race display: a mission's time left, lap, ranks, speed, map and the panel of the chosen controls.
-				foreach (string hud in new[] { "ingame_timer", "ingame_lapInfo", "ingame_ranking", "comp_speedgun", "comp_minimap", "gamePanelController" + "ABC"[Mathf.Clamp(KartOptions.Instance.Controller, 0, 2)] })
-					if (mission || hud != "ingame_timer") UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + hud));
+				if (mission) UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/ingame_timer"));
+				foreach (string hud in new[] { "ingame_lapInfo", "ingame_ranking", "comp_speedgun", "comp_minimap", "gamePanelController" + "ABC"[Mathf.Clamp(KartOptions.Instance.Controller, 0, 2)] })
+					UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + hud));
 			});
 		EngineLoop.RegisterScene(Scenes[(int)StageType.LOADING_GAME], () =>
 		{

@@ -39,7 +39,7 @@ public class GameStage : MonoBehaviourStage
 			// Errors (code 0, -1) show their message box as in the menu; the menu's screens are not here.
 			int code = ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_;
 			if( code == (int)RUSH_CODE.GAME_END )
-				MonoBehaviourExCenter.Instance.SendMessage( (int)MonoBehaviourMessageChannel.CONTROL, (int)MonoBehaviourMessageType.SHOW_RESULT, ( (MonoBehaviourMessage2Param<bool, bool>)MonoBehaviourMessageFactory.Instance.GetMessage( MonoBehaviourMessageType.SHOW_RESULT ) ).Initialize( true, true ) );
+				GoCourse.ShowResult();
 			else if( code <= 0 )
 				base.ReceiveMessage( senderId, msg );
 		}

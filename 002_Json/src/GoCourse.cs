@@ -162,8 +162,16 @@ public class GoCourse : MonoBehaviour
 		}
 		else
 		{
-			MonoBehaviourExCenter.Instance.SendMessage( (int)MonoBehaviourMessageChannel.CONTROL, (int)MonoBehaviourMessageType.SHOW_RESULT, ( (MonoBehaviourMessage2Param<bool, bool>)MonoBehaviourMessageFactory.Instance.GetMessage( MonoBehaviourMessageType.SHOW_RESULT ) ).Initialize( true, true ) );
+			ShowResult();
 		}
+	}
+
+	/// <summary>
+	/// Shows the race result (GUIResult); the multiplayer race's shows once the server has answered its end (GameStage).
+	/// </summary>
+	public static void ShowResult()
+	{
+		MonoBehaviourExCenter.Instance.SendMessage( (int)MonoBehaviourMessageChannel.CONTROL, (int)MonoBehaviourMessageType.SHOW_RESULT, ( (MonoBehaviourMessage2Param<bool, bool>)MonoBehaviourMessageFactory.Instance.GetMessage( MonoBehaviourMessageType.SHOW_RESULT ) ).Initialize( true, true ) );
 	}
 
 	private int KartCount()

@@ -248,7 +248,7 @@ public class MENUScript : MonoBehaviour
 		data.mUserDataDict.Add(0, new MultiUserData(false, o.DefaultUserSN, o.DefaultUserName, o.Character, o.Kart, o.ItemHand, o.ItemHead, o.ItemKart, o.ItemFace, 1, o.RushPoint, 0, (int)LOCATION.HOST, o.Lucci));
 		for (int slot = 1; slot < KartManager.MAX_MULTIKART; ++slot)
 		{
-			string name = slot == 1 ? room.Name : TextManager.Instance.getValue(TextKind.CHARACTER, Random.Range(0, CharacterAssetDefinitionManager.Instance.GetAssetCount()), "Name");
+			string name = slot == 1 ? room.Name : userData.RandomRiderName();
 			data.mUserDataDict.Add(slot, new MultiUserData(true, string.Empty, name, 0, 0, 255, 255, 255, 255, 1, 0, slot, (int)LOCATION.NOT_IN_ROOM, 0));
 		}
 		KartManager.PLAYER_KART_IDX = 0;

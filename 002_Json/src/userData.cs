@@ -91,13 +91,19 @@ public class userData
 			room.RoomNumber = 0;
 			room.TrackNumber = Random.Range(0, TrackAssetDefinitionManager.Instance.GetAssetCount());
 			room.GameMode = Random.Range(0, 2);
-			room.Name = TextManager.Instance.getValue(TextKind.CHARACTER, Random.Range(0, CharacterAssetDefinitionManager.Instance.GetAssetCount()), "Name");
+			room.Name = RandomRiderName();
 			room.RushPoint = 0;
 			room.UserCount = 1;
 			room.UserWin = 0;
 			room.UserLose = 0;
 			room.Friend.Clear();
 		}
+	}
+
+	/// <summary>The name of a character picked at random, as an AI rider's.</summary>
+	public static string RandomRiderName()
+	{
+		return TextManager.Instance.getValue(TextKind.CHARACTER, Random.Range(0, CharacterAssetDefinitionManager.Instance.GetAssetCount()), "Name");
 	}
 
 	public void setMyRanking(int key, int rank, int record)
