@@ -75,8 +75,9 @@ namespace UnityEngine
 			return asset;
 		}
 
-		// One object a line, two spaces of indent a level: "name: Component, Component(field=value, field=value)".
-		// A field value names a child path from the root ("." the root) for object fields, else a plain value.
+		// One object a line, two spaces of indent a level: "name: Component, Component(field=value, field=value)",
+		// or "name #Tag: ..." for an object the code finds by tag. A field value names a child path from the
+		// root ("." the root) for object fields, else a plain value.
 		static GameObject ReadPrefab(string file)
 		{
 			var stack = new List<GameObject>();
@@ -88,7 +89,9 @@ namespace UnityEngine
 				{
 					int level = (line.Length - line.TrimStart(' ').Length) / 2;
 					string[] parts = line.Trim().Split(new[] { ':' }, 2);
-					var go = new GameObject(parts[0].Trim());
+					string[] nameTag = parts[0].Split('#');
+					var go = new GameObject(nameTag[0].Trim());
+					if (nameTag.Length > 1) go.tag = nameTag[1].Trim();
 					if (level > 0) { go.transform.parentT = stack[level - 1].transform; stack[level - 1].transform.children.Add(go.transform); }
 					stack.RemoveRange(level, stack.Count - level);
 					stack.Add(go);
