@@ -53,6 +53,14 @@ public static class Program
 			new GameObject("InitScene").AddComponent<InitScene>();
 			new GameObject("backImg").AddComponent<AutoSprite>();
 			new GameObject("PushMe").AddComponent<SpriteText>();
+			// The persistent object the native layer sends its messages to, and the debug overlays (ping, version).
+			new GameObject("NativeHelper").AddComponent<NativeHelper>();
+			AndroidJavaPlugin.ReportLocale();
+			GameObject latency = new GameObject("Latency"), version = new GameObject("UtilVersion");
+			latency.AddComponent<GUIText>();
+			latency.AddComponent<Latency>();
+			version.AddComponent<GUIText>();
+			version.AddComponent<UtilVersion>();
 		});
 		EngineLoop.RegisterScene("track_eula", () => new GameObject("stage").AddComponent<EULAScene>());
 		EngineLoop.RegisterScene(Scenes[(int)StageType.MAIN], () =>
@@ -126,8 +134,9 @@ public static class Program
 				break;
 			case "wait": frames = int.Parse(w[1]); break;
 			case "show": Show(output); break;
+			case "native": NXMPUnity.NXMPCallback.Send("NativeHelper", w[1], w.Length > 2 ? w[2] : ""); break;
 			case "quit": Application.Quit(); break;
-			default: output.WriteLine("commands: tap [NAME [N]], type NAME TEXT, wait N, show, quit"); break;
+			default: output.WriteLine("commands: tap [NAME [N]], type NAME TEXT, wait N, show, native METHOD [ARG], quit"); break;
 		}
 	}
 
@@ -146,7 +155,7 @@ public static class Program
 		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().Where(c => ("/" + PathOf(c.gameObject)).EndsWith("/" + name)).Skip(n - 1).FirstOrDefault();
 	}
 
-	/// <summary>The scene, then each active object that has a text or a control, with its text.</summary>
+	/// <summary>The scene, then each active object that has a text (a sprite or GUI text) or a control, with its text.</summary>
 	static void Show(TextWriter output)
 	{
 		output.WriteLine("scene " + Application.loadedLevelName);
@@ -154,7 +163,9 @@ public static class Program
 		{
 			SpriteText st = g.GetComponent<SpriteText>();
 			AutoSpriteControlBase c = g.GetComponent<AutoSpriteControlBase>();
+			GUIText gt = g.GetComponent<GUIText>();
 			if (st != null) output.WriteLine(PathOf(g) + ": \"" + st.Text + "\"");
+			else if (gt != null) output.WriteLine(PathOf(g) + ": \"" + gt.text + "\"");
 			else if (c != null) output.WriteLine(PathOf(g) + " [" + c.GetType().Name + "]: \"" + c.Text + "\"");
 		}
 	}

@@ -95,6 +95,8 @@ public class InitScene : MonoBehaviour
         // Every later request URL begins with this server name, so it must be set before the XML
         // coroutines start.
         iOSUtil.HttpServerName = pluginClass.CallStatic<string>("getHttpIp");
+		// The saved or system language comes before Init, whose prompt text builds the system texts.
+		iOSUtil.SetLanguage();
 		Init();
 		Application.runInBackground = true;
 		
@@ -105,7 +107,6 @@ public class InitScene : MonoBehaviour
 			PlayerPrefs.Save();
 		}
 
-		iOSUtil.SetLanguage();
 		iOSUtil.SetStoreType();
 		iOSUtil.GetVersion();
 		iOSUtil.SetDownloadAssetPath();

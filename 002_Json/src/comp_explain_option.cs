@@ -176,6 +176,8 @@ public class comp_explain_option : MonoBehaviour {
 			KartOptions.Instance.DefaultLanguage = "en";		
 		}
 		Debug.Log ("KartOptions.Instance.DefaultLanguage ::" + KartOptions.Instance.DefaultLanguage);
+		KartOptions.Instance.SaveRegistry();
+		MENUScript.LANGUAGE = KartOptions.Instance.DefaultLanguage;
 	}
 
 	/// <summary>
@@ -223,8 +225,7 @@ public class comp_explain_option : MonoBehaviour {
 				KartOptions.Instance.Bgm = true;
 				slider.Value = 0f;
 			}
-			// Only the BGM change is saved here; language and controller changes are only assigned
-			// to KartOptions.
+			// Only the BGM change is saved here; the language is saved where it is chosen.
 			KartOptions.Instance.SaveRegistry();
 			Debug.Log("KartOptions.Instance.Bgm::" + KartOptions.Instance.Bgm);
 		}

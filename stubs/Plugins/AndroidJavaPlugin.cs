@@ -21,6 +21,13 @@ public static class AndroidJavaPlugin
 		return root.EndsWith("/") ? root : root + "/";
 	}
 
+	/// <summary>What the device does at launch: reports the system's locale (LANG, as ko_KR) to the game's NativeHelper.</summary>
+	public static void ReportLocale()
+	{
+		string locale = System.Globalization.CultureInfo.CurrentUICulture.Name.Replace('-', '_');
+		NXMPCallback.Send("NativeHelper", "currentLocale", locale == "" ? "en_US" : locale);
+	}
+
 	public static void PushGameState(string state) { Debug.Log("native: game state " + state); }
 	public static void acquireWakeLock() { Debug.Log("native: wake lock acquired"); }
 	public static void releaseWakeLock() { Debug.Log("native: wake lock released"); }

@@ -36,7 +36,12 @@ namespace UnityEngine
 
 	public static class Debug
 	{
+		// A development build when the stand-ins are built in the Debug configuration (the default here).
+#if DEBUG
+		public static bool isDebugBuild { get { return true; } }
+#else
 		public static bool isDebugBuild { get { return false; } }
+#endif
 		public static void Log(object message) { Console.Out.WriteLine(message); }
 		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }

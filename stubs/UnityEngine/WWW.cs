@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Net.NetworkInformation;
 
 namespace UnityEngine
 {
@@ -40,12 +41,14 @@ namespace UnityEngine
 		public void AddBinaryData(string fieldName, byte[] contents) { content.Add(new ByteArrayContent(contents), fieldName, "file.dat"); }
 	}
 
-	// Sends nothing (no address the code names is contacted): done at once, time 0.
+	// An echo request to the address given (the start points the game's ping target at the game server's host):
+	// done when the reply comes, its round trip in milliseconds; an address that does not answer never gets done.
 	public sealed class Ping
 	{
+		readonly System.Threading.Tasks.Task<PingReply> reply;
 		public string ip { get; private set; }
-		public int time { get { return 0; } }
-		public bool isDone { get { return true; } }
-		public Ping(string address) { ip = address; }
+		public int time { get { return isDone ? (int)reply.Result.RoundtripTime : -1; } }
+		public bool isDone { get { return reply.IsCompletedSuccessfully && reply.Result.Status == IPStatus.Success; } }
+		public Ping(string address) { ip = address; reply = new System.Net.NetworkInformation.Ping().SendPingAsync(address); }
 	}
 }
