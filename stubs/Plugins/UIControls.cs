@@ -1,5 +1,6 @@
 // Stand-in for the EZ GUI add-on's controls (buttons, radio buttons, toggles, slider, text field). Nothing renders;
-// Tap() (not EZ GUI API) does what a touch does: PRESS then TAP to the input delegates, calling methodToInvoke on whenToInvoke.
+// Tap() (not EZ GUI API) does what a touch does: PRESS then TAP to the input delegates, calling methodToInvoke on whenToInvoke;
+// Press() and Release() (not EZ GUI API) split a touch that is held over frames.
 // Controls carry a Collider, as EZ GUI adds one; a disabled one takes no touch.
 using System.Collections.Generic;
 using System.Reflection;
@@ -24,16 +25,22 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 	public void AddValueChangedDelegate(EZValueChangedDelegate del) { changeDelegate += del; }
 
 	/// <summary>Presses and releases the control as a touch would; a disabled control or collider takes no touch.</summary>
-	public void Tap()
+	public void Tap() { if (Touchable) { Touch(POINTER_INFO.INPUT_EVENT.PRESS); Touch(POINTER_INFO.INPUT_EVENT.TAP); } }
+
+	/// <summary>The touch going down on the control (PRESS), held until Release (not EZ GUI API).</summary>
+	public void Press() { if (Touchable) Touch(POINTER_INFO.INPUT_EVENT.PRESS); }
+
+	/// <summary>The held touch let go on the control (TAP, as EZ GUI reports a touch released where it went down).</summary>
+	public void Release() { if (Touchable) Touch(POINTER_INFO.INPUT_EVENT.TAP); }
+
+	bool Touchable { get { return controlIsEnabled && (collider == null || collider.enabled); } }
+
+	void Touch(POINTER_INFO.INPUT_EVENT evt)
 	{
-		if (!controlIsEnabled || (collider != null && !collider.enabled)) return;
-		foreach (POINTER_INFO.INPUT_EVENT evt in new[] { POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP })
-		{
-			OnInput(evt);
-			POINTER_INFO ptr = new POINTER_INFO { evt = evt };
-			if (inputDelegate != null) inputDelegate(ref ptr);
-			if (evt == whenToInvoke) InvokeMethod(scriptWithMethodToInvoke, methodToInvoke);
-		}
+		OnInput(evt);
+		POINTER_INFO ptr = new POINTER_INFO { evt = evt };
+		if (inputDelegate != null) inputDelegate(ref ptr);
+		if (evt == whenToInvoke) InvokeMethod(scriptWithMethodToInvoke, methodToInvoke);
 	}
 
 	protected virtual void OnInput(POINTER_INFO.INPUT_EVENT evt) { }
@@ -59,11 +66,14 @@ public class UIButton : AutoSpriteControlBase
 	public bool disableHoverEffect;
 }
 
-/// <summary>Radio button: buttons under one parent form a group, one of them on; a tap turns it on.</summary>
+/// <summary>Radio button: one of a group on, a tap turns it on. The group is the buttons under one parent
+/// (useParentForGrouping) or those of one radioGroup number.</summary>
 public class UIRadioBtn : AutoSpriteControlBase
 {
 	public bool disableHoverEffect;
 	public bool defaultValue;
+	public bool useParentForGrouping = true;
+	public int radioGroup;
 	bool btnValue, valueSet;
 
 	public bool Value
@@ -74,8 +84,8 @@ public class UIRadioBtn : AutoSpriteControlBase
 			valueSet = true;
 			btnValue = value;
 			if (value && transform.parent != null)
-				foreach (Component c in transform.parent.GetComponentsInChildren(typeof(UIRadioBtn), true))
-					if (c != this && c.transform.parent == transform.parent) ((UIRadioBtn)c).Value = false;
+				foreach (UIRadioBtn r in transform.root.GetComponentsInChildren<UIRadioBtn>(true))
+					if (r != this && r.useParentForGrouping == useParentForGrouping && (useParentForGrouping ? r.transform.parent == transform.parent : r.radioGroup == radioGroup)) r.Value = false;
 		}
 	}
 

@@ -67,7 +67,7 @@ namespace UnityEngine
 
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
 
-		// One frame: Start of new behaviours, FixedUpdate, Update, coroutines, invokes, LateUpdate, destroys, level loads.
+		// One frame: Start of new behaviours, FixedUpdate, trigger contacts, Update, coroutines, invokes, LateUpdate, destroys, level loads.
 		public static void Step()
 		{
 			Time.frameCount++;
@@ -80,6 +80,7 @@ namespace UnityEngine
 				if (Call(mb, "Start") is IEnumerator e) StartCoroutine(mb, e, null);
 			}
 			foreach (MonoBehaviour mb in Live(true)) Call(mb, "FixedUpdate");
+			Physics.Triggers();
 			foreach (MonoBehaviour mb in Live(true)) Call(mb, "Update");
 			foreach (Coroutine c in coroutines.ToList())
 				if (coroutines.Contains(c) && !Run(c)) coroutines.Remove(c);
@@ -103,7 +104,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-			objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); loads.Clear();
+			objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); loads.Clear(); Physics.touching.Clear();
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
 			Time.timeScale = 1f;
 			Time.frameCount = 0;

@@ -177,6 +177,20 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
+		public bool isTrigger;
+
+		// The world box it takes, axis-aligned (its rotation is not taken into account); a plain collider is a point.
+		internal virtual Vector3 Center { get { return transform.position; } }
+		internal virtual Vector3 Extents { get { return Vector3.zero; } }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+
+		internal override Vector3 Center { get { return transform.position + center; } }
+		internal override Vector3 Extents { get { return Vector3.Scale(size, transform.lossyScale) * 0.5f; } }
 	}
 
 	public class Rigidbody : Component

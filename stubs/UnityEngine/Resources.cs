@@ -77,7 +77,8 @@ namespace UnityEngine
 
 		// One object a line, two spaces of indent a level: "name: Component, Component(field=value, field=value)",
 		// or "name #Tag: ..." for an object the code finds by tag. A field value names a child path from the
-		// root ("." the root) for object fields, else a plain value.
+		// root ("." the root) for object fields, "x y z" for a vector (Transform(localPosition=0 0 5) places the
+		// object), else a plain value.
 		static GameObject ReadPrefab(string file)
 		{
 			var stack = new List<GameObject>();
@@ -99,10 +100,9 @@ namespace UnityEngine
 						foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(parts[1], @"(\w+)\s*(?:\(([^)]*)\))?"))
 						{
 							string n = m.Groups[1].Value;
-							if (n == "Transform") continue;
-							Type t = EngineLoop.FindType(n);
+							Type t = n == "Transform" ? typeof(Transform) : EngineLoop.FindType(n);
 							if (t == null || !typeof(Component).IsAssignableFrom(t)) { Debug.LogError(file + ": no component class " + n); continue; }
-							Component c = go.AddComponent(t);
+							Component c = t == typeof(Transform) ? go.transform : go.AddComponent(t);
 							foreach (string a in m.Groups[2].Value.Split(',').Where(a => a.Contains("=")))
 								fields.Add((c, a.Split('=')[0].Trim(), a.Substring(a.IndexOf('=') + 1).Trim()));
 						}
@@ -124,6 +124,11 @@ namespace UnityEngine
 			{
 				Transform target = value == "." ? root.transform : root.transform.Find(value);
 				v = target == null ? null : f.FieldType == typeof(GameObject) ? (object)target.gameObject : target.GetComponent(f.FieldType);
+			}
+			else if (f.FieldType == typeof(Vector3))
+			{
+				float[] xyz = value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+				v = new Vector3(xyz[0], xyz[1], xyz[2]);
 			}
 			else v = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
 			f.SetValue(c, v);
