@@ -70,6 +70,8 @@ public static class Program
 			{
 				new GameObject("stage").AddComponent<GameStage>();
 				new GameObject("Course").AddComponent<GoCourse>();
+				// The track's objects: item boxes, a booster zone and an AI speed zone along the lap.
+				UnityEngine.Object.Instantiate(Resources.Load("Prefabs/track"));
 				GameObject cam = new GameObject("Main Camera");
 				cam.AddComponent<Camera>();
 				cam.AddComponent<CameraManager>();
@@ -80,8 +82,9 @@ public static class Program
 				GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + (mission ? "popupPanelMissionResult" : "popup_result")));
 				popup.transform.parent = result.transform;
 				popup.SetActive(false);
-				// The race display: a mission's time left, lap, ranks, speed, map and the panel of the chosen controls.
+				// The race display: a mission's time left, an item race's item slot, lap, ranks, speed, map and the panel of the chosen controls.
 				if (mission) UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/ingame_timer"));
+				if (KartManager.Instance.parameter_.gameMode_ == GameMode.ITEM_MODE) UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/comp_itemSlot"));
 				foreach (string hud in new[] { "ingame_lapInfo", "ingame_ranking", "comp_speedgun", "comp_minimap", "gamePanelController" + "ABC"[Mathf.Clamp(KartOptions.Instance.Controller, 0, 2)] })
 					UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + hud));
 			});
@@ -124,10 +127,18 @@ public static class Program
 				if (Find<UITextField>(w[1]) is UITextField f) f.Text = w.Length > 2 ? w[2] : "";
 				else output.WriteLine("no text field " + w[1]);
 				break;
+			case "hold":
+				string[] held = (w[1] + " " + w[2]).Split(' ');
+				AutoSpriteControlBase[] hold = held.Take(held.Length - 1).Select(n => Find<AutoSpriteControlBase>(n)).ToArray();
+				if (hold.Contains(null)) { output.WriteLine("no control " + held[Array.IndexOf(hold, null)]); break; }
+				foreach (AutoSpriteControlBase h in hold) h.Press();
+				for (int i = 0; i < int.Parse(held[held.Length - 1]) && !EngineLoop.QuitRequested; i++) Frame();
+				foreach (AutoSpriteControlBase h in hold) h.Release();
+				break;
 			case "wait": frames = int.Parse(w[1]); break;
 			case "show": Show(output); break;
 			case "quit": Application.Quit(); break;
-			default: output.WriteLine("commands: tap [NAME [N]], type NAME TEXT, wait N, show, quit"); break;
+			default: output.WriteLine("commands: tap [NAME [N]], hold NAME [NAME...] N, type NAME TEXT, wait N, show, quit"); break;
 		}
 	}
 

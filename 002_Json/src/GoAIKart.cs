@@ -4,7 +4,8 @@ namespace KartGame.KartSystems
 {
 	/// <summary>
 	/// A computer kart: its AIController's delta tick (record seconds played a frame) sets its
-	/// speed. The recorded runs it names are kept; none are replayed here.
+	/// speed; its box on the course is a child, as AISpeedEnhancer finds the AIController on the
+	/// parent of the collider it meets. The recorded runs it names are kept; none are replayed here.
 	/// </summary>
 	public class GoAIKart : GoKart
 	{
@@ -19,6 +20,9 @@ namespace KartGame.KartSystems
 			recordName_ = recordName;
 			isRecordInAssetBundle_ = isRecordInAssetBundle;
 			ai_ = m_kart.AddComponent<AIController>();
+			GameObject body = new GameObject( "body" );
+			body.transform.parent = m_kart.transform;
+			SetBody( body, 14 );
 		}
 
 		public override void Drive( float deltaTime )

@@ -7,7 +7,9 @@ using UnityEngine;
 /// of lapLength_ metres and keeps the play time and ranks. The first goal-in posts JobFinishNotices
 /// (the others may drive finishWait_ more seconds), a mission's time limit posts JobTimeOver, and
 /// JobRacingOver makes result_ and sends the race's end request (GAME_END in multi, GAME_AI_END in
-/// multi-single) or, in the other game types, the show-result message.
+/// multi-single) or, in the other game types, the show-result message. The course is a straight
+/// road of 2 * trackHalfWidth_ metres across: each kart's object stands at its place across it (x)
+/// and along the lap (z), turned by its heading, so the track's triggers meet it as it passes them.
 /// </summary>
 public class GoCourse : MonoBehaviour
 {
@@ -15,10 +17,12 @@ public class GoCourse : MonoBehaviour
 	public float finishWait_ = 10.0f;
 	public float startDelay_ = JobRacingStart.DEFAULT_START_TIME;
 	public float timeLimit_ = 0.0f;
+	public float trackHalfWidth_ = 6.0f;
 
 	private List<KartJob> jobs_ = new List<KartJob>();
 	private GoKart[] karts_ = new GoKart[KartManager.PLAYER_MAX_KART];
 	private float[] distance_ = new float[KartManager.PLAYER_MAX_KART];
+	private float[] across_ = new float[KartManager.PLAYER_MAX_KART];
 	private float[] goalTime_ = new float[KartManager.PLAYER_MAX_KART];
 	private List<int> goalOrder_ = new List<int>();
 
@@ -94,7 +98,11 @@ public class GoCourse : MonoBehaviour
 			if( karts_[i] == null || IsKartGoalIn( i ) )
 				continue;
 			karts_[i].Drive( Time.deltaTime );
-			distance_[i] += karts_[i].m_KartWLVel * Time.deltaTime;
+			float angle = karts_[i].m_KartAngle * Mathf.Deg2Rad;
+			distance_[i] += karts_[i].m_KartWLVel * Mathf.Cos( angle ) * Time.deltaTime;
+			across_[i] = Mathf.Clamp( across_[i] + karts_[i].m_KartWLVel * Mathf.Sin( angle ) * Time.deltaTime, -trackHalfWidth_, trackHalfWidth_ );
+			karts_[i].m_kart.transform.position = new Vector3( across_[i], 0.0f, distance_[i] % lapLength_ );
+			karts_[i].m_kart.transform.rotation = Quaternion.Euler( 0.0f, karts_[i].m_KartAngle, 0.0f );
 			if( distance_[i] >= lapLength_ * MaxLap )
 				GoalIn( i );
 		}

@@ -1,14 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// A kart in the race: its scene object (m_kart) with its KartBasicController, and its forward
-/// wheel speed m_KartWLVel in metres a second, which Drive sets each frame and GoCourse moves it by.
+/// A kart in the race: its scene object (m_kart) with its KartBasicController and Rigidbody, its
+/// forward wheel speed m_KartWLVel in metres a second and its heading m_KartAngle in degrees off the
+/// track's line (positive to the right), which Drive sets each frame and GoCourse moves it by.
 /// </summary>
 public abstract class GoKart
 {
 	public GameObject m_kart;
 	public KartBasicController controller_;
 	public float m_KartWLVel;
+	public float m_KartAngle;
 	public bool bSiren;
 
 	protected int kartIndex_;
@@ -21,6 +23,16 @@ public abstract class GoKart
 		m_kart = new GameObject( "kart" + kartIndex );
 		controller_ = m_kart.AddComponent<KartBasicController>();
 		controller_.SetGoKart( this );
+		m_kart.AddComponent<Rigidbody>();
+	}
+
+	/// <summary>
+	/// The kart's box on the course, on the layer (LayerConst's bit number) the track's triggers check.
+	/// </summary>
+	protected void SetBody( GameObject body, int layer )
+	{
+		body.layer = layer;
+		body.AddComponent<BoxCollider>().size = new Vector3( 1.5f, 1.0f, 2.0f );
 	}
 
 	public abstract void Drive( float deltaTime );

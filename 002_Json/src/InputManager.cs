@@ -27,7 +27,10 @@ public class InputManager
 		return Time.time - pushStart_[i];
 	}
 
-	private bool IsPushed( InputType type )
+	/// <summary>
+	/// Whether the input is on now.
+	/// </summary>
+	public bool IsPushed( InputType type )
 	{
 		InputController ic = InputController.Instance;
 		switch( type )

@@ -194,6 +194,8 @@ public class comp_explain_option : MonoBehaviour {
 		}
 
 
+		KartOptions.Instance.SaveRegistry();
+
 		path = string.Format("image/option/key_{0}", KartOptions.Instance.Controller);
 		texture = (Texture2D) Resources.Load(path, typeof(Texture2D));
 		s.renderer.material.SetTexture("_MainTex", texture);
@@ -223,8 +225,7 @@ public class comp_explain_option : MonoBehaviour {
 				KartOptions.Instance.Bgm = true;
 				slider.Value = 0f;
 			}
-			// Only the BGM change is saved here; language and controller changes are only assigned
-			// to KartOptions.
+			// The BGM change is saved here; the controller choice is saved in selectControls.
 			KartOptions.Instance.SaveRegistry();
 			Debug.Log("KartOptions.Instance.Bgm::" + KartOptions.Instance.Bgm);
 		}

@@ -114,6 +114,7 @@ public class gamePanelPause2 : MonoBehaviour {
 	
 	void controlABtn() {
 		KartOptions.Instance.Controller = 0;
+		KartOptions.Instance.SaveRegistry();
 		
 		// Unity references to destroyed objects compare equal to null, so a controller destroyed
 		// since Start is looked up again by tag; SetController needs all three to be non-null.
@@ -140,6 +141,7 @@ public class gamePanelPause2 : MonoBehaviour {
 
 	void controlBBtn() {
 		KartOptions.Instance.Controller = 1;
+		KartOptions.Instance.SaveRegistry();
 		
 		if( this.controllerA == null )
 			this.controllerA = GameObject.FindWithTag("ControlA");
@@ -162,6 +164,7 @@ public class gamePanelPause2 : MonoBehaviour {
 
 	void controlCBtn() {
 		KartOptions.Instance.Controller = 2;
+		KartOptions.Instance.SaveRegistry();
 		
 		if( this.controllerA == null )
 			this.controllerA = GameObject.FindWithTag("ControlA");

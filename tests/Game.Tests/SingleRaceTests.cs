@@ -15,7 +15,7 @@ namespace Game.Tests
 			MenuScene.currentStatus = MenuScene.MENUSCENE_STATUS.MENU_CHECKING_NEXONID;
 		}
 
-		static string Type(string lines)
+		internal static string Type(string lines)
 		{
 			StringWriter screen = new StringWriter();
 			EngineLoop.QuitRequested = false;
@@ -23,11 +23,12 @@ namespace Game.Tests
 			return screen.ToString();
 		}
 
-		/// <summary>Starts the game with its server, logs in and runs the typed race; the game closes after it.</summary>
-		static void FromTheStart(Action race)
+		/// <summary>Starts the game with its server, logs in and runs the typed race; the game closes after it.
+		/// Given a data folder, the game starts on the player's data kept there.</summary>
+		internal static void FromTheStart(Action race, string dataPath = null)
 		{
 			EngineLoop.Reset();
-			EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
+			EngineLoop.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
 			PlayerPrefs.FilePath = Path.Combine(EngineLoop.DataPath, "prefs.json");
 			KartOptions.instance_ = null;
 			NewProcess();
