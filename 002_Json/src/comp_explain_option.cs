@@ -196,6 +196,8 @@ public class comp_explain_option : MonoBehaviour {
 		}
 
 
+		KartOptions.Instance.SaveRegistry();
+
 		path = string.Format("image/option/key_{0}", KartOptions.Instance.Controller);
 		texture = (Texture2D) Resources.Load(path, typeof(Texture2D));
 		s.renderer.material.SetTexture("_MainTex", texture);
@@ -225,7 +227,7 @@ public class comp_explain_option : MonoBehaviour {
 				KartOptions.Instance.Bgm = true;
 				slider.Value = 0f;
 			}
-			// Only the BGM change is saved here; the language is saved where it is chosen.
+			// The BGM change is saved here; the language and the controller are saved where they are chosen.
 			KartOptions.Instance.SaveRegistry();
 			Debug.Log("KartOptions.Instance.Bgm::" + KartOptions.Instance.Bgm);
 		}
