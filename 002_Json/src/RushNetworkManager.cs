@@ -4,9 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// Connects the network controller (the stage) with RushServer. Packets sent to a link that is not
-/// open wait until ProcessSession has opened it (a game link with no address first logs in to the
-/// login server, whose reply gives it); RushServer hands complete packets to this handler, which
-/// reads them through the factory and queues them for ProcessPacketQueue to pass to the stage.
+/// open wait until ProcessSession has opened it (for a game link with no address, the game login
+/// first logs in to the login server, whose reply gives it); RushServer hands complete packets to
+/// this handler, which reads them through the factory and queues them for ProcessPacketQueue to
+/// pass to the stage.
 /// </summary>
 public class RushNetworkManager : RushPacketHandler
 {
@@ -115,12 +116,20 @@ public class RushNetworkManager : RushPacketHandler
         RushServerType type = pending_[0].type;
         if (type == RushServerType.TYPE_GAME && !server_.IsGameConn() && !RushServerInfo.serverInfo.IsReGetSession(RushServerType.TYPE_GAME))
         {
+            // Only the game login logs in to the login server; a request made before it waits
+            // for it and goes out after it.
+            Pending login = pending_.Find(p => p.packet is GLoginPacket);
+            if (login == null)
+            {
+                return;
+            }
+            pending_.Remove(login);
+            pending_.Insert(0, login);
             type = RushServerType.TYPE_LOGIN;
             if (!loginPackage_)
             {
                 loginPackage_ = true;
-                GLoginPacket login = pending_[0].packet as GLoginPacket;
-                RushNetworkController.Instance.RushLoginInLoginRequest(login != null ? login.isCyletixIDLogin : 0);
+                RushNetworkController.Instance.RushLoginInLoginRequest(((GLoginPacket)login.packet).isCyletixIDLogin);
             }
         }
 

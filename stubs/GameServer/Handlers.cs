@@ -159,9 +159,9 @@ static class Handlers
     static void Login(Req q)
     {
         q.R.ReadBytes(4); // Sign-in kind, first run, EULA, LTE
-        string sn = Str(q.R), name = Str(q.R);
+        string sn = Str(q.R);
         if (sn.Length == 0) { q.Result(NOTEXISTUSER); return; }
-        User u = q.S.Login(sn, name);
+        User u = q.S.Login(sn);
         q.Conn.User = u;
         q.Reply(w => { w.Write(OK); w.Write(u.SessionKey); Str(w, "127.0.0.1"); w.Write(q.Conn.Host.Port); w.Write(u.Ticket); });
     }

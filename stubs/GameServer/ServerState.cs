@@ -153,12 +153,13 @@ class ServerState
     public User ByName(string name) { return Users.FirstOrDefault(u => u.Name == name); }
     public User BySession(long key) { return Users.FirstOrDefault(u => u.SessionKey == key && key != 0); }
 
-    public User Login(string sn, string name)
+    public User Login(string sn)
     {
         User u = BySN(sn);
         if (u == null)
         {
-            u = new User { Id = Users.Count + 1, SN = sn, Name = ByName(name) == null ? name : string.Empty };
+            // A new player has no rider name until the client's rider-name prompt saves one.
+            u = new User { Id = Users.Count + 1, SN = sn, Name = string.Empty };
             // A new player's welcome present is the first product on sale.
             if (Products.Count > 0) u.Presents.Add(new[] { 1, PRESENT_ITEM, Products.Keys.Min() });
             Users.Add(u);

@@ -13,20 +13,25 @@ namespace Game.Tests
 				Environment.SetEnvironmentVariable(setting, null);
 		}
 
-		[Fact]
-		public void TypedTouchesTakeTheGameFromTheFirstSceneToTheLoggedInMainMenu()
+		/// <summary>A new process with a data folder of its own: no web data read yet, not logged in, no settings.</summary>
+		internal static void NewStart()
 		{
 			EngineLoop.Reset();
 			EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
 			PlayerPrefs.FilePath = Path.Combine(EngineLoop.DataPath, "prefs.json");
 			KartOptions.instance_ = null;
-			// A new process: no web data read yet, not logged in.
 			iOSUtil.isXMLParsingDone = iOSUtil.nXmlFileCount = 0;
 			InitScene.statusFile = null;
 			iOSUtil.bIsLogin = false;
 			MENUScript.currentMenuPos = 0;
 			SingleRaceTests.NewProcess();
 			ClearSettings();
+		}
+
+		[Fact]
+		public void TypedTouchesTakeTheGameFromTheFirstSceneToTheLoggedInMainMenu()
+		{
+			NewStart();
 			StringWriter screen = new StringWriter();
 			try
 			{
