@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Sockets;
 using UnityEngine;
 
 /// <summary>
@@ -98,7 +99,29 @@ public class RushNetworkManager : RushPacketHandler
         pending_.RemoveAll(p => p.type == type);
         foreach (Pending p in send)
         {
-            server_.SendPacket(type, p.packet.ToBytes(), p.mode);
+            try
+            {
+                server_.SendPacket(type, p.packet.ToBytes(), p.mode);
+            }
+            catch (SocketException e)
+            {
+                // The server has gone away: the link is closed and the loss reported as a
+                // connection that cannot be opened is.
+                Debug.LogError("[RushNetworkManager] send failed : " + e.Message);
+                Close(type);
+                NotAvailable();
+                return;
+            }
+        }
+    }
+
+    void Close(RushServerType type)
+    {
+        switch (type)
+        {
+            case RushServerType.TYPE_LOGIN: server_.LoginClose(); break;
+            case RushServerType.TYPE_GAME: server_.GameClose(); break;
+            case RushServerType.TYPE_RELAY: server_.RelayClose(false); break;
         }
     }
 
@@ -148,14 +171,22 @@ public class RushNetworkManager : RushPacketHandler
         if (connecting_)
         {
             connecting_ = false;
-            NetworkProcess = NetProcType.NET_PROC_NOT_AVAILABLE;
-            RestPacketQueue();
-            RushNetworkController.Instance.RushServerNotAvailable();
+            NotAvailable();
             return;
         }
 
         connecting_ = true;
         server_.Connect(type);
+    }
+
+    /// <summary>
+    /// Drops the waiting packets and reports the server not available.
+    /// </summary>
+    void NotAvailable()
+    {
+        NetworkProcess = NetProcType.NET_PROC_NOT_AVAILABLE;
+        RestPacketQueue();
+        RushNetworkController.Instance.RushServerNotAvailable();
     }
 
     public void ProcessPacketQueue()

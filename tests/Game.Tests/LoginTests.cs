@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -8,43 +9,66 @@ namespace Game.Tests
 {
 	public class LoginTests
 	{
-		static int DeadPort()
+		/// <summary>Starts the game with its server stand-in and runs the test; the game closes after it.</summary>
+		static void FromTheStart(Action test)
 		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
+			StartTests.NewStart();
+			try
+			{
+				Program.Setup(new string[0]);
+				test();
+			}
+			finally
+			{
+				StartTests.CloseGame();
+			}
+		}
+
+		static string Type(string lines)
+		{
+			StringWriter screen = new StringWriter();
+			EngineLoop.QuitRequested = false;
+			Program.Run(new StringReader(lines), screen);
+			return screen.ToString();
 		}
 
 		[Fact]
 		public void ChangeBtnLogsInWithTheGameLoginToTheServerPickedInTheList()
 		{
-			StartTests.NewStart();
-			StringWriter screen = new StringWriter();
-			try
+			FromTheStart(() =>
 			{
-				Program.Setup(new string[0]);
-				// The picker lists a dead server first, then the settings' one.
+				// The picker lists a server on a dead port first, then the settings' one.
+				TcpListener dead = new TcpListener(IPAddress.Loopback, 0);
+				dead.Start();
+				dead.Stop();
 				string definition = Directory.GetFiles(Path.Combine(EngineLoop.DataPath, "webroot"), "ServerDefinition.xml", SearchOption.AllDirectories)[0];
 				File.WriteAllText(definition, File.ReadAllText(definition).Replace("<Server>",
-					"<Server><Type>0</Type><Id>2</Id><Name>Dead</Name><Ip>127.0.0.1</Ip><Port>" + DeadPort() + "</Port></Server><Server>"));
+					"<Server><Type>0</Type><Id>2</Id><Name>Dead</Name><Ip>127.0.0.1</Ip><Port>" + ((IPEndPoint)dead.LocalEndpoint).Port + "</Port></Server><Server>"));
 
 				// The ranking the menu asks for before the login waits for it.
-				Program.Run(new StringReader("wait 60\ntap\nwait 60\ntap item(Clone) 2\ntap ChangeBtn\nwait 200\nshow\n"), screen);
+				string screen = Type("wait 60\ntap\nwait 60\ntap item(Clone) 2\ntap ChangeBtn\nwait 200\nshow\n");
 
 				// Only the game login's reply asks a new player for a rider name and sends the attendance (100 Lucci).
-				Assert.Contains("comp_ridername(Clone)/riderObj/text_ [UITextField]", screen.ToString());
-				Assert.Contains("MENU/popup_stamp(Clone)/day1/item_text: \"100 Lucci\"", screen.ToString());
-				Assert.Contains("MENU/comp_mylucci(Clone)/myLucci_title: \"1100\"", screen.ToString());
-			}
-			finally
+				Assert.Contains("comp_ridername(Clone)/riderObj/text_ [UITextField]", screen);
+				Assert.Contains("MENU/popup_stamp(Clone)/day1/item_text: \"100 Lucci\"", screen);
+				Assert.Contains("MENU/comp_mylucci(Clone)/myLucci_title: \"1100\"", screen);
+			});
+		}
+
+		[Fact]
+		public void RequestsToAServerThatHasStoppedEndInTheNetworkErrorMessage()
+		{
+			FromTheStart(() =>
 			{
-				RushServer.Inst.AllClose();
-				RushServerInfo.serverInfo.ResetSession();
+				Type("wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\n");
+				Assert.True(iOSUtil.bIsLogin);
+
 				Program.Server.Stop();
-				StartTests.ClearSettings();
-			}
+				// The month ranking, then the room list: the link to the stopped server fails on the way.
+				string screen = Type("tap type2\nwait 10\ntap touchArea 4\nwait 60\nshow\n");
+
+				Assert.Contains("MENU/msgBox(Clone)/msgBox_text: \"Error network\"", screen);
+			});
 		}
 	}
 }

@@ -45,12 +45,17 @@ namespace Game.Tests
 			}
 			finally
 			{
-				// Closed as the menu's sign-out does, for the tests after this one.
-				RushServer.Inst.AllClose();
-				RushServerInfo.serverInfo.ResetSession();
-				Program.Server.Stop();
-				ClearSettings();
+				CloseGame();
 			}
+		}
+
+		/// <summary>Closed as the menu's sign-out does, for the tests after this one.</summary>
+		internal static void CloseGame()
+		{
+			RushServer.Inst.AllClose();
+			RushServerInfo.serverInfo.ResetSession();
+			Program.Server.Stop();
+			ClearSettings();
 		}
 	}
 }
