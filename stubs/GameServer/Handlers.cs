@@ -24,7 +24,7 @@ class Req
 static class Handlers
 {
     // Codes the client's packet factory gives packets RushNetworkStateMID has no code for.
-    const int GET_STRANGER_INFO = 101, ADD_FRIEND_INFO = 102, HEARTBEAT = 104, RELAY_HEARTBEAT = 105, CHARGE = 106,
+    const int GET_STRANGER_INFO = 101, ADD_FRIEND_INFO = 102, SERVER_NOTICE = 103, HEARTBEAT = 104, RELAY_HEARTBEAT = 105, CHARGE = 106,
         CHANGE_CURRENT_POWER = 107, RELAY_ROOM_CREATE = 108, GET_MESSAGES = 109, RECEIVE_MESSAGE = 110, USER_DISCONNECT = 111;
     // Results the client's handlers check.
     const int OK = 0, ETC = 1, NOTEXISTUSER = 2, NOTUSERITEM = 3, NOITEM = 4, NOT_EXIST = 5, CASH_PRODUCT = 7, SECUREFAIL = 9,
@@ -186,6 +186,9 @@ static class Handlers
                 w.Write(f.Id); Str(w, f.Name); w.Write(f.PhotoId); w.Write(q.S.WeekPoints(f)); w.Write(f.RushPoint); Role(w, f);
             }
         });
+        // The logged-in link gets the server's notices and its first heartbeat, which the client answers.
+        foreach (KeyValuePair<byte, string> n in q.S.Notices) q.Conn.Send(SERVER_NOTICE, w => { w.Write(n.Key); Str(w, n.Value); });
+        Beat(q.Conn, HEARTBEAT);
     }
 
     static void ReLogin(Req q)
@@ -221,6 +224,7 @@ static class Handlers
         q.Conn.User = u;
         q.Conn.Relay = true;
         q.Result(OK);
+        Beat(q.Conn, RELAY_HEARTBEAT);
     }
 
     static void HeartBeat(Req q)
@@ -229,8 +233,11 @@ static class Handlers
         Connection c = q.Conn;
         int code = q.Code;
         // The client sends the next beat on the reply, so the reply waits out the beat's interval.
-        Task.Delay(seconds * 1000).ContinueWith(t => c.Send(code, w => w.Write(DateTime.UtcNow.Ticks)));
+        Task.Delay(seconds * 1000).ContinueWith(t => Beat(c, code));
     }
+
+    /// <summary>A game or relay heartbeat with the server's time.</summary>
+    static void Beat(Connection c, int code) { c.Send(code, w => w.Write(DateTime.UtcNow.Ticks)); }
 
     // ---- rooms and relay
 

@@ -102,6 +102,12 @@ class ServerState
     public List<int> Tracks = new List<int>();
     public List<KeyValuePair<int, string>> Characters = new List<KeyValuePair<int, string>>(); // id, asset
     public Random Random = new Random();
+    // The notices sent after each game login: type 1 scrolls on the menu's top line in turn, type 2 after them.
+    public List<KeyValuePair<byte, string>> Notices = new List<KeyValuePair<byte, string>>
+    {
+        new KeyValuePair<byte, string>(1, "Server notice: races and rooms are open."),
+        new KeyValuePair<byte, string>(2, "Server notice: the speed champion ranking starts anew each week."),
+    };
     long nextIdx_ = 1;
 
     public ServerState()
