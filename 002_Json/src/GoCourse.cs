@@ -7,7 +7,8 @@ using UnityEngine;
 /// of lapLength_ metres and keeps the play time and ranks. The first goal-in posts JobFinishNotices
 /// (the others may drive finishWait_ more seconds), a mission's time limit posts JobTimeOver, and
 /// JobRacingOver makes result_ and sends the race's end request (GAME_END in multi, GAME_AI_END in
-/// multi-single) or, in the other game types, the show-result message.
+/// multi-single); a single race keeps the player's best time of the track and mode and shows it
+/// (popupBestScore, which goes on to the result); the other game types send the show-result message.
 /// </summary>
 public class GoCourse : MonoBehaviour
 {
@@ -159,6 +160,15 @@ public class GoCourse : MonoBehaviour
 			MonoBehaviourMessage2Param<int, int> msg = (MonoBehaviourMessage2Param<int, int>)MonoBehaviourMessageFactory.Instance.GetMessage( MonoBehaviourMessageType.RUSHCLIENT_MESSAGE );
 			msg.Initialize( 0, (int)( type == GameType.MULTI ? RUSH_CODE.GAME_END : RUSH_CODE.GAME_AI_END ) );
 			MonoBehaviourExCenter.Instance.SendMessage( 0, 1024, msg );
+		}
+		else if( type == GameType.SINGLE )
+		{
+			if( km.result_.IsBestRecord )
+			{
+				KartOptions.Instance.SetBestTime( km.parameter_.track_, (int)km.parameter_.gameMode_, km.result_.GetRaceTime( KartManager.PLAYER_KART_IDX ) );
+				KartOptions.Instance.SaveRegistry();
+			}
+			MENUScript.playPrefab( "popupBestScore" );
 		}
 		else
 		{

@@ -228,6 +228,14 @@ public class KartOptions
 		return at + 4 <= bestTimes_.Length ? BitConverter.ToSingle(bestTimes_, at) : 0.0f;
 	}
 
+	public void SetBestTime(byte track, int mode, float time)
+	{
+		int at = (track * (int)GameMode.SIZE + mode) * 4;
+		if (at + 4 > bestTimes_.Length)
+			Array.Resize(ref bestTimes_, (track + 1) * (int)GameMode.SIZE * 4);
+		BitConverter.GetBytes(time).CopyTo(bestTimes_, at);
+	}
+
 	public GhostFilenameInfo GetBestInfo(byte track, int mode)
 	{
 		float time = GetBestTime(track, mode);

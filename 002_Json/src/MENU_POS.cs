@@ -3,5 +3,6 @@
 /// </summary>
 public enum MENU_POS
 {
-	MISSION_TIMEATTACK = 2,
+	// The item race screen: its track ranking is the item mode's (GAME_MODE.NORMAL).
+	MISSION_TIMEATTACK = (int)MENUScript.SUBMENU_CONTENTS_STR.SINGLE_ITEM,
 }

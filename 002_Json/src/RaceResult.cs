@@ -1,6 +1,6 @@
 /// <summary>
 /// The result of a finished race (KartManager.result_): elems_ in rank order, first place at 0.
-/// A best record is a finished player time under the stored best for the track and mode.
+/// A best record is a finished player time with no stored best for the track and mode, or under it.
 /// </summary>
 public class RaceResult
 {
@@ -14,7 +14,8 @@ public class RaceResult
 		elems_ = elems;
 		float time = GetRaceTime( KartManager.PLAYER_KART_IDX );
 		GameParameter p = KartManager.Instance.parameter_;
-		IsBestRecord = time > 0.0f && time < KartOptions.Instance.GetBestTime( p.track_, (int)p.gameMode_ );
+		float best = KartOptions.Instance.GetBestTime( p.track_, (int)p.gameMode_ );
+		IsBestRecord = time > 0.0f && ( best == 0.0f || time < best );
 	}
 
 	/// <summary>

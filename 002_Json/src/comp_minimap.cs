@@ -63,8 +63,9 @@ public class comp_minimap : MonoBehaviour
                 }
                 else
                 {
-                    // A best time of 9000 seconds or more is treated as no record.
-                    if (this.bestRaceTime >= 9000f)
+                    // No stored best (0, as the track lists read it) or a best time of 9000 seconds or
+                    // more is treated as no record.
+                    if (this.bestRaceTime == 0f || this.bestRaceTime >= 9000f)
                     {
                         this.st_besttime.Text = MenuTextManager.Inst.GetText("MAIN_ITEMSPEED_NO_RECORD");
                     }

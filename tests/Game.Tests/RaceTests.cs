@@ -9,7 +9,7 @@ namespace Game.Tests
     public class RaceTests
     {
         /// <summary>A race of the given type with karts at the given indices (0 the player), laps of lapLength metres.</summary>
-        static GoCourse Race(GameType type, int maxLap, float lapLength, params int[] karts)
+        internal static GoCourse Race(GameType type, int maxLap, float lapLength, params int[] karts)
         {
             EngineLoop.Reset();
             MonoBehaviourMessageFactory.Instance.Initialize();

@@ -1,0 +1,112 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Best records, the track ranking and the win popups.</summary>
+	public class RecordsAndRewardsTests
+	{
+		static string Type(string lines) { return SingleRaceTests.Type(lines); }
+
+		/// <summary>The text that show prints for the object at the end of that path.</summary>
+		static string Shown(string screen, string path)
+		{
+			Match m = Regex.Match(screen, "(^|/)" + Regex.Escape(path) + ": \"([^\"]*)\"", RegexOptions.Multiline);
+			Assert.True(m.Success, path + " not shown");
+			return m.Groups[2].Value;
+		}
+
+		/// <summary>A race time as the lists and the race show it (minutes, seconds, hundredths).</summary>
+		static string TimeText(float t)
+		{
+			return string.Format("{0}:{1:00}:{2:00}", (int)t / 60, (int)t % 60, (int)((t - (int)t) * 100));
+		}
+
+		[Fact]
+		public void TwoForestItemRacesShowTheFirstTimeThenTheBetterOneInTheListTheRaceAndTheRanking()
+		{
+			SingleRaceTests.FromTheStart(() =>
+			{
+				string noRecord = MenuTextManager.Inst.GetText("MAIN_ITEMSPEED_NO_RECORD");
+				// The second main menu entry: the item race screen, on Forest.
+				Type("tap touchArea 2\nwait 30\ntap btn\nwait 400\n");
+				Assert.Equal(noRecord, Shown(Type("show\n"), "comp_minimap(Clone)/besttime"));
+				// The brake held for 2 s (pressed, released later) makes the first race the slower one.
+				InputController.Instance.Accel = false;
+				InputController.Instance.Break = true;
+				EngineLoop.RunFrames(60);
+				InputController.Instance.Accel = true;
+				InputController.Instance.Break = false;
+				EngineLoop.RunFrames(4800);
+				string first = TimeText(KartManager.Instance.result_.GetRaceTime(0));
+
+				Type("tap popup_result_backBtn\nwait 200\n");
+				string menu = Type("show\n");
+				Assert.Equal(first, Shown(menu, "list_item_menu_front(Clone)/best_number"));
+				Assert.Equal(first, Shown(menu, "ranking1/_time1"));
+
+				Type("tap btn\nwait 400\n");
+				Assert.Equal(first, Shown(Type("show\n"), "comp_minimap(Clone)/besttime"));
+				EngineLoop.RunFrames(4800);
+				string second = TimeText(KartManager.Instance.result_.GetRaceTime(0));
+				Assert.NotEqual(first, second);
+
+				Type("tap popup_result_backBtn\nwait 200\n");
+				menu = Type("show\n");
+				Assert.Equal(second, Shown(menu, "list_item_menu_front(Clone)/best_number"));
+				Assert.Equal(second, Shown(menu, "ranking1/_time1"));
+			});
+		}
+
+		[Fact]
+		public void AFirstSingleWinShowsItsRecordThenTheCongratulationThenTheResult()
+		{
+			EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "win-" + System.Guid.NewGuid().ToString("N"));
+			PlayerPrefs.FilePath = Path.Combine(EngineLoop.DataPath, "prefs.json");
+			KartOptions.instance_ = null;
+			RaceTests.Race(GameType.SINGLE, 1, 40f, 0);
+			KartManager.Instance.parameter_.gameMode_ = GameMode.ITEM_MODE;
+			GameObject popup = new GameObject("popup_result");
+			popup.transform.parent = new GameObject("GUIResult").AddComponent<GUIResult>().transform;
+			popup.SetActive(false);
+
+			// 40 m at up to 25 m/s: the player wins within 3 s, and the time is shown as the track's record.
+			EngineLoop.RunFrames(100);
+			float time = KartManager.Instance.result_.GetRaceTime(0);
+			Assert.Equal(time, KartOptions.Instance.GetBestTime(0, (int)GameMode.ITEM_MODE));
+			Assert.Equal(TimeText(time), GameObject.Find("popupBestScore(Clone)").transform.Find("resultMsg").GetComponent<SpriteText>().Text);
+
+			// 2 s later the first win is counted and congratulated; 4 s later the result shows.
+			EngineLoop.RunFrames(62);
+			Assert.Null(GameObject.Find("popupBestScore(Clone)"));
+			Assert.Equal(1, KartOptions.Instance.GetWinCounter(0)[(int)GameMode.ITEM_MODE]);
+			Assert.Equal(MenuTextManager.Inst.GetText("SINGLE_ITEMSPEED_EASY_CLEAR"), GameObject.Find("popupCongratulation(Clone)").transform.Find("resultMsg").GetComponent<SpriteText>().Text);
+			Assert.False(popup.activeSelf);
+			EngineLoop.RunFrames(120);
+			Assert.Null(GameObject.Find("popupCongratulation(Clone)"));
+			Assert.True(popup.activeSelf);
+		}
+
+		[Fact]
+		public void AFinishIsABestRecordWithNoStoredBestOrUnderIt()
+		{
+			EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "best-" + System.Guid.NewGuid().ToString("N"));
+			PlayerPrefs.FilePath = Path.Combine(EngineLoop.DataPath, "prefs.json");
+			KartOptions.instance_ = null;
+			KartManager.PLAYER_KART_IDX = 0;
+			KartManager.Instance.parameter_.track_ = 1;
+			KartManager.Instance.parameter_.gameMode_ = GameMode.SPEED_MODE;
+			System.Func<float, bool> best = t => new RaceResult(new[] { new RaceResultElem(0, "me", t, t == 0f) }).IsBestRecord;
+
+			Assert.True(best(90f));
+			Assert.False(best(0f));
+			KartOptions.Instance.SetBestTime(1, (int)GameMode.SPEED_MODE, 80f);
+			Assert.False(best(90f));
+			Assert.True(best(70f));
+			// Another track or mode keeps its own record.
+			Assert.Equal(0f, KartOptions.Instance.GetBestTime(1, (int)GameMode.ITEM_MODE));
+		}
+	}
+}
