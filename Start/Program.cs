@@ -73,13 +73,17 @@ public static class Program
 				GameObject cam = new GameObject("Main Camera");
 				cam.AddComponent<Camera>();
 				cam.AddComponent<CameraManager>();
-				// The result popup of the race kind waits hidden under GUIResult, which the race's SHOW_RESULT shows.
+				// The race result popup waits hidden under GUIResult, which the race's SHOW_RESULT shows; a mission's
+				// opens once the server has answered its end (GameStage).
 				GameObject result = new GameObject("GUIResult");
 				result.AddComponent<GUIResult>();
 				bool mission = KartManager.Instance.parameter_.gameType_ == GameType.MISSION;
-				GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/" + (mission ? "popupPanelMissionResult" : "popup_result")));
-				popup.transform.parent = result.transform;
-				popup.SetActive(false);
+				if (!mission)
+				{
+					GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/popup_result"));
+					popup.transform.parent = result.transform;
+					popup.SetActive(false);
+				}
 				// The race display: a mission's time left, lap, ranks, speed, map and the panel of the chosen controls.
 				if (mission) UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/ingame_timer"));
 				foreach (string hud in new[] { "ingame_lapInfo", "ingame_ranking", "comp_speedgun", "comp_minimap", "gamePanelController" + "ABC"[Mathf.Clamp(KartOptions.Instance.Controller, 0, 2)] })
@@ -88,8 +92,10 @@ public static class Program
 		EngineLoop.RegisterScene(Scenes[(int)StageType.LOADING_GAME], () =>
 		{
 			GameObject root = new GameObject("loading");
-			new GameObject("gametip_text").AddComponent<SpriteText>().transform.parent = root.transform;
-			new GameObject("explain_text").AddComponent<SpriteText>().transform.parent = root.transform;
+			// The tip's labels, and the mission's that a mission race's loading fills.
+			foreach (string label in new[] { "gametip_text", "explain_text", "mission_Title_text", "mission_explainTitle_text", "mission_explain_text",
+				"mission_rewardTitle_text", "mission_item1_text", "mission_item2_text", "mission_item3_text", "mission_item4_text" })
+				new GameObject(label).AddComponent<SpriteText>().transform.parent = root.transform;
 			new GameObject("_script").AddComponent<GameLoadingStage>().transform.parent = root.transform;
 		});
 		EngineLoop.LoadScene(Scenes[(int)StageType.NONE]);

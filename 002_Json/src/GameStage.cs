@@ -4,7 +4,9 @@ using UnityEngine;
 /// The race scene's stage. Under the game stage id (2) it takes the race panels' commands: PAUSE
 /// stops game time, RESUME starts it again and RESTART races the track again. As the scene's stage
 /// (512) it answers a stage change, the server's answer to a multiplayer race end (GAME_END)
-/// shows the result, and server errors show their message box.
+/// shows the result, a result popup that shows a server's answer opens once that answer is in (a
+/// mission's on SINGLE_COMPENSATION, as the popup reads the reward as it starts), and server errors
+/// show their message box.
 /// </summary>
 public class GameStage : MonoBehaviourStage
 {
@@ -40,6 +42,8 @@ public class GameStage : MonoBehaviourStage
 			int code = ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_;
 			if( code == (int)RUSH_CODE.GAME_END )
 				GoCourse.ShowResult();
+			else if( code == (int)RUSH_CODE.SINGLE_COMPENSATION && KartManager.Instance.parameter_.gameType_ == GameType.MISSION )
+				MENUScript.playPrefab( Statistics.Instance.IsMissionSuccessful() ? "popupPanelMissionResult" : "popupPanelMissionResult_fail" );
 			else if( code <= 0 )
 				base.ReceiveMessage( senderId, msg );
 		}

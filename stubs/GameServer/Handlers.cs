@@ -495,16 +495,21 @@ static class Handlers
         });
     }
 
+    /// <summary>
+    /// A mission just cleared (MissionSave) is paid its own reward set; an AI room's race, whose
+    /// compensation follows its end, was paid by AIGameEnd.
+    /// </summary>
     static void SingleCompensation(Req q)
     {
         short track = q.R.ReadInt16();
         byte mode = q.R.ReadByte();
         q.R.ReadByte(); // level
-        byte rank = q.R.ReadByte();
+        q.R.ReadByte(); // rank
         ReadCharacterKart(q);
         q.S.SaveRecord(q.U, track, mode, q.R.ReadInt32());
         ReadWear(q);
-        q.S.Reward(q.U, rank, false);
+        if (q.U.MissionReward != null) q.S.PayMission(q.U, track, q.U.MissionReward);
+        q.U.MissionReward = null;
         q.Reply(w => { w.Write(OK); w.Write(q.U.RushPoint); w.Write(q.U.Lucci); w.Write((byte)q.U.Power); });
     }
 
@@ -517,6 +522,8 @@ static class Handlers
         ReadCharacterKart(q);
         q.R.ReadInt32();
         ReadWear(q);
+        // The track sent is the number of missions cleared with this one.
+        q.U.MissionReward = !cleared ? null : track > q.U.ClearedMission ? "Reward1" : "Reward2";
         if (cleared) q.U.ClearedMission = Math.Max(q.U.ClearedMission, track);
         q.Result(OK);
     }

@@ -30,6 +30,7 @@ class User
     public short Character, Kart;
     public List<short[]> Wear = new List<short[]>(); // equipped (type, id) pairs
     public int Lucci = 1000, Silver, RushPoint, Win, Lose, ClearedMission, LastSpeedRank = -1, LastSpeedWeek;
+    public string MissionReward; // the reward set (Reward1 a first clear, Reward2 a later one) of the mission just cleared, paid with its compensation
     public int Power = ServerState.MAX_POWER, BuyPowers, FriendLimitRaises, AttendDays;
     public DateTime LastAttend;
     public Dictionary<int, int[]> Records = new Dictionary<int, int[]>(); // track*10+mode -> time, day
@@ -101,6 +102,7 @@ class ServerState
     public Dictionary<int, Product> Products = new Dictionary<int, Product>();
     public List<int> Tracks = new List<int>();
     public List<KeyValuePair<int, string>> Characters = new List<KeyValuePair<int, string>>(); // id, asset
+    public Dictionary<int, XElement> Missions = new Dictionary<int, XElement>();
     public Random Random = new Random();
     long nextIdx_ = 1;
 
@@ -119,6 +121,7 @@ class ServerState
         }
         Tracks = Load(xml, "Trackdefinition.xml").Select(t => Int(t, "Id")).ToList();
         Characters = Load(xml, "CharacterDefinition.xml").Select(c => new KeyValuePair<int, string>(Int(c, "Id"), (string)c.Element("Asset"))).ToList();
+        Missions = Load(xml, "MissionDefinition.xml").ToDictionary(m => Int(m, "Id"));
     }
 
     static string FindXml()
@@ -201,6 +204,14 @@ class ServerState
         }
         if (multi && rank == 1) u.Win++;
         else if (multi) u.Lose++;
+    }
+
+    /// <summary>The RP and Lucci (the first two entries) of a mission's reward set.</summary>
+    public void PayMission(User u, int mission, string set)
+    {
+        string[] reward = ((string)Missions[mission].Element(set)).Split(',');
+        u.RushPoint += int.Parse(reward[0]);
+        u.Lucci += int.Parse(reward[1]);
     }
 
     public void UsePower(User u)

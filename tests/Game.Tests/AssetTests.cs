@@ -50,7 +50,7 @@ namespace Game.Tests
 
 			Assert.Equal(255, KartAssetDefinitionManager.Instance.GetAssetIndex("desert"));
 			Assert.Equal(255, ItemAssetDefinitionManager.Instance.GetAssetIdByAssetName("dao"));
-			Assert.Null(MissionAssetDefinitionManager.Instance.GetXmlData("Asset", 2));
+			Assert.Null(MissionAssetDefinitionManager.Instance.GetXmlData("Asset", 3));
 
 			List<int> karts = new List<int>();
 			KartAssetDefinitionManager.Instance.GetRandomAsset(3, 2, ref karts);

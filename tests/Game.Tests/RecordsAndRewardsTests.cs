@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Best records, the track ranking and the win popups.</summary>
+	/// <summary>Best records, the track ranking, the win popups and mission rewards.</summary>
 	public class RecordsAndRewardsTests
 	{
 		static string Type(string lines) { return SingleRaceTests.Type(lines); }
@@ -22,6 +22,13 @@ namespace Game.Tests
 		static string TimeText(float t)
 		{
 			return string.Format("{0}:{1:00}:{2:00}", (int)t / 60, (int)t % 60, (int)((t - (int)t) * 100));
+		}
+
+		/// <summary>The RP and Lucci the menu shows after the typed lines.</summary>
+		static int[] Wallet(string lines)
+		{
+			string screen = Type(lines + "show\n");
+			return new[] { int.Parse(Shown(screen, "mainmenu_myInfo_myRp_text")), int.Parse(Shown(screen, "myLucci_title")) };
 		}
 
 		[Fact]
@@ -87,6 +94,65 @@ namespace Game.Tests
 			EngineLoop.RunFrames(120);
 			Assert.Null(GameObject.Find("popupCongratulation(Clone)"));
 			Assert.True(popup.activeSelf);
+		}
+
+		[Fact]
+		public void AFirstMissionLoadsWithItsRewardsAndItsPopupShowsWhatTheMenuThenShows()
+		{
+			SingleRaceTests.FromTheStart(() =>
+			{
+				int[] before = Wallet("tap touchArea 1\nwait 30\n");
+				Type("tap btn\n");
+				for (int i = 0; i < 100 && GameObject.Find("loading") == null; i++) Type("wait 1\n");
+				Type("wait 1\n");
+				// The loading screen names the mission and its first rewards (Reward1 of mission 0: 100 RP, 500 Lucci).
+				string loading = Type("show\n");
+				Assert.Equal(TextManager.Instance.getValue(TextKind.MISSION, 0, "Name"), Shown(loading, "loading/mission_Title_text"));
+				Assert.Equal("500 " + MenuTextManager.Inst.GetText("MAIN_LUCCI_TEXT"), Shown(loading, "loading/mission_item2_text"));
+
+				EngineLoop.RunFrames(4500);
+				string result = Type("show\n");
+				Assert.Equal(MenuTextManager.Inst.GetText("MAIN_RP_TEXT") + " 100", Shown(result, "popupPanelMissionResult(Clone)/text1"));
+				Assert.Equal("500 " + MenuTextManager.Inst.GetText("MAIN_LUCCI_TEXT"), Shown(result, "popupPanelMissionResult(Clone)/text2"));
+
+				Assert.Equal(new[] { before[0] + 100, before[1] + 500 }, Wallet("tap pop_startBtn\nwait 200\n"));
+			});
+		}
+
+		[Fact]
+		public void AMissionWhoseTimeRunsOutOpensTheFailPopupAndPaysNothing()
+		{
+			SingleRaceTests.FromTheStart(() =>
+			{
+				int[] before = Wallet("tap touchArea 1\nwait 30\n");
+				Type("tap btn\nwait 60\n");
+				// The mission's time limit, cut short: the player is still on the first lap when it runs out.
+				KartManager.Instance.goCourse_.timeLimit_ = 20f;
+				EngineLoop.RunFrames(1200);
+				string result = Type("show\n");
+				Assert.Equal(MenuTextManager.Inst.GetText("MAIN_MISSION_FAIL"), Shown(result, "popupPanelMissionResult_fail(Clone)/textTitle"));
+				Assert.DoesNotContain("popupPanelMissionResult(Clone)", result);
+
+				Assert.Equal(before, Wallet("tap pop_startBtn\nwait 200\n"));
+			});
+		}
+
+		[Fact]
+		public void SnowfieldOpensOnceTwoMissionsAreCleared()
+		{
+			SingleRaceTests.FromTheStart(() =>
+			{
+				// The item race screen's third track, Snowfield, with one mission cleared: locked.
+				KartOptions.Instance.TotalClearedMission = 1;
+				Type("tap touchArea 2\nwait 30\ntap list_item_menu_front(Clone)/touchArea 3\nwait 30\ntap btn\nwait 60\n");
+				Assert.Contains("msgBox_text: \"" + SysTextManager.Inst.GetText("COMMON_ERROR_TRACK") + "\"", Type("show\n"));
+				Assert.Equal("track_mainmenu", Application.loadedLevelName);
+
+				KartOptions.Instance.TotalClearedMission = 2;
+				Type("tap msgBox_Btn3\nwait 10\ntap btn\nwait 60\n");
+				Assert.Equal("track_game", Application.loadedLevelName);
+				Assert.Equal(2, KartManager.Instance.parameter_.track_);
+			});
 		}
 
 		[Fact]
