@@ -86,6 +86,9 @@ public class MENUScript : MonoBehaviour
 
 	void Start()
 	{
+		// An AI room ends with its race: back from it, the room list opens, not the room, which would count down again.
+		if (currentMenuPos == (int)SUBMENU_CONTENTS_STR.MP_WAITINGROOM && userData.Instance.mWaitRoomData.RoomNumber == 0)
+			currentMenuPos = (int)SUBMENU_CONTENTS_STR.MP_MULTI;
 		SetCurrentMenu(currentMenuPos);
 	}
 

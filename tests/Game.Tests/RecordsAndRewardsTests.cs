@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Best records, the track ranking, the win popups and mission rewards.</summary>
+	/// <summary>Best records, the track ranking, the win popups, mission rewards and the AI room's pay.</summary>
 	public class RecordsAndRewardsTests
 	{
 		static string Type(string lines) { return SingleRaceTests.Type(lines); }
@@ -152,6 +152,24 @@ namespace Game.Tests
 				Type("tap msgBox_Btn3\nwait 10\ntap btn\nwait 60\n");
 				Assert.Equal("track_game", Application.loadedLevelName);
 				Assert.Equal(2, KartManager.Instance.parameter_.track_);
+			});
+		}
+
+		[Fact]
+		public void AnAIRoomRaceIsPaidOnceAndGoesBackToTheRoomList()
+		{
+			SingleRaceTests.FromTheStart(() =>
+			{
+				int[] before = Wallet("tap touchArea 4\nwait 60\n");
+				Type("tap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\n");
+				EngineLoop.RunFrames(4800);
+				string result = Type("show\n");
+				int rp = int.Parse(Shown(result, "popup_result(Clone)/reward_RPText")), lucci = int.Parse(Shown(result, "popup_result(Clone)/reward_lucciText"));
+				Assert.True(lucci > 0);
+
+				Assert.Equal(new[] { before[0] + rp, before[1] + lucci }, Wallet("tap popup_result_backBtn\nwait 400\n"));
+				Assert.Equal("track_mainmenu", Application.loadedLevelName);
+				Assert.NotNull(GameObject.Find("comp_explain_multi(Clone)"));
 			});
 		}
 
