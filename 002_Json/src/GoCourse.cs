@@ -62,12 +62,18 @@ public class GoCourse : MonoBehaviour
 				km.goPlayKart_ = player;
 				karts_[i] = player;
 			}
+			else if( km.parameter_.kart_[i].playerType_ == PlayerType.NET )
+			{
+				karts_[i] = new GoNetKart( i, userData.Instance.mUserDataDict[i].UserID, km.parameter_.kart_[i].name_ );
+			}
 			else
 			{
 				karts_[i] = new GoAIKartBuilder( i, new string[0], false ).Build();
 			}
 			km.goKart_[i] = karts_[i];
 		}
+		if( km.parameter_.gameType_ == GameType.MULTI )
+			RushServer.Inst.packet_ = new RushPlayerPacket { UserID = KartOptions.Instance.DefaultUserSN };
 		PostJob( new JobRacingStart( startDelay_ ) );
 	}
 
@@ -94,15 +100,28 @@ public class GoCourse : MonoBehaviour
 			if( karts_[i] == null || IsKartGoalIn( i ) )
 				continue;
 			karts_[i].Drive( Time.deltaTime );
-			distance_[i] += karts_[i].m_KartWLVel * Time.deltaTime;
+			distance_[i] = karts_[i].Follow( distance_[i] + karts_[i].m_KartWLVel * Time.deltaTime );
 			if( distance_[i] >= lapLength_ * MaxLap )
 				GoalIn( i );
 		}
+		if( KartManager.Instance.parameter_.gameType_ == GameType.MULTI )
+			SendPlayerPacket();
 
 		if( goalOrder_.Count == KartCount() || ( driveEndTime_ >= 0.0f && playTime_ >= driveEndTime_ ) )
 			EndRace( new JobRacingOver( playTime_ ) );
 		else if( timeLimit_ > 0.0f && playTime_ >= timeLimit_ )
 			EndRace( new JobTimeOver( playTime_ ) );
+	}
+
+	/// <summary>
+	/// The player's distance and speed go through the relay to the other racers' clients.
+	/// </summary>
+	private void SendPlayerPacket()
+	{
+		PlayerPacket packet = RushServer.Inst.packet_;
+		packet.Distance = distance_[KartManager.PLAYER_KART_IDX];
+		packet.Speed = karts_[KartManager.PLAYER_KART_IDX].m_KartWLVel;
+		RushServer.Inst.SendPacket( RushServerType.TYPE_RELAY, packet.ToBytes(), RushSendDataMode.UNRELIABLE );
 	}
 
 	private void EndRace( KartJob job )

@@ -26,6 +26,14 @@ public abstract class GoKart
 	public abstract void Drive( float deltaTime );
 
 	/// <summary>
+	/// Where the kart stands after driving to distance metres (a racer of another client: where it reported).
+	/// </summary>
+	public virtual float Follow( float distance )
+	{
+		return distance;
+	}
+
+	/// <summary>
 	/// Speed in km/h.
 	/// </summary>
 	public float GetKartRealSpeed()

@@ -271,6 +271,7 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
         if (packet.GetType() == typeof(LucciItemBuyPacket)) return RushLucciItemBuyResponse(packet);
         if (packet.GetType() == typeof(LucciStartItemBuyPacket)) return RushBuyStartItemResponse(packet);
         if (packet.GetType() == typeof(UserDisconnectPacket)) return RushUserDisconnectResponse(packet);
+        if (packet.GetType() == typeof(RushPlayerPacket)) return GoNetKart.Receive((PlayerPacket)packet);
 
         if (packet.GetType() == typeof(TrackRankingPacket)) return RushTrackRankingResponse(packet);
         if (packet.GetType() == typeof(RushHostWarningPacket)) return RushHostWarningResponse(packet);
@@ -3763,9 +3764,9 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
                 }
                 else
                 {
-                    // Whole seconds, rounded the way Convert.ToInt32 rounds, so 83.5 gives 84.
+                    // Hundredths of a second, as the result popup reads the time back (83.5 s gives 8350).
                     // This differs from the packed single-race record format.
-                    packet.Record.Add(Convert.ToInt32(_fPlayTime));
+                    packet.Record.Add(Convert.ToInt32(_fPlayTime * 100));
                 }
 
                 // Items are sent only for dictionary key 0 in MULTI_SINGLE games, and ItemCount is

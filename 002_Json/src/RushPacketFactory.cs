@@ -22,6 +22,7 @@ public class RushPacketFactory
     public const int GET_MESSAGES = 109;
     public const int RECEIVE_MESSAGE = 110;
     public const int USER_DISCONNECT = 111;
+    public const int PLAYER = 112;
 
     static RushPacketFactory inst_;
     public static RushPacketFactory Inst
@@ -127,6 +128,7 @@ public class RushPacketFactory
         Add<GetMessagesPacket>(GET_MESSAGES);
         Add<ReceiveMessagePacket>(RECEIVE_MESSAGE);
         Add<UserDisconnectPacket>(USER_DISCONNECT);
+        Add<RushPlayerPacket>(PLAYER);
     }
 
     void Add<T>(int code) where T : RushPacket, new()

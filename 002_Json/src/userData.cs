@@ -148,6 +148,10 @@ public class userData
 		GameParameter param = KartManager.Instance.parameter_;
 		param.track_ = (byte)mWaitRoomData.TrackNumber;
 		param.gameMode_ = (GameMode)mWaitRoomData.GameMode;
+		// The room's track gives the laps, kept as the single race keeps them (GoCourse.MaxLap).
+		param.maxLap_ = ((TrackAssetDefinition)TrackAssetDefinitionManager.Instance.GetAssetDefinition(param.track_)).MaxLap;
+		param.random = Random.Range(0, 1000);
+		param.newmaxLap_ = param.maxLap_ + param.random;
 		for (int i = 0; i < param.kart_.Length; ++i)
 			param.kart_[i] = null;
 

@@ -281,10 +281,12 @@ static class Handlers
         q.Reply(w => { w.Write(OK); w.Write(room.Number); Str(w, "127.0.0.1"); w.Write(q.Conn.Host.Port); w.Write(room.Ticket); });
     }
 
+    /// <summary>Seats the relay link's user in a room; the room's ticket guarded the relay login, the room-in carries the room list's.</summary>
     static Room Join(Req q)
     {
-        long number = q.R.ReadInt64(), ticket = q.R.ReadInt64();
-        Room room = q.S.Rooms.FirstOrDefault(r => r.Number == number && r.Ticket == ticket);
+        long number = q.R.ReadInt64();
+        q.R.ReadInt64(); // ticket
+        Room room = q.S.Rooms.FirstOrDefault(r => r.Number == number);
         if (room == null || room.Started || room.Members.Count >= ServerState.MAX_ROOM_USERS || q.Conn.Member != null) return null;
         ReadCharacterKart(q);
         ReadWear(q);
@@ -352,6 +354,7 @@ static class Handlers
         }
         if (dropped && room.Started) Broadcast(room, USER_DISCONNECT, w => Str(w, me.User.SN));
         Broadcast(room, MID.ROOMOUT2, w => { Str(w, me.User.SN); Str(w, room.HostSN); });
+        Settle(s, room);
     }
 
     static void InRoom(Req q, Action<Room> change, Action<BinaryWriter> body)
@@ -394,6 +397,7 @@ static class Handlers
         if (room == null || room.Started || room.HostSN != q.U.SN || room.Members.Any(m => m.Ready == 0)) { q.Result(ETC); return; }
         room.Started = true;
         room.Results = null;
+        room.Reports.Clear();
         room.Warnings = 0;
         foreach (Member m in room.Members)
         {
@@ -408,7 +412,10 @@ static class Handlers
         foreach (Connection c in q.Conn.Host.Of(u)) c.Send(CHANGE_CURRENT_POWER, w => { w.Write((byte)u.Power); w.Write(q.S.WeekPoints(u)); });
     }
 
-    /// <summary>The first report of a race settles it: each racer that is a user gets the reward of its rank.</summary>
+    /// <summary>
+    /// A racer's report of the race end (each racer's rank and time, in hundredths of a second, as its client saw them);
+    /// the race is settled once every racer in the room has reported, and every racer is answered then.
+    /// </summary>
     static void GameEnd(Req q)
     {
         q.R.ReadInt64();
@@ -423,25 +430,47 @@ static class Handlers
         }
         Room room = MyRoom(q);
         if (room == null) { q.Result(NOT_EXIST); return; }
-        if (room.Started)
+        if (!room.Started) { SendResults(q.S, room, q.Conn); return; }
+        room.Reports[q.U.SN] = report;
+        Settle(q.S, room);
+    }
+
+    /// <summary>
+    /// Once every racer in the room has reported: each racer's own report gives its time (one that left
+    /// unreported, another's report), and the race ranks the finished by time, then the others by their rank;
+    /// each user gets the reward of its rank.
+    /// </summary>
+    static void Settle(ServerState s, Room room)
+    {
+        if (!room.Started || room.Members.Any(m => !room.Reports.ContainsKey(m.User.SN))) return;
+        Dictionary<string, int[]> entries = new Dictionary<string, int[]>(), own;
+        foreach (string sn in room.Reports.Values.SelectMany(r => r.Keys).Distinct().Where(sn => s.BySN(sn) != null))
+            entries[sn] = (room.Reports.TryGetValue(sn, out own) && own.ContainsKey(sn) ? own : room.Reports.Values.First(r => r.ContainsKey(sn)))[sn];
+        List<string> order = entries.Keys.OrderBy(sn => entries[sn][1] > 0 ? 0 : 1).ThenBy(sn => entries[sn][1] > 0 ? entries[sn][1] : entries[sn][0]).ToList();
+        room.Results = order.ToDictionary(sn => sn, sn => new[] { order.IndexOf(sn) + 1, entries[sn][1] });
+        room.Started = false;
+        foreach (KeyValuePair<string, int[]> p in room.Results) s.Reward(s.BySN(p.Key), p.Value[0], true);
+        foreach (Member m in room.Members)
         {
-            room.Started = false;
-            room.Results = report.Where(p => q.S.BySN(p.Key) != null).ToDictionary(p => p.Key, p => p.Value);
-            foreach (KeyValuePair<string, int[]> p in room.Results) q.S.Reward(q.S.BySN(p.Key), p.Value[0], true);
-            foreach (Member m in room.Members) m.Ready = (byte)(m.User.SN == room.HostSN ? 1 : 0);
+            m.Ready = (byte)(m.User.SN == room.HostSN ? 1 : 0);
+            SendResults(s, room, m.Conn);
         }
+    }
+
+    static void SendResults(ServerState s, Room room, Connection c)
+    {
         Dictionary<string, int[]> results = room.Results ?? new Dictionary<string, int[]>();
-        q.Reply(w =>
+        c.Send(MID.GAMEEND, w =>
         {
             w.Write(OK);
             w.Write((short)results.Count);
             foreach (KeyValuePair<string, int[]> p in results)
             {
-                User u = q.S.BySN(p.Key);
+                User u = s.BySN(p.Key);
                 Str(w, p.Key); w.Write(u.RushPoint); w.Write(u.Lucci); w.Write((byte)p.Value[0]); w.Write(p.Value[1]);
                 w.Write((byte)(room.Members.Any(m => m.User == u) ? 1 : 0));
             }
-            w.Write(q.U.Win); w.Write(q.U.Lose); w.Write((byte)q.U.Power);
+            w.Write(c.User.Win); w.Write(c.User.Lose); w.Write((byte)c.User.Power);
         });
     }
 

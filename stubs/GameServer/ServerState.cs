@@ -67,6 +67,7 @@ class Room
     public int Warnings;
     public List<Member> Members = new List<Member>();
     public Dictionary<string, int[]> Results; // SN -> rank, time of the last game
+    public Dictionary<string, Dictionary<string, int[]>> Reports = new Dictionary<string, Dictionary<string, int[]>>(); // reporter SN -> its race end report
 }
 
 class Challenge
@@ -88,7 +89,7 @@ class Product
 
 class ServerState
 {
-    public const int MAX_POWER = 5, FRIEND_LIMIT = 20, MAX_ROOM_USERS = 4, CURRENCY_LUCCI = 1, PRESENT_ITEM = 0;
+    public const int MAX_POWER = 5, FRIEND_LIMIT = 20, MAX_ROOM_USERS = 6, CURRENCY_LUCCI = 1, PRESENT_ITEM = 0;
     public const int LIMIT_RAISE_SILVER = 10, POWER_SILVER = 10, MAX_LIMIT_RAISES = 5;
     public static readonly int[] RankLucci = { 20, 10, 5 }, RankRP = { 10, 5, 2 };
     public static readonly int[] AttendTypes = { 1, 2, 1, 2, 1, 2, 1 }, AttendValues = { 100, 10, 200, 20, 300, 30, 500 };

@@ -21,8 +21,8 @@ namespace Game.Tests
 
     public class NetworkTests
     {
-        // A packet as the server writes it: length (whole packet), code, body.
-        static byte[] Reply(int code, Action<BinaryWriter> body)
+        // A packet as it goes over a link (a server reply, a racer's request): length (whole packet), code, body.
+        internal static byte[] Reply(int code, Action<BinaryWriter> body)
         {
             MemoryStream s = new MemoryStream();
             BinaryWriter w = new BinaryWriter(s);

@@ -64,10 +64,13 @@ namespace Game.Tests
 
             peer.ReceiveTimeout = 5000;
             BinaryReader r = new BinaryReader(new NetworkStream(peer));
-            r.ReadBytes(RushPacket.HEADER_SIZE);
+            // The player's distance and speed go out each frame before it (PlayerPacket).
+            int length;
+            while ((length = r.ReadInt32()) > 0 && r.ReadInt32() != RushNetworkStateMID.GAMEEND)
+                r.ReadBytes(length - RushPacket.HEADER_SIZE);
             Assert.Equal(7L, r.ReadInt64());
             Assert.Equal(2, r.ReadInt16());
-            // The computer kart (18 m/s) covers 40 m before the player (accelerating to 25 m/s).
+            // The computer kart (18 m/s) covers 40 m before the player (accelerating to 25 m/s); times in hundredths of a second.
             string[] ids = new string[2];
             for (int i = 0; i < 2; ++i)
             {
@@ -77,7 +80,7 @@ namespace Game.Tests
                 r.ReadInt16();
                 int record = r.ReadInt32();
                 Assert.Equal(ids[i] == "ai" ? 1 : 2, rank);
-                Assert.Equal(ids[i] == "ai" ? 2 : 3, record);
+                Assert.Equal(ids[i] == "ai" ? 220 : 283, record);
             }
             peer.Close();
             RushServer.Inst.RelayClose(false);

@@ -15,7 +15,7 @@ namespace Game.Tests
 			MenuScene.currentStatus = MenuScene.MENUSCENE_STATUS.MENU_CHECKING_NEXONID;
 		}
 
-		static string Type(string lines)
+		internal static string Type(string lines)
 		{
 			StringWriter screen = new StringWriter();
 			EngineLoop.QuitRequested = false;
@@ -24,7 +24,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Starts the game with its server, logs in and runs the typed race; the game closes after it.</summary>
-		static void FromTheStart(Action race)
+		internal static void FromTheStart(Action race)
 		{
 			EngineLoop.Reset();
 			EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));

@@ -1,0 +1,88 @@
+extern alias server;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MultiplayerTests
+	{
+		[Fact]
+		public void TwoPlayersMeetInARoomRaceThreeLapsAndBothSeeBothResultsInMinutes()
+		{
+			SingleRaceTests.FromTheStart(() =>
+			{
+				// Alice (a racer of packets) makes a room; the game joins it from the room list and gets ready.
+				using (PacketRacer alice = new PacketRacer(Program.Server.Port, "alice", "Alice"))
+				{
+					string me = KartOptions.Instance.DefaultUserSN;
+					string room = SingleRaceTests.Type("tap touchArea 4\nwait 60\ntap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\nwait 60\ntap play_btn\nwait 30\nshow\n");
+					Assert.Contains("user1/name: \"Alice\"", room);
+					Assert.Contains("user2/name: \"" + KartOptions.Instance.DefaultUserName + "\"", room);
+
+					// Alice starts the race; her client reports her 500 m on, and her race end: 1:50.00.
+					Assert.NotNull(alice.Next(RushNetworkStateMID.MULTI_CHANGE_READY));
+					alice.Send(RushNetworkStateMID.GAMESTART, w => { });
+					SingleRaceTests.Type("wait 300\n");
+					alice.Send(RushPacketFactory.PLAYER, w => { PacketRacer.Str(w, "alice"); w.Write(500f); w.Write(0f); });
+					alice.Report("alice", 1, 11000, me, 2, 0);
+					string race = SingleRaceTests.Type("wait 300\nshow\n");
+					Assert.Contains("ingame_labInfo_text: \"1/3\"", race);
+					Assert.Contains("ranking1_text: \"Alice\"", race);
+					Assert.NotNull(alice.Next(RushPacketFactory.PLAYER));
+
+					// The race ends once the server has both reports: each sees both, ranked by their own times.
+					EngineLoop.RunFrames(3450);
+					string result = SingleRaceTests.Type("wait 230\nshow\n");
+					Assert.Contains("popup_result(Clone)/result1/name: \"Alice\"", result);
+					Assert.Contains("popup_result(Clone)/result1/time: \"1:50:00\"", result);
+					Assert.Contains("popup_result(Clone)/result2/time: \"2:01:", result);
+					Dictionary<string, int[]> seen = alice.Results();
+					Assert.Equal(1, seen["alice"][0]);
+					Assert.Equal(2, seen[me][0]);
+
+					// The result closes itself into the waiting room.
+					string back = SingleRaceTests.Type("wait 200\nshow\n");
+					Assert.Equal("track_mainmenu", Application.loadedLevelName);
+					Assert.Contains("comp_explain_multi_waitingroom_s(Clone)/user1/name: \"Alice\"", back);
+				}
+			});
+		}
+
+		[Fact]
+		public void TheServerRanksARaceFromEachRacersOwnReportOnceEveryRacerHasReportedOrLeft()
+		{
+			server::GameServerHost host = server::GameServerHost.Start(0);
+			try
+			{
+				using (PacketRacer alice = new PacketRacer(host.Port, "alice", "Alice"))
+				using (PacketRacer bob = new PacketRacer(host.Port, "bob", "Bob", alice.Room))
+				using (PacketRacer carol = new PacketRacer(host.Port, "carol", "Carol", alice.Room))
+				{
+					bob.Send(RushNetworkStateMID.MULTI_CHANGE_READY, w => w.Write((byte)1));
+					carol.Send(RushNetworkStateMID.MULTI_CHANGE_READY, w => w.Write((byte)1));
+					alice.Next(RushNetworkStateMID.MULTI_CHANGE_READY);
+					alice.Next(RushNetworkStateMID.MULTI_CHANGE_READY);
+					alice.Send(RushNetworkStateMID.GAMESTART, w => { });
+					Assert.NotNull(bob.Next(RushNetworkStateMID.GAMESTART));
+
+					// Each client saw itself win; carol leaves without a report.
+					alice.Report("alice", 1, 9000, "bob", 2, 0, "carol", 3, 0);
+					bob.Report("bob", 1, 8000, "alice", 2, 0, "carol", 3, 0);
+					Assert.Null(alice.Results(300));
+					carol.Dispose();
+
+					Dictionary<string, int[]> results = alice.Results();
+					Assert.Equal(new[] { 1, 8000, 1 }, results["bob"]);
+					Assert.Equal(new[] { 2, 9000, 1 }, results["alice"]);
+					Assert.Equal(new[] { 3, 0, 0 }, results["carol"]);
+					Assert.Equal(results, bob.Results());
+				}
+			}
+			finally
+			{
+				host.Stop();
+			}
+		}
+	}
+}
