@@ -64,6 +64,8 @@ public static class Program
 			menu.ui_server = (GameObject)Resources.Load("Prefabs/default/controller/ui_server");
 			menu.nickName = (GameObject)Resources.Load("Prefabs/default/controller/comp_ridername");
 			new GameObject("MENU").AddComponent<MENUScript>();
+			// The menu's cameras, one a layer of its screens; the speed champion's rank badge shakes the 3rd and 5th (RankNum).
+			for (int i = 0; i < 5; i++) new GameObject("Camera" + i).AddComponent<Camera>();
 		});
 		foreach (StageType s in new[] { StageType.GAME, StageType.GAME_WIFI })
 			EngineLoop.RegisterScene(Scenes[(int)s], () =>

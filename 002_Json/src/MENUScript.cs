@@ -17,7 +17,7 @@ public class MENUScript : MonoBehaviour
 
 	public enum SCROLL_VIEW_TYPE { SV_CHALLENGE_FRIEND = SUBMENU_CONTENTS_STR.CHALLENGE }
 
-	public enum MayMenu { NONE = SUBMENU_CONTENTS_STR.MAIN, MULTI_CAFE_RESULT = SUBMENU_CONTENTS_STR.SPEEDCHAMPION + 1 }
+	public enum MayMenu { NONE = SUBMENU_CONTENTS_STR.MAIN, MULTI_CAFE_RESULT = SUBMENU_CONTENTS_STR.SPEEDCHAMPION }
 
 	// Screen prefabs of each menu position, in SUBMENU_CONTENTS_STR order.
 	static readonly string[][] screens = {
@@ -268,10 +268,16 @@ public class MENUScript : MonoBehaviour
 		popupManager.Instance.ShowMessageBox(3, KartOptions.Instance.PresentQueue.Dequeue().ToString(), SysTextManager.Inst.GetText("MAIN_EVENT_POPUP"), "Present");
 	}
 
-	/// <summary>Opens the speed champion ranking and asks for it; the answer fills its rows (initPlayer).</summary>
+	/// <summary>Asks for the speed champion ranking; the answer opens its window (openSpeedChampionRanking).</summary>
 	public static void initSpeedChampionRanking()
 	{
 		Request((int)RUSH_CODE.GET_SPEED_CHAMPO_RANK, 0);
+	}
+
+	/// <summary>Opens the speed champion ranking, unless it is open, with the week's track and time left the answer gave.</summary>
+	public static void openSpeedChampionRanking()
+	{
+		if (KartOptions.Instance.speedChampionRank != null) return;
 		KartOptions.Instance.speedChampionRank = playPrefab("comp_speedchampion_ranking");
 		KartOptions.Instance.speedChampionRankScript = KartOptions.Instance.speedChampionRank.GetComponentInChildren<comp_speedchampion_ranking>();
 	}

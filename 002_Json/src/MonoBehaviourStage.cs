@@ -51,7 +51,7 @@ public class MonoBehaviourStage : MonoBehaviourEx
             case (int)RUSH_CODE.CHALLENGE_FRINDLIST:
                 MENUScript.listController((int)MENUScript.SCROLL_VIEW_TYPE.SV_CHALLENGE_FRIEND, userData.Instance.getFriendCount((int)enLIST.Friend) + RushPacketFactory.Inst.getChallengeRecommendFriendPacket.crfs.Count);
                 break;
-            case (int)RUSH_CODE.GET_SPEED_CHAMPO_RANK: ToMenu("initPlayer", null); break;
+            case (int)RUSH_CODE.GET_SPEED_CHAMPO_RANK: ToMenu("initPlayer", null); MENUScript.openSpeedChampionRanking(); break;
             case (int)RUSH_CODE.ATTEND: MENUScript.playPrefab("popup_stamp"); break;
             case (int)RUSH_CODE.VSCAMP: popupManager.Instance.ShowVSEventMessageBox(); break;
         }

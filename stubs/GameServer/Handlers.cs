@@ -36,6 +36,8 @@ static class Handlers
     const int CHAT = 0, CHALLENGE = 1, POWER = 2, NOTICE = 4;
     // The speed champion race's rivals, as many as the client's race and screen read.
     const int SPEED_RIVALS = 5;
+    // The speed champion rank the client reads as no rank (RankNum).
+    const int UNRANKED = 32767;
 
     static readonly HashSet<int> Open = new HashSet<int> { MID.LOGIN, MID.GAME_LOGIN, MID.RELAY_LOGIN, MID.GAME_RELOGIN, HEARTBEAT, RELAY_HEARTBEAT };
 
@@ -1031,14 +1033,20 @@ static class Handlers
         });
     }
 
-    /// <summary>The player's rank this week against the last one reported; a better rank earns its award tier.</summary>
+    /// <summary>
+    /// The posted race (track, mode and packed time) is kept as a record; the player's rank this week against the last one
+    /// reported (unranked: the client's "no rank"); a better rank earns its award tier.
+    /// </summary>
     static void SpeedResult(Req q)
     {
+        short track = q.R.ReadInt16();
+        byte mode = q.R.ReadByte();
+        q.S.SaveRecord(q.U, track, mode, q.R.ReadInt32());
         int rank = q.S.SpeedRanked(q.S.Users).IndexOf(q.U) + 1;
         if (rank == 0) { q.Reply(w => { w.Write(ETC); w.Write(-1); w.Write(-1); w.Write(0); w.Write(0); }); return; }
-        int old = q.U.LastSpeedWeek == q.S.WeekId ? q.U.LastSpeedRank : -1, coin = 0, rp = 0;
+        int old = q.U.LastSpeedWeek == q.S.WeekId ? q.U.LastSpeedRank : UNRANKED, coin = 0, rp = 0;
         int[] award = ServerState.SpeedAwards.FirstOrDefault(a => rank >= a[0] && rank <= a[1]);
-        if (award != null && (old == -1 || rank < old))
+        if (award != null && rank < old)
         {
             if (award[2] == 1) coin = award[3]; else rp = award[3];
             q.U.Lucci += coin;
