@@ -281,6 +281,21 @@ public class popup_result : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The speed champion award's Lucci and RP. The popup opens with the race end, before the
+	/// server answers the race (SEND_SPEED_CHAMPO_GAMERESULT); the stage hands the answer on here.
+	/// </summary>
+	public void ShowSpeedChampionAward()
+	{
+		foreach (SpriteText text in transform.parent.GetComponentsInChildren<SpriteText>(true))
+		{
+			if (text.name == "reward_lucciText")
+				text.Text = RushPacketFactory.Inst.getSpeedChampionGameResultPacket.coin.ToString();
+			else if (text.name == "reward_RPText")
+				text.Text = RushPacketFactory.Inst.getSpeedChampionGameResultPacket.rp.ToString();
+		}
+	}
+
 	public void Start()
 	{
 		Init();

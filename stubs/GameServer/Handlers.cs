@@ -175,7 +175,7 @@ static class Handlers
         q.Reply(w =>
         {
             w.Write(OK); Str(w, u.Name); w.Write(u.RushPoint); w.Write(u.Lucci); w.Write(u.Silver); w.Write(u.Win); w.Write(u.Lose);
-            w.Write(u.ClearedMission); w.Write((int)u.Character);
+            w.Write(u.ClearedMission); w.Write(u.Id); // MpCharId: the client compares it with ranking and chat user ids
             Items(w, u);
             Str(w, "127.0.0.1"); w.Write(q.Conn.Host.Port); w.Write(u.FriendLimit); w.Write((int)kind); w.Write(u.PhotoId);
             w.Write((byte)u.Power); w.Write(q.S.WeekPoints(u)); w.Write(u.BuyPowers); w.Write((byte)u.FriendLimitRaises);
@@ -198,7 +198,7 @@ static class Handlers
             w.Write(OK); w.Write(u.RushPoint); w.Write(u.Lucci); w.Write(u.Win); w.Write(u.Lose); w.Write(u.ClearedMission);
             Str(w, u.Name);
             Items(w, u);
-            w.Write((int)u.Character); w.Write(u.Silver); Str(w, "127.0.0.1"); w.Write(q.Conn.Host.Port);
+            w.Write(u.Id); w.Write(u.Silver); Str(w, "127.0.0.1"); w.Write(q.Conn.Host.Port);
         });
     }
 
@@ -856,7 +856,7 @@ static class Handlers
         q.Reply(w =>
         {
             w.Write(type); w.Write(ranked.IndexOf(q.U) + 1); w.Write((short)ranked.Count);
-            foreach (User u in ranked) { w.Write(u.Id); Str(w, u.Name); w.Write(points(u)); w.Write(0); }
+            foreach (User u in ranked) { w.Write(u.Id); Str(w, u.Name); w.Write(points(u)); w.Write(q.U.RankChange(type, u.Id, ranked.IndexOf(u) + 1)); }
         });
     }
 
@@ -1007,17 +1007,20 @@ static class Handlers
     {
         int rank = q.S.SpeedRanked(q.S.Users).IndexOf(q.U) + 1;
         if (rank == 0) { q.Reply(w => { w.Write(ETC); w.Write(-1); w.Write(-1); w.Write(0); w.Write(0); }); return; }
-        int old = q.U.LastSpeedWeek == q.S.WeekId ? q.U.LastSpeedRank : -1, coin = 0, rp = 0;
+        int old = q.U.LastSpeedWeek == q.S.WeekId ? q.U.LastSpeedRank : -1, coin = 0;
         int[] award = ServerState.SpeedAwards.FirstOrDefault(a => rank >= a[0] && rank <= a[1]);
+        Product product;
         if (award != null && (old == -1 || rank < old))
         {
-            if (award[2] == 1) coin = award[3]; else rp = award[3];
+            if (award[2] == ServerState.AWARD_LUCCI) coin = award[3];
+            else if (award[2] == ServerState.AWARD_DIAMOND) q.U.Silver += award[3];
+            else if (q.S.Products.TryGetValue(award[3], out product)) q.S.AddItem(q.U, product);
             q.U.Lucci += coin;
-            q.U.RushPoint += rp;
         }
         q.U.LastSpeedRank = rank;
         q.U.LastSpeedWeek = q.S.WeekId;
-        q.Reply(w => { w.Write(OK); w.Write(old); w.Write(rank); w.Write(coin); w.Write(rp); });
+        // No award tier pays RP.
+        q.Reply(w => { w.Write(OK); w.Write(old); w.Write(rank); w.Write(coin); w.Write(0); });
     }
 
     static void SpeedFriendRank(Req q)

@@ -42,6 +42,18 @@ class User
 
     public int FriendLimit { get { return ServerState.FRIEND_LIMIT + 5 * FriendLimitRaises; } }
 
+    // The rank of each user in the challenge ranking of each type as this user was last sent it.
+    Dictionary<(byte, int), int> shownRanks = new Dictionary<(byte, int), int>();
+
+    /// <summary>The places a user rose (positive) or fell since this user last saw that ranking; 0 the first time.</summary>
+    public int RankChange(byte type, int id, int rank)
+    {
+        int old;
+        int change = shownRanks.TryGetValue((type, id), out old) ? old - rank : 0;
+        shownRanks[(type, id)] = rank;
+        return change;
+    }
+
     /// <summary>Equipped item of an item type's slot (type % 10: 0 hand, 1 face, 2 head, 3 kart), 255 none.</summary>
     public int WearOf(int slot)
     {
@@ -92,7 +104,9 @@ class ServerState
     public const int LIMIT_RAISE_SILVER = 10, POWER_SILVER = 10, MAX_LIMIT_RAISES = 5;
     public static readonly int[] RankLucci = { 20, 10, 5 }, RankRP = { 10, 5, 2 };
     public static readonly int[] AttendTypes = { 1, 2, 1, 2, 1, 2, 1 }, AttendValues = { 100, 10, 200, 20, 300, 30, 500 };
-    public static readonly int[][] SpeedAwards = { new[] { 1, 1, 1, 500 }, new[] { 2, 3, 1, 300 }, new[] { 4, 10, 1, 100 }, new[] { 11, 50, 2, 50 } };
+    // Speed champion award tiers: first rank, last rank, type as the client reads it (1 product id, 2 Lucci, 3 diamonds), the product or amount.
+    public const int AWARD_PRODUCT = 1, AWARD_LUCCI = 2, AWARD_DIAMOND = 3;
+    public static readonly int[][] SpeedAwards = { new[] { 1, 1, AWARD_LUCCI, 500 }, new[] { 2, 3, AWARD_PRODUCT, 1 }, new[] { 4, 10, AWARD_DIAMOND, 30 }, new[] { 11, 50, AWARD_LUCCI, 100 } };
 
     public List<User> Users = new List<User>();
     public List<Room> Rooms = new List<Room>();
