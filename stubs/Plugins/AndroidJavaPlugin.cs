@@ -35,6 +35,15 @@ public static class AndroidJavaPlugin
 	/// <summary>Prepares the asset cache folder; the package bundles no assets to copy.</summary>
 	public static void firstcopyAssets(string cacheDir) { Directory.CreateDirectory(cacheDir); }
 
+	/// <summary>The device's social app signs in the social stand-in's local user: its access token goes to the game's
+	/// FBCallback (on NativeHelper, the object the native layer sends to) as FacebookLoginSuccess, else FacebookLoginFailure "false".</summary>
+	public static void FacebookLogin()
+	{
+		string token = SocialService.AccessToken();
+		if (token == null) NXMPCallback.Send("NativeHelper", "FacebookLoginFailure", "false");
+		else NXMPCallback.Send("NativeHelper", "FacebookLoginSuccess", token);
+	}
+
 	public static void login360() { NXMP.NXMPAccount.SignIn(); }
 	public static void LoginCenter() { NXMP.NXMPAccount.SignIn(); }
 
