@@ -53,8 +53,8 @@ public static class Program
 			new GameObject("InitScene").AddComponent<InitScene>();
 			new GameObject("backImg").AddComponent<AutoSprite>();
 			new GameObject("PushMe").AddComponent<SpriteText>();
-			// The persistent object the native layer sends its messages to, and the debug overlays (ping, version).
-			new GameObject("NativeHelper").AddComponent<NativeHelper>();
+			// The persistent object the native layer sends its messages to (the social login's answers too), and the debug overlays (ping, version).
+			new GameObject("NativeHelper").AddComponent<NativeHelper>().gameObject.AddComponent<FBCallback>();
 			AndroidJavaPlugin.ReportLocale();
 			GameObject latency = new GameObject("Latency"), version = new GameObject("UtilVersion");
 			latency.AddComponent<GUIText>();
@@ -135,6 +135,10 @@ public static class Program
 				if (Find<UITextField>(w[1]) is UITextField f) f.Text = w.Length > 2 ? w[2] : "";
 				else output.WriteLine("no text field " + w[1]);
 				break;
+			case "drag":
+				if (Find<UISlider>(w[1]) is UISlider slider) slider.Drag(float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture));
+				else output.WriteLine("no slider " + w[1]);
+				break;
 			case "hold":
 				string[] held = (w[1] + " " + w[2]).Split(' ');
 				AutoSpriteControlBase[] hold = held.Take(held.Length - 1).Select(n => Find<AutoSpriteControlBase>(n)).ToArray();
@@ -147,7 +151,7 @@ public static class Program
 			case "show": Show(output); break;
 			case "native": NXMPUnity.NXMPCallback.Send("NativeHelper", w[1], w.Length > 2 ? w[2] : ""); break;
 			case "quit": Application.Quit(); break;
-			default: output.WriteLine("commands: tap [NAME [N]], hold NAME [NAME...] N, type NAME TEXT, wait N, show, native METHOD [ARG], quit"); break;
+			default: output.WriteLine("commands: tap [NAME [N]], hold NAME [NAME...] N, drag NAME VALUE, type NAME TEXT, wait N, show, native METHOD [ARG], quit"); break;
 		}
 	}
 

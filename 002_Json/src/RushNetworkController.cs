@@ -619,9 +619,13 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
             GameObject myInfo = GameObject.Find("comp_mainmenu_myInfo(Clone)/_script");
             if(myInfo !=null && KartOptions.Instance.myPhotoString != null)
                 myInfo.GetComponent<comp_mainmenu_myInfo>().SetTexture();
+            // The friend list is a main menu screen (another menu, as the options, closes it); opened again it builds its rows.
+            if (GameObject.Find("comp_friendList(Clone)/_script") != null)
+            {
             if (KartOptions.Instance.FriendsInfo != null)
             GameObject.Find("comp_friendList(Clone)/_script").GetComponent<comp_friendList>().ShowMyFriend(comp_friendList.OPERA_TYPE.CREATE,0);
             GameObject.Find("comp_friendList(Clone)/_script").GetComponent<comp_friendList>().ShowMyFriendUpper();
+            }
 
             KartOptions.Instance.SaveRegistry();
 

@@ -1,6 +1,6 @@
 // Stand-in for the EZ GUI add-on's controls (buttons, radio buttons, toggles, slider, text field). Nothing renders;
 // Tap() (not EZ GUI API) does what a touch does: PRESS then TAP to the input delegates, calling methodToInvoke on whenToInvoke;
-// Press() and Release() (not EZ GUI API) split a touch that is held over frames.
+// Press() and Release() (not EZ GUI API) split a touch that is held over frames; UISlider.Drag (not EZ GUI API) drags its knob.
 // Controls carry a Collider, as EZ GUI adds one; a disabled one takes no touch.
 using System.Collections.Generic;
 using System.Reflection;
@@ -33,9 +33,12 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 	/// <summary>The held touch let go on the control (TAP, as EZ GUI reports a touch released where it went down).</summary>
 	public void Release() { if (Touchable) Touch(POINTER_INFO.INPUT_EVENT.TAP); }
 
-	bool Touchable { get { return controlIsEnabled && (collider == null || collider.enabled); } }
+	protected bool Touchable { get { return controlIsEnabled && (collider == null || collider.enabled); } }
 
-	void Touch(POINTER_INFO.INPUT_EVENT evt)
+	/// <summary>Tells the value-changed delegates that the control's value changed.</summary>
+	protected void ValueChanged() { if (changeDelegate != null) changeDelegate(this); }
+
+	protected void Touch(POINTER_INFO.INPUT_EVENT evt)
 	{
 		OnInput(evt);
 		POINTER_INFO ptr = new POINTER_INFO { evt = evt };
@@ -114,6 +117,17 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 public class UISlider : AutoSpriteControlBase
 {
 	public float Value;
+
+	/// <summary>A finger pressing the knob, dragging it to a value (0..1) and letting it go: PRESS, the value change, DRAG, RELEASE.</summary>
+	public void Drag(float to)
+	{
+		if (!Touchable) return;
+		Touch(POINTER_INFO.INPUT_EVENT.PRESS);
+		Value = Mathf.Clamp01(to);
+		ValueChanged();
+		Touch(POINTER_INFO.INPUT_EVENT.DRAG);
+		Touch(POINTER_INFO.INPUT_EVENT.RELEASE);
+	}
 }
 
 /// <summary>Text entry; its text is set by Text (the keyboard) and read by GetInputText.</summary>

@@ -1,0 +1,194 @@
+extern alias server;
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.SingleRaceTests;
+
+namespace Game.Tests
+{
+	// The rider name, the options' music, help, the week ranking, the awards and the social share, from the start.
+	public class ProfileScreensTests
+	{
+		const string Login = "wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\n";
+		const string NameAnn = "type text_ Ann\ntap btn_enter\nwait 30\ntap msgBox_Btn3\nwait 10\n";
+
+		[Fact]
+		public void ANewRiderSetsANameAndSeesItOnTheMainMenu()
+		{
+			FromTheStart(() =>
+			{
+				string screen = Type(NameAnn + "show\n");
+				Assert.Contains("mainmenu_myInfo_myId_text: \"Ann\"", screen);
+				Assert.DoesNotContain("comp_ridername(Clone)", screen);
+			});
+		}
+
+		[Fact]
+		public void TheRiderNamePromptRefusesAnEmptyALongAndAProhibitedName()
+		{
+			FromTheStart(() =>
+			{
+				Assert.Contains("riderObj/errorText: \"Nick name null\"", Type("tap btn_enter\nwait 2\nshow\n"));
+				Assert.Contains("riderObj/errorText: \"Nick name long\"", Type("type text_ Annabellelee\ntap btn_enter\nwait 2\nshow\n"));
+				Assert.Contains("riderObj/errorText: \"Nick name prohibit\"", Type("type text_ xadminx\ntap btn_enter\nwait 2\nshow\n"));
+			});
+		}
+
+		[Fact]
+		public void TheMusicSliderDraggedInTheOptionsOpenedOverTheServerPickerIsSaved()
+		{
+			StartTests.NewStart();
+			try
+			{
+				Program.Setup(new string[0]);
+				// The options opened before the login close the main menu's friend list that the login's answer fills.
+				Type("wait 60\ntap\nwait 60\ntap settingBtn\nwait 5\ntap ChangeBtn\nwait 200\ndrag slider 0.8\n");
+				Assert.True(iOSUtil.bIsLogin);
+				Assert.Equal(1f, GameObject.Find("comp_explain_option(Clone)/slider").GetComponent<UISlider>().Value);
+				Assert.Equal(0, PlayerPrefs.GetInt("Bgm"));
+			}
+			finally
+			{
+				RushServer.Inst.AllClose();
+				RushServerInfo.serverInfo.ResetSession();
+				Program.Server.Stop();
+				StartTests.ClearSettings();
+			}
+		}
+
+		[Fact]
+		public void HelpShowsTheGameModesControlsAndItems()
+		{
+			FromTheStart(() =>
+			{
+				string modes = Type("tap touchArea 11\nwait 10\nshow\n");
+				Assert.Contains("list_help_sub2(Clone)/helpText: \"Speed championship\"", modes);
+				Assert.Contains("list_help_control_text(Clone)/helpText: \"Controls\"", Type("tap help_btn2\nwait 2\nshow\n"));
+				// The item tab leaves out its ninth row.
+				string items = Type("tap help_btn3\nwait 2\nshow\n");
+				Assert.Contains("list_help_sub1(Clone)/helpText: \"Rocket\"", items);
+				Assert.DoesNotContain("\"Shield\"", items);
+				Assert.DoesNotContain("MissingText", modes + items);
+			});
+		}
+
+		/// <summary>The start with its data in that folder against the game server already running on that port.</summary>
+		static string Session(string data, int port, string lines, Action more = null)
+		{
+			StartTests.NewStart();
+			EngineLoop.DataPath = data;
+			PlayerPrefs.FilePath = Path.Combine(data, "prefs.json");
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
+			try
+			{
+				Program.Setup(new string[0]);
+				string screen = Type(Login + lines);
+				if (more != null) more();
+				return screen;
+			}
+			finally
+			{
+				RushServer.Inst.AllClose();
+				RushServerInfo.serverInfo.ResetSession();
+				StartTests.ClearSettings();
+				NewProcess();
+			}
+		}
+
+		[Fact]
+		public void TheWeekRankingListsThePlayerAfterARace()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "week-" + Guid.NewGuid().ToString("N"));
+			server::GameServerHost host = server::GameServerHost.Start(0);
+			try
+			{
+				Session(data, host.Port, NameAnn + "tap touchArea 3\nwait 30\ntap btn\nwait 60\n", () =>
+				{
+					EngineLoop.RunFrames(4500);
+					Type("tap popup_result_backBtn\nwait 100\n");
+				});
+
+				string menu = Session(data, host.Port, "show\n");
+				Assert.Contains("m_weeklist/Mover/list_rank_list(Clone)/name: \"Ann\"", menu);
+				// The player's own row has no chat button: its user id is the login's MpCharId.
+				Assert.DoesNotContain("list_rank_list(Clone)/MesBtn", menu);
+			}
+			finally
+			{
+				host.Stop();
+			}
+		}
+
+		[Fact]
+		public void TheAwardListShowsEveryTierAndTheSpeedChampionResultItsLucci()
+		{
+			FromTheStart(() =>
+			{
+				string awards = Type(NameAnn + "tap checkaward\nwait 30\nshow\n");
+				Assert.Contains("list_award(Clone)/amount: \"500\"", awards);
+				Assert.Contains("list_award(Clone)/amount: \"Award info permanent\"", awards);
+				Assert.Contains("list_award(Clone)/title: \"Award info: 11 / 50\"", awards);
+
+				Type("tap comp_award(Clone)/closeBtn\ntap startCompete\nwait 30\ntap startBtn\nwait 60\n");
+				EngineLoop.RunFrames(4600);
+				Assert.Contains("popup_result(Clone)/reward_lucciText: \"0\"", Type("show\n"));
+				// The server's answer comes after the result popup opened: the stage hands it on.
+				SpeedChampionGameResultPacket answer = RushPacketFactory.Inst.getSpeedChampionGameResultPacket;
+				answer.result = 0;
+				answer.coin = 500;
+				RushNetworkManager.Inst.ProcessPacket(answer, "game");
+				Assert.Contains("popup_result(Clone)/reward_lucciText: \"500\"", Type("wait 1\nshow\n"));
+			});
+		}
+
+		[Fact]
+		public void SharingARaceResultLogsInThroughTheNativeSideAndPostsIt()
+		{
+			FromTheStart(() =>
+			{
+				Type("tap touchArea 3\nwait 30\ntap btn\nwait 60\n");
+				EngineLoop.RunFrames(4500);
+				Type("tap result_facebook\nwait 30\n");
+				Assert.True(Facebook.Inst.LoggedIn);
+				Assert.Equal("Local Rider", Facebook.Inst.UserName);
+				Assert.Equal(FbEvent.FB_PUBLISH_SUCCESS, Facebook.Inst.State);
+			});
+		}
+
+		[Fact]
+		public void ARecordPostedToTheRankingServerChangesTheFriendsRanking()
+		{
+			string root = Request.SocialRoot, copy = Path.Combine(Path.GetTempPath(), "social-" + Guid.NewGuid().ToString("N"));
+			foreach (string f in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
+			{
+				string to = Path.Combine(copy, Path.GetRelativePath(root, f));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(f, to);
+			}
+			Request.SocialRoot = copy;
+			try
+			{
+				EngineLoop.Reset();
+				Exception failure = null;
+				Action<System.Collections.IEnumerator> run = r => { TelvimexCoroutine co = new TelvimexCoroutine(r, null, ex => failure = ex); while (co.MoveNext()) { } };
+				run(MockFacebook.Inst.FacebookLogin());
+				run(new RecordPoster(0, 60.5f).Run(null));
+				FacebookRankingUpdater ranking = new FacebookRankingUpdater(MockFacebook.Inst, 0, RankingType.THIS_MONTH);
+				run(ranking.Run(null));
+				Assert.Null(failure);
+				Assert.Equal("Local Rider", ranking.Ranking.entries_[0].name_);
+				Assert.Equal(60.5f, ranking.Ranking.entries_[0].time_);
+
+				// A record without the ranking server's token is refused.
+				TelvimexAuth.AuthToken = "other";
+				run(new RecordPoster(0, 50f).Run(null));
+				Assert.IsType<ServerException>(failure);
+			}
+			finally
+			{
+				Request.SocialRoot = root;
+			}
+		}
+	}
+}
