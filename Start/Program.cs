@@ -53,8 +53,8 @@ public static class Program
 			new GameObject("InitScene").AddComponent<InitScene>();
 			new GameObject("backImg").AddComponent<AutoSprite>();
 			new GameObject("PushMe").AddComponent<SpriteText>();
-			// The persistent object the native layer sends its messages to, and the debug overlays (ping, version).
-			new GameObject("NativeHelper").AddComponent<NativeHelper>();
+			// The persistent object the native layer sends its messages to (the social login's answers too), and the debug overlays (ping, version).
+			new GameObject("NativeHelper").AddComponent<NativeHelper>().gameObject.AddComponent<FBCallback>();
 			AndroidJavaPlugin.ReportLocale();
 			GameObject latency = new GameObject("Latency"), version = new GameObject("UtilVersion");
 			latency.AddComponent<GUIText>();
@@ -85,12 +85,12 @@ public static class Program
 				GameObject cam = new GameObject("Main Camera");
 				cam.AddComponent<Camera>();
 				cam.AddComponent<CameraManager>();
-				// The race result popup waits hidden under GUIResult, which the race's SHOW_RESULT shows; a mission's
-				// opens once the server has answered its end (GameStage).
+				// The race result popup waits hidden under GUIResult, which the race's SHOW_RESULT shows; one that shows
+				// the server's answer to the race (a mission's, a speed champion's) opens once that answer is in (GameStage).
 				GameObject result = new GameObject("GUIResult");
 				result.AddComponent<GUIResult>();
 				bool mission = KartManager.Instance.parameter_.gameType_ == GameType.MISSION;
-				if (!mission)
+				if (!GameStage.ResultAnswers.ContainsKey(KartManager.Instance.parameter_.gameType_))
 				{
 					GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/popup_result"));
 					popup.transform.parent = result.transform;
@@ -143,6 +143,10 @@ public static class Program
 				if (Find<UITextField>(w[1]) is UITextField f) f.Text = w.Length > 2 ? w[2] : "";
 				else output.WriteLine("no text field " + w[1]);
 				break;
+			case "drag":
+				if (Find<UISlider>(w[1]) is UISlider slider) slider.Drag(float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture));
+				else output.WriteLine("no slider " + w[1]);
+				break;
 			case "hold":
 				string[] held = (w[1] + " " + w[2]).Split(' ');
 				AutoSpriteControlBase[] hold = held.Take(held.Length - 1).Select(n => Find<AutoSpriteControlBase>(n)).ToArray();
@@ -155,7 +159,7 @@ public static class Program
 			case "show": Show(output); break;
 			case "native": NXMPUnity.NXMPCallback.Send("NativeHelper", w[1], w.Length > 2 ? w[2] : ""); break;
 			case "quit": Application.Quit(); break;
-			default: output.WriteLine("commands: tap [NAME [N]], hold NAME [NAME...] N, type NAME TEXT, wait N, show, native METHOD [ARG], quit"); break;
+			default: output.WriteLine("commands: tap [NAME [N]], hold NAME [NAME...] N, drag NAME VALUE, type NAME TEXT, wait N, show, native METHOD [ARG], quit"); break;
 		}
 	}
 

@@ -1,16 +1,24 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// The race scene's stage. Under the game stage id (2) it takes the race panels' commands: PAUSE
 /// stops game time, RESUME starts it again and RESTART races the track again. As the scene's stage
 /// (512) it answers a stage change, the server's answer to a multiplayer race end (GAME_END)
-/// shows the result, a result popup that shows a server's answer opens once that answer is in (a
-/// mission's on SINGLE_COMPENSATION, as the popup reads the reward as it starts), and server errors
-/// show their message box.
+/// shows the result, a result popup that shows a server's answer opens once that answer is in
+/// (ResultAnswers: a mission's on SINGLE_COMPENSATION, a speed champion's on its game result, as
+/// the popups read the rewards as they start), and server errors show their message box.
 /// </summary>
 public class GameStage : MonoBehaviourStage
 {
 	public const int GAME_STAGE_ID = 2;
+
+	/// <summary>The game types whose result popup shows the server's answer to the race, with that answer's code.</summary>
+	public static readonly Dictionary<GameType, int> ResultAnswers = new Dictionary<GameType, int>
+	{
+		{ GameType.MISSION, (int)RUSH_CODE.SINGLE_COMPENSATION },
+		{ GameType.SPEED_CHAMPION, (int)RUSH_CODE.SEND_SPEED_CHAMPO_GAMERESULT },
+	};
 
 	void Awake()
 	{
@@ -39,11 +47,12 @@ public class GameStage : MonoBehaviourStage
 		else if( msg.type_ == MonoBehaviourMessageType.RUSHSERVER_MESSAGE )
 		{
 			// Errors (code 0, -1) show their message box as in the menu; the menu's screens are not here.
-			int code = ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_;
+			int code = ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_, answer;
+			GameType type = KartManager.Instance.parameter_.gameType_;
 			if( code == (int)RUSH_CODE.GAME_END )
 				GoCourse.ShowResult();
-			else if( code == (int)RUSH_CODE.SINGLE_COMPENSATION && KartManager.Instance.parameter_.gameType_ == GameType.MISSION )
-				MENUScript.playPrefab( Statistics.Instance.IsMissionSuccessful() ? "popupPanelMissionResult" : "popupPanelMissionResult_fail" );
+			else if( ResultAnswers.TryGetValue( type, out answer ) && code == answer )
+				MENUScript.playPrefab( type != GameType.MISSION ? "popup_result" : Statistics.Instance.IsMissionSuccessful() ? "popupPanelMissionResult" : "popupPanelMissionResult_fail" );
 			else if( code <= 0 )
 				base.ReceiveMessage( senderId, msg );
 		}

@@ -103,7 +103,7 @@ namespace Game.Tests
 
 				EngineLoop.RunFrames(4500);
 				string result = Type("show\n");
-				Assert.Contains("GUIResult/popup_result(Clone)/result2/name: \"" + rival + "\"", result);
+				Assert.Contains("popup_result(Clone)/result2/name: \"" + rival + "\"", result);
 			});
 		}
 
