@@ -32,6 +32,8 @@ static class Handlers
         NOT_FRIEND = 1058, GIFT_NOT_FRIEND = 1059, GIFTED_TODAY = 1060, POWER_FULL = 1061, NO_POWER = 1062, LIMIT_MAX = 1065;
     // Equipment slots by item type % 10, as the item definitions' Wear values give them.
     const int HAND = 0, HEAD = 1, FACE = 2, KART = 3;
+    // The product asset of a Lucci pack, whose count is the Lucci it adds.
+    const string LUCCI_PACK = "lucci";
     // Message types the message list shows: chat, challenge (group id in Par), power gift, notice.
     const int CHAT = 0, CHALLENGE = 1, POWER = 2, NOTICE = 4;
     // The speed champion race's rivals, as many as the client's race and screen read.
@@ -546,7 +548,7 @@ static class Handlers
         q.Reply(w => { w.Write(OK); w.Write(id); w.Write(item.Remain); });
     }
 
-    /// <summary>The result of paying for products: in Lucci for Lucci products, in Silver for the others.</summary>
+    /// <summary>The result of paying for products: in Lucci for Lucci products, in Silver for the others; a Lucci pack adds its Lucci.</summary>
     static int Pay(Req q, List<int> productIds, List<Item> bought)
     {
         List<Product> products = new List<Product>();
@@ -561,7 +563,11 @@ static class Handlers
         if (lucci > q.U.Lucci || silver > q.U.Silver) return NO_BALANCE;
         q.U.Lucci -= lucci;
         q.U.Silver -= silver;
-        foreach (Product p in products) bought.Add(q.S.AddItem(q.U, p));
+        foreach (Product p in products)
+        {
+            if (p.Asset == LUCCI_PACK) q.U.Lucci += p.Cnt;
+            else bought.Add(q.S.AddItem(q.U, p));
+        }
         return OK;
     }
 
@@ -585,15 +591,15 @@ static class Handlers
         q.Reply(w => { w.Write(result); w.Write(q.U.Lucci); w.Write(q.U.Silver); });
     }
 
-    /// <summary>Code 70 is both the kart/character change (no body) and the item purchase with a token.</summary>
+    /// <summary>Code 70 is both the kart/character change (character and kart, two shorts) and the item purchase with a token.</summary>
     static void KartCharacterOrItemBuy(Req q)
     {
-        if (q.BodyLength == 0) { q.Reply(null); return; }
+        if (q.BodyLength == 4) { ReadCharacterKart(q); q.Reply(null); return; }
         int id = q.R.ReadInt32();
         List<Item> bought = new List<Item>();
         int result = Pay(q, new List<int> { id }, bought);
         if (result != OK) { q.Result(result); return; }
-        q.Reply(w => { w.Write(OK); w.Write(q.U.Silver); w.Write(bought[0].PurchasedId); w.Write(q.U.Lucci); });
+        q.Reply(w => { w.Write(OK); w.Write(q.U.Silver); w.Write(bought.Count > 0 ? bought[0].PurchasedId : 0); w.Write(q.U.Lucci); });
     }
 
     static void Treasure(Req q)

@@ -42,7 +42,7 @@ class User
 
     public int FriendLimit { get { return ServerState.FRIEND_LIMIT + 5 * FriendLimitRaises; } }
 
-    /// <summary>Equipped item of an item type's slot (type % 10: 0 hand, 1 face, 2 head, 3 kart), 255 none.</summary>
+    /// <summary>Equipped item of an item type's slot (type % 10: 0 hand, 1 head, 2 face, 3 kart), 255 none.</summary>
     public int WearOf(int slot)
     {
         foreach (short[] w in Wear) if (w[0] % 10 == slot) return w[1];
@@ -84,6 +84,7 @@ class Product
 {
     public int ProductId, AssetId, AssetType, Cnt, Period, Price, Currency;
     public byte UseType;
+    public string Asset;
 }
 
 class ServerState
@@ -112,7 +113,7 @@ class ServerState
         {
             Product product = new Product
             {
-                ProductId = Int(p, "Productid"), AssetId = Int(p, "Id"), AssetType = Int(p, "Type"), UseType = (byte)Int(p, "Itemtype"),
+                ProductId = Int(p, "Productid"), AssetId = Int(p, "Id"), AssetType = Int(p, "Type"), UseType = (byte)Int(p, "Itemtype"), Asset = (string)p.Element("Asset"),
                 Cnt = Int(p, "Cnt"), Period = Int(p, "Period"), Price = Int(p, "Price"), Currency = Int(p, "Currency"),
             };
             Products[product.ProductId] = product;
