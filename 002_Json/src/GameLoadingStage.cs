@@ -396,8 +396,8 @@ public class GameLoadingStage : MonoBehaviour
 		}
 		// The kart viewer is hidden only if it already exists, so no new viewer is created for
 		// this screen.
-		if (GUIKartViewer.IsInstantiated()) {
-			GUIKartViewer.Instance.Hide();
+		if (TmpKartViewer.IsInstantiated()) {
+			TmpKartViewer.Instance.Hide();
 		}
 		
 		StageController.Instance.StartFade(new Color(0,0,0,0), 0f);

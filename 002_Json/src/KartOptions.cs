@@ -236,10 +236,14 @@ public class KartOptions
 
 	/// <summary>
 	/// Keeps the equipment on what the garage holds: a kart or character that is not owned goes
-	/// back to the first owned one, and a worn item that is not owned is taken off.
+	/// back to the first owned one, and a worn item that is not owned is taken off. Until the
+	/// login has brought the server's item list, the garage holds only the defaults, and the
+	/// equipment is kept as saved.
 	/// </summary>
 	public void CheckItem()
 	{
+		if (!iOSUtil.bIsLogin)
+			return;
 		Dictionary<AssetType, Dictionary<int, RushItemInfo>> items = GarageManager.Instance.myItems;
 		if (items.ContainsKey(AssetType.KART) && items[AssetType.KART].Count > 0 && !items[AssetType.KART].ContainsKey(Kart))
 			Kart = items[AssetType.KART].Values.First().assetId_;

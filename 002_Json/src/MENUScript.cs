@@ -144,6 +144,8 @@ public class MENUScript : MonoBehaviour
 		if (pos < 0 || pos >= screens.Length) return;
 		foreach (string s in screens[pos]) playPrefab(s);
 		listController(pos, DefaultCount(pos));
+		// A new list is no change of the selected entry: the closed screens' entries get no RefreshList.
+		instance_.lastListIndex = getListIndex();
 	}
 
 	static int DefaultCount(int pos)
@@ -283,15 +285,16 @@ public class MENUScript : MonoBehaviour
 		KartOptions.Instance.speedChampionRankScript = null;
 	}
 
-	/// <summary>type 0 sets the character, 1 the kart, and the viewer shows the new loadout.</summary>
+	/// <summary>type 0 sets the character, 1 the kart; the server is told, and the viewer shows the new loadout.</summary>
 	public static void ChangeKartCharacter(int type, int assetId)
 	{
 		if (type == 0) KartOptions.Instance.Character = assetId;
 		else KartOptions.Instance.Kart = assetId;
+		Request((int)RUSH_CODE.CHANGE_KART_CHARACTER, type);
 		RefreshViewer();
 	}
 
-	/// <summary>Puts the item on (or takes it off) the slot its Wear value names: 0 hand, 1 head, 2 kart, 3 face.</summary>
+	/// <summary>Puts the item on (or takes it off) the slot its Wear value names: 0 hand, 1 head, 2 face, 3 kart.</summary>
 	public static void WearItem(int parentType, int assetId, bool wear)
 	{
 		int slot = int.Parse(ItemAssetDefinitionManager.Instance.GetXmlDataById("Wear", assetId));
@@ -301,16 +304,18 @@ public class MENUScript : MonoBehaviour
 		{
 			case 0: if (wear || o.ItemHand == assetId) o.ItemHand = value; break;
 			case 1: if (wear || o.ItemHead == assetId) o.ItemHead = value; break;
-			case 2: if (wear || o.ItemKart == assetId) o.ItemKart = value; break;
-			case 3: if (wear || o.ItemFace == assetId) o.ItemFace = value; break;
+			case 2: if (wear || o.ItemFace == assetId) o.ItemFace = value; break;
+			case 3: if (wear || o.ItemKart == assetId) o.ItemKart = value; break;
 		}
 		RefreshViewer();
 	}
 
+	/// <summary>Saves the loadout where a race reloads it (KartOptions.ReloadEquipment) and shows it in the viewer.</summary>
 	static void RefreshViewer()
 	{
 		KartOptions o = KartOptions.Instance;
-		GUIKartViewer.Instance.ChangeKartCharacter((byte)o.Kart, (byte)o.Character, (byte)o.ItemHand, (byte)o.ItemHead, (byte)o.ItemFace, (byte)o.ItemKart);
+		o.SaveRegistry();
+		TmpKartViewer.Instance.ChangeKartCharacter((byte)o.Kart, (byte)o.Character, (byte)o.ItemHand, (byte)o.ItemHead, (byte)o.ItemFace, (byte)o.ItemKart);
 	}
 
 	/// <summary>
@@ -321,7 +326,7 @@ public class MENUScript : MonoBehaviour
 	{
 		KartOptions o = KartOptions.Instance;
 		int character = o.Character, kart = o.Kart;
-		int[] items = { o.ItemHand, o.ItemHead, o.ItemKart, o.ItemFace };
+		int[] items = { o.ItemHand, o.ItemHead, o.ItemFace, o.ItemKart };
 		if (assetType == (int)AssetType.CHARACTER) character = assetId;
 		else if (assetType == (int)AssetType.KART) kart = assetId;
 		else if (assetType == (int)AssetType.ITEM) items[int.Parse(ItemAssetDefinitionManager.Instance.GetXmlDataById("Wear", assetId))] = assetId;

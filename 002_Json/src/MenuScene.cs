@@ -256,10 +256,10 @@ public class MenuScene : MonoBehaviourStage
     {
         KartOptions.Instance.CheckItem();
 
-        GUIKartViewer.Instance.ChangeKartCharacter((byte)KartOptions.Instance.Kart, (byte)KartOptions.Instance.Character,
+        TmpKartViewer.Instance.ChangeKartCharacter((byte)KartOptions.Instance.Kart, (byte)KartOptions.Instance.Character,
         (byte)KartOptions.Instance.ItemHand, (byte)KartOptions.Instance.ItemHead, (byte)KartOptions.Instance.ItemFace, (byte)KartOptions.Instance.ItemKart);
 
-        GUIKartViewer.Instance.Show();
+        TmpKartViewer.Instance.Show();
     }
     
     private static void _Login360()
@@ -548,12 +548,12 @@ public class MenuScene : MonoBehaviourStage
 
     public void RefreshKartCharacterPos( Vector3 v3 )
     {
-        GUIKartViewer.Instance.ChngePos( v3 );
+        TmpKartViewer.Instance.ChngePos( v3 );
     }
 
     public void ResetKartCharacterPos()
     {
-        GUIKartViewer.Instance.ResetPos();
+        TmpKartViewer.Instance.ResetPos();
     }
 
 	public void ShowNotice ()

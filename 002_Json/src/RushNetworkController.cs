@@ -404,6 +404,7 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
             case (int)RUSH_CODE.FRIEND_LIST: RushFriendListRequest(); break;
 
             case (int)RUSH_CODE.PURCHASE_TENCENT_ITEM: RushTencentItemBuyRequest(); break;
+            case (int)RUSH_CODE.CHANGE_KART_CHARACTER: RushChangeKartCharaterRequest((byte)param.lparam_); break;
 
             case (int)RUSH_CODE.PHOTO_SAVE: RushPhotoSaveRequest(); break;
            
@@ -2610,7 +2611,7 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
                     break;
             }
 
-            GUIKartViewer.Instance.ChangeKartCharacter
+            TmpKartViewer.Instance.ChangeKartCharacter
             (
                 (byte)KartOptions.Instance.Kart,
                 (byte)KartOptions.Instance.Character,

@@ -33,9 +33,15 @@ public static class TelvimexUtil
 		return Generate(KartAssetDefinitionManager.Instance.GetXmlDataById("Asset", kartId));
 	}
 
+	/// <summary>
+	/// The character, with the animation the viewer plays and stops (an empty one when its prefab has none).
+	/// </summary>
 	public static GameObject GenerateCharacter(int characterId)
 	{
-		return Generate(CharacterAssetDefinitionManager.Instance.GetXmlDataById("Asset", characterId));
+		GameObject character = Generate(CharacterAssetDefinitionManager.Instance.GetXmlDataById("Asset", characterId));
+		if (character.animation == null)
+			character.AddComponent<Animation>();
+		return character;
 	}
 
 	public static GameObject GenerateItem(int itemId)

@@ -220,7 +220,7 @@ public class TmpKartViewer : MonoBehaviour
         }
 
     // キャラ、カートのデータを変更
-    public void ChangeKartCharacter(byte kart, byte character, byte itemHand, byte itemHead, byte itemFace, byte itemKart, int kartColor, int characterColor, int kartPlate, int kartNumber)
+    public void ChangeKartCharacter(byte kart, byte character, byte itemHand, byte itemHead, byte itemFace, byte itemKart, int kartColor = 0, int characterColor = 0, int kartPlate = 1, int kartNumber = 0)
         {
             if (TmpKartViewer.instance_ == null)
                 return;
@@ -256,6 +256,18 @@ public class TmpKartViewer : MonoBehaviour
             // finished.
             request_ = e;
         }
+
+    // Moves the viewer to a screen's place, and back.
+    public void ChngePos(Vector3 pos)
+    {
+        offset_ = pos;
+        transform.localPosition = offset_;
+    }
+
+    public void ResetPos()
+    {
+        ChngePos(Vector3.zero);
+    }
 
     private void LateUpdate()
     {

@@ -89,7 +89,7 @@ public class challengelist : MonoBehaviour
     private void close()
     {
 
-        GUIKartViewer.Instance.Show();
+        TmpKartViewer.Instance.Show();
         Destroy(transform.parent.gameObject);
 
     }
@@ -210,7 +210,7 @@ public class challengelist : MonoBehaviour
 		        
 		        changeToAcceptChallenge();
                 
-		        GUIKartViewer.Instance.Show();
+		        TmpKartViewer.Instance.Show();
 		        
 	        }else
 	        {

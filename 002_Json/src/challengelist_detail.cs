@@ -284,7 +284,7 @@ public class challengelist_detail : MonoBehaviour
             Destroy(go);
         }
 
-        GUIKartViewer.Instance.Show();
+        TmpKartViewer.Instance.Show();
         Destroy(transform.parent.gameObject);
     }
     /// <summary>

@@ -232,7 +232,7 @@ public class comp_menuChallenge : MonoBehaviour
     void click_btn_list()
     {
         Instantiate(Resources.Load("Prefabs/default/list/challengelist"));
-        GUIKartViewer.Instance.Hide();
+        TmpKartViewer.Instance.Hide();
     }
       
     /// <summary>

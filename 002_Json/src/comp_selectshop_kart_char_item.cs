@@ -49,7 +49,7 @@ public class comp_selectshop_kart_char_item : MonoBehaviour {
 	void selectType1(){
 		// The viewer is reset to the player's equipped setup before switching, so a preview from
 		// the previous tab is dropped; each value is cut to a byte.
-		GUIKartViewer.Instance.ChangeKartCharacter((byte)KartOptions.Instance.Kart, (byte)KartOptions.Instance.Character, (byte)KartOptions.Instance.ItemHand, (byte)KartOptions.Instance.ItemHead, (byte)KartOptions.Instance.ItemFace, (byte)KartOptions.Instance.ItemKart);
+		TmpKartViewer.Instance.ChangeKartCharacter((byte)KartOptions.Instance.Kart, (byte)KartOptions.Instance.Character, (byte)KartOptions.Instance.ItemHand, (byte)KartOptions.Instance.ItemHead, (byte)KartOptions.Instance.ItemFace, (byte)KartOptions.Instance.ItemKart);
 		MENUScript.SetCurrentMenu(12);
 		GameObject[] shopArr = GameObject.FindGameObjectsWithTag("Shop");
 		foreach (GameObject shopObj in shopArr){
@@ -59,7 +59,7 @@ public class comp_selectshop_kart_char_item : MonoBehaviour {
 		}
 	}
 	void selectType2(){
-		GUIKartViewer.Instance.ChangeKartCharacter((byte)KartOptions.Instance.Kart, (byte)KartOptions.Instance.Character, (byte)KartOptions.Instance.ItemHand, (byte)KartOptions.Instance.ItemHead, (byte)KartOptions.Instance.ItemFace, (byte)KartOptions.Instance.ItemKart);
+		TmpKartViewer.Instance.ChangeKartCharacter((byte)KartOptions.Instance.Kart, (byte)KartOptions.Instance.Character, (byte)KartOptions.Instance.ItemHand, (byte)KartOptions.Instance.ItemHead, (byte)KartOptions.Instance.ItemFace, (byte)KartOptions.Instance.ItemKart);
 		MENUScript.SetCurrentMenu(11);
 		GameObject[] shopArr = GameObject.FindGameObjectsWithTag("Shop");
 		foreach (GameObject shopObj in shopArr){
@@ -67,7 +67,7 @@ public class comp_selectshop_kart_char_item : MonoBehaviour {
 		}
 	}
 	void selectType3(){
-		GUIKartViewer.Instance.ChangeKartCharacter((byte)KartOptions.Instance.Kart, (byte)KartOptions.Instance.Character, (byte)KartOptions.Instance.ItemHand, (byte)KartOptions.Instance.ItemHead, (byte)KartOptions.Instance.ItemFace, (byte)KartOptions.Instance.ItemKart);
+		TmpKartViewer.Instance.ChangeKartCharacter((byte)KartOptions.Instance.Kart, (byte)KartOptions.Instance.Character, (byte)KartOptions.Instance.ItemHand, (byte)KartOptions.Instance.ItemHead, (byte)KartOptions.Instance.ItemFace, (byte)KartOptions.Instance.ItemKart);
 		MENUScript.SetCurrentMenu(13);
 		GameObject[] shopArr = GameObject.FindGameObjectsWithTag("Shop");
 		foreach (GameObject shopObj in shopArr){

@@ -458,11 +458,11 @@ public class popupShopPurchase : MonoBehaviour
 			case 12:
 			case 13:
 				KartOptions.Instance.CheckHeartTime = 60;
-				GUIKartViewer.Instance.ChangeKartCharacter(
+				TmpKartViewer.Instance.ChangeKartCharacter(
 									(byte)KartOptions.Instance.Kart,	(byte)KartOptions.Instance.Character,
 									(byte)KartOptions.Instance.ItemHand, (byte)KartOptions.Instance.ItemHead,
 									(byte)KartOptions.Instance.ItemFace, (byte)KartOptions.Instance.ItemKart);
-				GUIKartViewer.Instance.Show();
+				TmpKartViewer.Instance.Show();
 				bLeaveRoom = !KartManager.instance_.GetNetworkProc();
 				break;
 			}

@@ -15,7 +15,7 @@ namespace Game.Tests
 			MenuScene.currentStatus = MenuScene.MENUSCENE_STATUS.MENU_CHECKING_NEXONID;
 		}
 
-		static string Type(string lines)
+		internal static string Type(string lines)
 		{
 			StringWriter screen = new StringWriter();
 			EngineLoop.QuitRequested = false;
