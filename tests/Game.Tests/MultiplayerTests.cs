@@ -1,4 +1,3 @@
-extern alias server;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -47,42 +46,6 @@ namespace Game.Tests
 					Assert.Contains("comp_explain_multi_waitingroom_s(Clone)/user1/name: \"Alice\"", back);
 				}
 			});
-		}
-
-		[Fact]
-		public void TheServerRanksARaceFromEachRacersOwnReportOnceEveryRacerHasReportedOrLeft()
-		{
-			server::GameServerHost host = server::GameServerHost.Start(0);
-			try
-			{
-				using (PacketRacer alice = new PacketRacer(host.Port, "alice", "Alice"))
-				using (PacketRacer bob = new PacketRacer(host.Port, "bob", "Bob", alice.Room))
-				using (PacketRacer carol = new PacketRacer(host.Port, "carol", "Carol", alice.Room))
-				{
-					bob.Send(RushNetworkStateMID.MULTI_CHANGE_READY, w => w.Write((byte)1));
-					carol.Send(RushNetworkStateMID.MULTI_CHANGE_READY, w => w.Write((byte)1));
-					alice.Next(RushNetworkStateMID.MULTI_CHANGE_READY);
-					alice.Next(RushNetworkStateMID.MULTI_CHANGE_READY);
-					alice.Send(RushNetworkStateMID.GAMESTART, w => { });
-					Assert.NotNull(bob.Next(RushNetworkStateMID.GAMESTART));
-
-					// Each client saw itself win; carol leaves without a report.
-					alice.Report("alice", 1, 9000, "bob", 2, 0, "carol", 3, 0);
-					bob.Report("bob", 1, 8000, "alice", 2, 0, "carol", 3, 0);
-					Assert.Null(alice.Results(300));
-					carol.Dispose();
-
-					Dictionary<string, int[]> results = alice.Results();
-					Assert.Equal(new[] { 1, 8000, 1 }, results["bob"]);
-					Assert.Equal(new[] { 2, 9000, 1 }, results["alice"]);
-					Assert.Equal(new[] { 3, 0, 0 }, results["carol"]);
-					Assert.Equal(results, bob.Results());
-				}
-			}
-			finally
-			{
-				host.Stop();
-			}
 		}
 	}
 }

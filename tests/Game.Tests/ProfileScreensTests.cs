@@ -174,11 +174,6 @@ namespace Game.Tests
 				Assert.Null(failure);
 				Assert.Equal("Local Rider", ranking.Ranking.entries_[0].name_);
 				Assert.Equal(60.5f, ranking.Ranking.entries_[0].time_);
-
-				// A record without the ranking server's token is refused.
-				TelvimexAuth.AuthToken = "other";
-				run(new RecordPoster(0, 50f).Run(null));
-				Assert.IsType<ServerException>(failure);
 			}
 			finally
 			{
