@@ -1,8 +1,9 @@
 using System.IO;
 
 /// <summary>
-/// Takes up the challenge of creator keyId (a friend or a stranger) in group keyGroupId; the
-/// reply's result is 0 when the server refuses it.
+/// Takes up the challenge of creator keyId (a friend or a stranger) in group keyGroupId, sent after
+/// its race with the player's place in it (1 first, 0 none); the reply's result is 0 when the server
+/// refuses it.
 /// </summary>
 public class AcceptChallengeResultPacket : RushPacket
 {
@@ -29,6 +30,8 @@ public class AcceptChallengeResultPacket : RushPacket
         writer.Write(keyId);
         WriteString(writer, keyGroupId);
         writer.Write(type);
+        RaceResult race = KartManager.Instance.result_;
+        writer.Write(race == null ? 0 : System.Array.FindIndex(race.elems_, e => e != null && e.kartIndex_ == KartManager.PLAYER_KART_IDX) + 1);
     }
 
     public override void ReadFrom(BinaryReader reader)

@@ -4,7 +4,8 @@ using UnityEngine;
 /// The race scene's stage. Under the game stage id (2) it takes the race panels' commands: PAUSE
 /// stops game time, RESUME starts it again and RESTART races the track again. As the scene's stage
 /// (512) it answers a stage change, the server's answer to a multiplayer race end (GAME_END)
-/// shows the result, and server errors show their message box.
+/// shows the result, the answer to a sent challenge (CHALLENGE_RESULT, its rewards) fills the open
+/// result popup again, and server errors show their message box.
 /// </summary>
 public class GameStage : MonoBehaviourStage
 {
@@ -40,6 +41,8 @@ public class GameStage : MonoBehaviourStage
 			int code = ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_;
 			if( code == (int)RUSH_CODE.GAME_END )
 				GoCourse.ShowResult();
+			else if( code == (int)RUSH_CODE.CHALLENGE_RESULT && FindObjectOfType( typeof( popup_result ) ) != null )
+				( (popup_result)FindObjectOfType( typeof( popup_result ) ) ).Init();
 			else if( code <= 0 )
 				base.ReceiveMessage( senderId, msg );
 		}

@@ -27,8 +27,8 @@ public class MENUScript : MonoBehaviour
 		new[] { "comp_explain_single", "comp_menuTitle2", "comp_mylucci" },
 		new[] { "comp_explain_single", "comp_menuTitle2", "comp_mylucci" },
 		new[] { "comp_explain_multi", "comp_menuTitle2", "comp_mylucci" },
-		new[] { "comp_explain_multi_waitingroom_s", "comp_multiRoomBackBtn", "comp_menuTitle2" },
-		new[] { "comp_explain_multi_waitingroom_s", "comp_multiRoomBackBtn", "comp_menuTitle2" },
+		new[] { "comp_explain_multi_waitingroom_s", "comp_multiRoomBackBtn", "comp_menuTitle2", "comp_idBalloon" },
+		new[] { "comp_explain_multi_waitingroom_s", "comp_multiRoomBackBtn", "comp_menuTitle2", "comp_idBalloon" },
 		new[] { "comp_explain_garage", "comp_selectgarage_kart_char_item", "comp_menuTitle2", "comp_mylucci" },
 		new[] { "comp_explain_garage", "comp_selectgarage_kart_char_item", "comp_menuTitle2", "comp_mylucci" },
 		new[] { "comp_explain_garage", "comp_selectgarage_kart_char_item", "comp_menuTitle2", "comp_mylucci" },
@@ -255,11 +255,12 @@ public class MENUScript : MonoBehaviour
 		SetCurrentMenu((int)SUBMENU_CONTENTS_STR.MP_WAITINGROOM);
 	}
 
-	/// <summary>Opens the challenge menu in accept mode for the challenge just accepted.</summary>
+	/// <summary>Opens the challenge menu in accept mode for the challenge just accepted, one row for each of its racers.</summary>
 	public void changeToAcceptChallenge()
 	{
 		KartOptions.Instance.launchchallenge = false;
 		SetCurrentMenu((int)SUBMENU_CONTENTS_STR.CHALLENGE);
+		listController((int)SUBMENU_CONTENTS_STR.CHALLENGE, RushPacketFactory.Inst.getAcceptChallengePacket.groupCount);
 	}
 
 	/// <summary>Shows the next queued present.</summary>

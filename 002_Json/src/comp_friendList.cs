@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The main menu's friend list: one list_friend_List row per KartOptions.FriendsInfo entry, in the
-/// child scroll list "friendList", and an edit button for deleting friends. It registers itself and
-/// its root with KartOptions.
+/// child scroll list "friendList", an edit button for deleting friends and a button for the messages
+/// of players who are not friends. It registers itself and its root with KartOptions.
 /// </summary>
 public class comp_friendList : MonoBehaviour
 {
@@ -51,6 +51,12 @@ public class comp_friendList : MonoBehaviour
 	{
 		isedit = !isedit;
 		list.BroadcastMessage(isedit ? "ShowDelete" : "HiddenDelete", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>Opens the messages from players who are not friends (comp_stranger_chat), when there are any.</summary>
+	void strangerBtn()
+	{
+		if (KartOptions.Instance.StrangerChatInfos.Count > 0) MENUScript.playPrefab("comp_stranger_chat");
 	}
 
 	/// <summary>Scrolls back to the first friend.</summary>

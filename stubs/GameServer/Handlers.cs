@@ -890,7 +890,8 @@ static class Handlers
         q.Reply(w => { w.Write((short)users.Count); foreach (User u in users) RoleInfo(q, w, u); });
     }
 
-    static int Remaining(Challenge c) { return Math.Max(0, (int)(c.End - DateTime.UtcNow).TotalMinutes); }
+    /// <summary>Seconds left, as the client's list and detail read them.</summary>
+    static int Remaining(Challenge c) { return Math.Max(0, (int)(c.End - DateTime.UtcNow).TotalSeconds); }
 
     static void ChallengeList(Req q)
     {
@@ -912,12 +913,16 @@ static class Handlers
     {
         int group = q.R.ReadInt32();
         Challenge c = q.S.Challenges.FirstOrDefault(x => x.Group == group) ?? new Challenge();
+        // Each taker's row: the award, the score (the racers the taker finished ahead of) and the place in the race.
+        int n = c.Acceptors.Count, award = 10 * n;
+        // The taker's race holds the creator, the targets and the taker (who may be none of the targets).
+        List<int> places = c.Acceptors.Select(id => c.Places.TryGetValue(id, out int p) ? p : 0).ToList();
+        List<int> scores = c.Acceptors.Select((id, i) => places[i] > 0 ? c.Targets.Count + (c.Targets.Contains(id) ? 1 : 2) - places[i] : 0).ToList();
         q.Reply(w =>
         {
-            int n = c.Acceptors.Count;
-            w.Write(10 * n); w.Write(n); w.Write(11 * n); w.Write((int)c.Track); w.Write((int)c.Mode); w.Write(c.Creator == null ? 0 : Remaining(c));
+            w.Write(award); w.Write(scores.Sum()); w.Write(award + scores.Sum()); w.Write((int)c.Track); w.Write((int)c.Mode); w.Write(c.Creator == null ? 0 : Remaining(c));
             w.Write((short)n);
-            for (int i = 0; i < n; i++) { w.Write(i + 1); Str(w, q.S.ById(c.Acceptors[i]).Name); w.Write(10); w.Write(1); w.Write(i + 1); }
+            for (int i = 0; i < n; i++) { w.Write(i + 1); Str(w, q.S.ById(c.Acceptors[i]).Name); w.Write(10); w.Write(scores[i]); w.Write(places[i]); }
         });
     }
 
@@ -930,7 +935,7 @@ static class Handlers
         q.Reply(w =>
         {
             w.Write(open ? 0 : 1); w.Write((byte)(open && c.Acceptors.Contains(q.U.Id) ? 1 : 0));
-            w.Write(open ? (int)c.Mode : 0); w.Write(open ? (int)c.Track : 0); w.Write(open ? c.Targets.Count + 1 : 0);
+            w.Write(open ? (int)c.Mode : 0); w.Write(open ? (int)c.Track : 0); w.Write(racers.Count);
             w.Write((short)racers.Count);
             foreach (User u in racers)
             {
@@ -939,12 +944,12 @@ static class Handlers
         });
     }
 
-    /// <summary>Result 1 takes up the challenge; 0 refuses it (ended, not the creator's, not a target, or taken up already).</summary>
+    /// <summary>Result 1 takes up the challenge with the taker's place in its race; 0 refuses it (ended, not the creator's, not a target, or taken up already).</summary>
     static void AcceptChallengeResult(Req q)
     {
         int creator = q.R.ReadInt32(), group;
         int.TryParse(Str(q.R), out group);
-        int type = q.R.ReadInt32();
+        int type = q.R.ReadInt32(), place = q.R.ReadInt32();
         Challenge c = q.S.Challenges.FirstOrDefault(x => x.Group == group);
         bool ok = c != null && Remaining(c) > 0 && c.Creator.Id == creator && c.Creator != q.U && !c.Acceptors.Contains(q.U.Id)
             && (type != 0 || c.Targets.Contains(q.U.Id));
@@ -952,6 +957,7 @@ static class Handlers
         {
             q.U.Messages.RemoveAll(m => m.Type == CHALLENGE && m.Par == c.Group.ToString());
             c.Acceptors.Add(q.U.Id);
+            c.Places[q.U.Id] = place;
             q.S.AddPoints(q.U, 1);
         }
         q.Result(ok ? 1 : 0);

@@ -78,6 +78,7 @@ class Challenge
     public DateTime End;
     public List<int> Targets = new List<int>();
     public List<int> Acceptors = new List<int>();
+    public Dictionary<int, int> Places = new Dictionary<int, int>(); // taker id -> place in the race (1 first, 0 none)
 }
 
 class Product

@@ -1,0 +1,287 @@
+// The server project is referenced with Aliases="server": it holds its own RushNetworkStateMID.
+extern alias server;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Another player on the game server stand-in, on a link of its own: the login request signs it in.</summary>
+	sealed class Player : IDisposable
+	{
+		readonly TcpClient client_;
+		readonly NetworkStream stream_;
+		readonly List<byte[]> received_ = new List<byte[]>();
+
+		public Player(int port, string name)
+		{
+			client_ = new TcpClient("127.0.0.1", port);
+			stream_ = client_.GetStream();
+			stream_.ReadTimeout = 5000;
+			Send(RushNetworkStateMID.LOGIN, w => { w.Write(0); Str(w, name); Str(w, name); });
+			Assert.Equal(0, BitConverter.ToInt32(Await(RushNetworkStateMID.LOGIN), 8));
+		}
+
+		static void Str(BinaryWriter w, string s)
+		{
+			byte[] b = Encoding.UTF8.GetBytes(s);
+			w.Write((short)b.Length);
+			w.Write(b);
+		}
+
+		public void Send(RushPacket packet) { stream_.Write(packet.ToBytes()); }
+
+		public void Send(int code, Action<BinaryWriter> body)
+		{
+			MemoryStream s = new MemoryStream();
+			BinaryWriter w = new BinaryWriter(s);
+			w.Write(0);
+			w.Write(code);
+			body(w);
+			byte[] bytes = s.ToArray();
+			BitConverter.GetBytes(bytes.Length).CopyTo(bytes, 0);
+			stream_.Write(bytes);
+		}
+
+		/// <summary>The next packet of that code, keeping the others that come first.</summary>
+		public byte[] Await(int code)
+		{
+			while (true)
+			{
+				byte[] found = received_.FirstOrDefault(p => BitConverter.ToInt32(p, 4) == code);
+				if (found != null) { received_.Remove(found); return found; }
+				byte[] header = new byte[8];
+				stream_.ReadExactly(header);
+				byte[] packet = new byte[BitConverter.ToInt32(header, 0)];
+				header.CopyTo(packet, 0);
+				stream_.ReadExactly(packet, 8, packet.Length - 8);
+				received_.Add(packet);
+			}
+		}
+
+		public T Ask<T>(T request) where T : RushPacket
+		{
+			Send(request);
+			request.ReadFrom(new BinaryReader(new MemoryStream(Await(RushPacketFactory.Inst.GetCode(request)))));
+			return request;
+		}
+
+		public int IdOf(string name) { return Ask(new FindFriendPacket(name)).FindFriendInfo.Single(f => f.UserName == name).UserId; }
+
+		/// <summary>Sends a challenge to the players; the group id comes in the challenge message each target receives.</summary>
+		public ChallengeResultPacket Challenge(params int[] ids)
+		{
+			ChallengeResultPacket challenge = new ChallengeResultPacket { mode = 0, trackId = 0 };
+			challenge.ids.AddRange(ids);
+			return Ask(challenge);
+		}
+
+		/// <summary>The Par (the challenge's group) of the next challenge message (type 1) pushed to this player.</summary>
+		public int ChallengeGroup()
+		{
+			while (true)
+			{
+				byte[] p = Await(RushPacketFactory.RECEIVE_MESSAGE);
+				BinaryReader r = new BinaryReader(new MemoryStream(p, 8, p.Length - 8));
+				for (short n = r.ReadInt16(); n > 0; n--)
+				{
+					r.ReadInt64(); r.ReadInt32(); ReadStr(r);
+					int type = r.ReadInt32();
+					ReadStr(r);
+					string par = ReadStr(r);
+					ReadStr(r);
+					if (type == 1) return int.Parse(par);
+				}
+			}
+		}
+
+		static string ReadStr(BinaryReader r) { return Encoding.UTF8.GetString(r.ReadBytes(r.ReadInt16())); }
+
+		public int TakeUp(int creator, int group, int type, int place)
+		{
+			Send(RushNetworkStateMID.ACCEPTCHALLENGERESULT, w => { w.Write(creator); Str(w, group.ToString()); w.Write(type); w.Write(place); });
+			return BitConverter.ToInt32(Await(RushNetworkStateMID.ACCEPTCHALLENGERESULT), 8);
+		}
+
+		public void Dispose() { client_.Close(); }
+	}
+
+	public class ChallengeChatTests
+	{
+		static string Type(string lines) { return SingleRaceTests.Type(lines); }
+
+		/// <summary>From the start as a new process: no challenge picked, sent or taken up yet.</summary>
+		static void FromTheStart(Action run)
+		{
+			RushPacketFactory.Inst.getChallengeResultPacket = new ChallengeResultPacket();
+			RushPacketFactory.Inst.getAcceptChallengePacket = new AcceptChallengePacket();
+			RushPacketFactory.Inst.getAcceptChallengeResultPacket = new AcceptChallengeResultPacket();
+			SingleRaceTests.FromTheStart(run);
+		}
+
+		static string Text(string key) { return SysTextManager.Inst.GetText(key); }
+
+		[Fact]
+		public void ServerAnswersTheAcceptWithItsRacersAndTheDetailWithEachTakersPlace()
+		{
+			server::GameServerHost host = server::GameServerHost.Start(0);
+			try
+			{
+				using Player alice = new Player(host.Port, "alice"), bob = new Player(host.Port, "bob"), carol = new Player(host.Port, "carol"), dave = new Player(host.Port, "dave");
+				Assert.Equal(20, alice.Challenge(alice.IdOf("bob"), alice.IdOf("carol")).awardlucci);
+				int group = bob.ChallengeGroup(), creator = bob.IdOf("alice");
+
+				// bob races alice and carol: the group is as large as the racers listed.
+				AcceptChallengePacket accept = new AcceptChallengePacket();
+				accept.inittializeData(0, 0, group);
+				bob.Ask(accept);
+				Assert.Equal(new[] { "alice", "carol" }, accept.acceptInfos.Select(a => a.UserName));
+				Assert.Equal(accept.acceptInfos.Count, accept.groupCount);
+
+				// The time left is in seconds: a new challenge has nearly three days.
+				ChallengeListPacket list = alice.Ask(new ChallengeListPacket { currentPage = 1, pagecount = 6 });
+				Assert.InRange(list.listInfos[0].remaindTime, 3 * 86400 - 60, 3 * 86400);
+
+				// bob (a target) comes second of 3, dave (no target) first of 4; a second take is refused.
+				Assert.Equal(1, bob.TakeUp(creator, group, AcceptChallengeResultPacket.FRIEND, 2));
+				Assert.Equal(0, bob.TakeUp(creator, group, AcceptChallengeResultPacket.FRIEND, 1));
+				Assert.Equal(1, dave.TakeUp(creator, group, AcceptChallengeResultPacket.STRANGER, 1));
+				ChallengeListDetailPacket detail = alice.Ask(new ChallengeListDetailPacket { groupid = group });
+				Assert.Equal(new[] { "bob", "dave" }, detail.ChallegelistDetails.Select(d => d.acceptor));
+				Assert.Equal(new[] { 2, 1 }, detail.ChallegelistDetails.Select(d => d.position));
+				Assert.Equal(new[] { 1, 3 }, detail.ChallegelistDetails.Select(d => d.score));
+				Assert.Equal(4, detail.rankscore);
+			}
+			finally
+			{
+				host.Stop();
+			}
+		}
+
+		[Fact]
+		public void ASentChallengeShowsItsRewardAndItsDetailShowsTheTakerAndTheTimeLeft()
+		{
+			FromTheStart(() =>
+			{
+				using Player bob = new Player(Program.Server.Port, "bob"), carol = new Player(Program.Server.Port, "carol");
+				// The challenge menu lists both as rivals, selected; its button races them.
+				Type("tap touchArea 12\nwait 60\ntap click_btn\nwait 90\n");
+				EngineLoop.RunFrames(4500);
+				Assert.Contains("GUIResult/popup_result(Clone)/reward_lucciText: \"20\"", Type("show\n"));
+
+				int group = bob.ChallengeGroup();
+				Assert.Equal(1, bob.TakeUp(bob.IdOf(KartOptions.Instance.DefaultUserName), group, AcceptChallengeResultPacket.FRIEND, 1));
+				string detail = Type("tap popup_challenge_result_backBtn\nwait 200\ntap click_btn_list\nwait 60\ntap arrow\nwait 60\nshow\n");
+				Assert.Contains("challengelist_detail(Clone)/title1/score: \"bob\"", detail);
+				Assert.Matches("challengelist_detail\\(Clone\\)/timedetail: \"71" + Text("HOURS") + "5\\d" + Text("MINUTES") + "\"", detail);
+			});
+		}
+
+		/// <summary>Another player, alice, challenges the player and carol (the server closes their links at its stop).</summary>
+		static void AliceChallengesThePlayerAndCarol()
+		{
+			Player alice = new Player(Program.Server.Port, "alice");
+			new Player(Program.Server.Port, "carol");
+			alice.Challenge(alice.IdOf(KartOptions.Instance.DefaultUserName), alice.IdOf("carol"));
+		}
+
+		/// <summary>The accept screen: a row for each of the challenge's rivals, alice and carol, and no other.</summary>
+		static void AssertRivalRows(string screen)
+		{
+			foreach (string rival in new[] { "alice", "carol" })
+				Assert.Contains("list_challenge_menu_front(Clone)/nickname: \"" + rival + "\"", screen);
+			Assert.Equal(2, MENUScript.list.Count);
+		}
+
+		[Fact]
+		public void AnAcceptedChallengeListsItsRivalsAndOnceRacedCannotBeTakenAgain()
+		{
+			FromTheStart(() =>
+			{
+				AliceChallengesThePlayerAndCarol();
+
+				string accept = Type("tap touchArea 12\nwait 60\ntap click_btn_list\nwait 60\ntap acceptChallenge\nwait 60\nshow\n");
+				AssertRivalRows(accept);
+
+				// The race's end reports the take; the server then refuses the challenge.
+				Type("tap click_btn\nwait 90\n");
+				EngineLoop.RunFrames(4500);
+				string again = Type("tap popup_challenge_result_backBtn\nwait 200\ntap click_btn_list\nwait 60\ntap acceptChallenge\nwait 60\nshow\n");
+				Assert.Contains("msgBox(Clone)/msgBox_text: \"" + Text("ACCEPT_ERROR") + "\"", again);
+			});
+		}
+
+		/// <summary>Adds the player of that name from the challenge menu's recommended rows, then goes back to the main menu.</summary>
+		static void AddFromTheChallengeMenu(string name, int row)
+		{
+			Type("tap touchArea 12\nwait 60\ntap list_challenge_menu_front(Clone)/addBtn " + row + "\nwait 30\ntap msgBox_Btn3\n");
+			Assert.Contains(KartOptions.Instance.FriendsInfo, f => f.UserName == name);
+			MENUScript.GoBackToMainMenu();
+		}
+
+		[Fact]
+		public void TwoChatLinesShowInTheChatsOfTheSenderAndTheReceiver()
+		{
+			FromTheStart(() =>
+			{
+				using Player alice = new Player(Program.Server.Port, "alice");
+				AddFromTheChallengeMenu("alice", 1);
+				Type("wait 5\ntap list_friend_List(Clone)/touch\nwait 10\ntype textField hello alice\ntap sendMessage\nwait 20\ntype textField how are you\ntap sendMessage\nwait 20\n");
+				int me = alice.IdOf(KartOptions.Instance.DefaultUserName);
+				alice.Send(new ChatMessagePacket(me, "hi there"));
+				alice.Send(new ChatMessagePacket(me, "fine thanks"));
+
+				string chat = Type("wait 20\ntap comp_friend_chat(Clone)/closeBtn\ntap list_friend_List(Clone)/touch\nwait 10\nshow\n");
+				foreach (string line in new[] { "hello alice", "how are you", "hi there", "fine thanks" })
+					Assert.Contains("list_message(Clone)/msg: \"" + line + "\"", chat);
+			});
+		}
+
+		[Fact]
+		public void AFriendIsFoundByNameAndAddedAndAnUnknownNameGetsTheNoneFoundMessage()
+		{
+			FromTheStart(() =>
+			{
+				using Player alice = new Player(Program.Server.Port, "alice"), carol = new Player(Program.Server.Port, "carol");
+				AddFromTheChallengeMenu("alice", 2);
+				string none = Type("wait 5\ntap list_friend_List(Clone)/addFriend\nwait 20\ntap downBtn\ntype textField nobody\nwait 2\ntap btn_findFriend\nwait 20\nshow\n");
+				Assert.Contains("msgBox(Clone)/msgBox_text: \"" + Text("FIND_FRIEND_NO") + "\"", none);
+
+				Type("tap msgBox_Btn3\ntype textField carol\nwait 2\ntap btn_findFriend\nwait 20\ntap list_find_friend_menu_front(Clone)/closeBtn\nwait 20\n");
+				Assert.Contains(KartOptions.Instance.FriendsInfo, f => f.UserName == "carol");
+				Assert.Equal(2, KartOptions.Instance.FriendsInfo.Count);
+			});
+		}
+
+		[Fact]
+		public void AStrangersChallengeMessageIsReadAndOpensTheAcceptScreenWithItsRivals()
+		{
+			FromTheStart(() =>
+			{
+				AliceChallengesThePlayerAndCarol();
+
+				string chat = Type("wait 20\ntap strangerBtn\nwait 10\nshow\n");
+				Assert.Contains("comp_stranger_chat(Clone)/friendname: \"alice\"", chat);
+				Assert.Contains("list_message_get(Clone)/msg: \"" + Text("ATTACK_TEXT") + "\"", chat);
+
+				string accept = Type("tap attackbtn\nwait 60\nshow\n");
+				AssertRivalRows(accept);
+			});
+		}
+
+		[Fact]
+		public void TheWaitingRoomShowsThePlayersIdBalloon()
+		{
+			FromTheStart(() =>
+			{
+				string room = Type("tap touchArea 4\nwait 60\ntap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\nwait 10\nshow\n");
+				Assert.Contains("comp_idBalloon(Clone)/user_text: \"" + KartOptions.Instance.DefaultUserName + "\"", room);
+			});
+		}
+	}
+}
