@@ -86,11 +86,11 @@ public static class Program
 				cam.AddComponent<Camera>();
 				cam.AddComponent<CameraManager>();
 				// The race result popup waits hidden under GUIResult, which the race's SHOW_RESULT shows; one that shows
-				// the server's answer to the race (a mission's, a speed champion's) opens once that answer is in (GameStage).
+				// the server's answer to the race (a mission's, a speed champion's, a sent challenge's) opens once that answer is in (GameStage).
 				GameObject result = new GameObject("GUIResult");
 				result.AddComponent<GUIResult>();
 				bool mission = KartManager.Instance.parameter_.gameType_ == GameType.MISSION;
-				if (!GameStage.ResultAnswers.ContainsKey(KartManager.Instance.parameter_.gameType_))
+				if (GameStage.ResultAnswer(KartManager.Instance.parameter_.gameType_) == 0)
 				{
 					GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/default/controller/popup_result"));
 					popup.transform.parent = result.transform;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,19 +5,28 @@ using UnityEngine;
 /// stops game time, RESUME starts it again and RESTART races the track again. As the scene's stage
 /// (512) it answers a stage change, the server's answer to a multiplayer race end (GAME_END)
 /// shows the result, a result popup that shows a server's answer opens once that answer is in
-/// (ResultAnswers: a mission's on SINGLE_COMPENSATION, a speed champion's on its game result, as
-/// the popups read the rewards as they start), and server errors show their message box.
+/// (ResultAnswer: a mission's on SINGLE_COMPENSATION, a speed champion's on its game result, a sent
+/// challenge's on CHALLENGE_RESULT, as the popups read the rewards as they start), and server errors
+/// show their message box.
 /// </summary>
 public class GameStage : MonoBehaviourStage
 {
 	public const int GAME_STAGE_ID = 2;
 
-	/// <summary>The game types whose result popup shows the server's answer to the race, with that answer's code.</summary>
-	public static readonly Dictionary<GameType, int> ResultAnswers = new Dictionary<GameType, int>
+	/// <summary>
+	/// The code of the server's answer to the race that the game type's result popup shows, 0 when it
+	/// shows none (it waits under GUIResult for the race's SHOW_RESULT).
+	/// </summary>
+	public static int ResultAnswer( GameType type )
 	{
-		{ GameType.MISSION, (int)RUSH_CODE.SINGLE_COMPENSATION },
-		{ GameType.SPEED_CHAMPION, (int)RUSH_CODE.SEND_SPEED_CHAMPO_GAMERESULT },
-	};
+		switch( type )
+		{
+		case GameType.MISSION: return (int)RUSH_CODE.SINGLE_COMPENSATION;
+		case GameType.SPEED_CHAMPION: return (int)RUSH_CODE.SEND_SPEED_CHAMPO_GAMERESULT;
+		case GameType.CHALLENGE: return KartOptions.Instance.launchchallenge ? (int)RUSH_CODE.CHALLENGE_RESULT : 0;
+		}
+		return 0;
+	}
 
 	void Awake()
 	{
@@ -47,11 +55,11 @@ public class GameStage : MonoBehaviourStage
 		else if( msg.type_ == MonoBehaviourMessageType.RUSHSERVER_MESSAGE )
 		{
 			// Errors (code 0, -1) show their message box as in the menu; the menu's screens are not here.
-			int code = ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_, answer;
+			int code = ( (MonoBehaviourMessage2Param<int, int>)msg ).rparam_;
 			GameType type = KartManager.Instance.parameter_.gameType_;
 			if( code == (int)RUSH_CODE.GAME_END )
 				GoCourse.ShowResult();
-			else if( ResultAnswers.TryGetValue( type, out answer ) && code == answer )
+			else if( code != 0 && code == ResultAnswer( type ) )
 				MENUScript.playPrefab( type != GameType.MISSION ? "popup_result" : Statistics.Instance.IsMissionSuccessful() ? "popupPanelMissionResult" : "popupPanelMissionResult_fail" );
 			else if( code <= 0 )
 				base.ReceiveMessage( senderId, msg );

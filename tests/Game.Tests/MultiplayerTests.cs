@@ -15,7 +15,7 @@ namespace Game.Tests
 				using (PacketRacer alice = new PacketRacer(Program.Server.Port, "alice", "Alice"))
 				{
 					string me = KartOptions.Instance.DefaultUserSN;
-					string room = SingleRaceTests.Type("type text_ Bob\ntap btn_enter\nwait 30\ntap msgBox_Btn3\ntap touchArea 4\nwait 60\ntap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\nwait 60\ntap play_btn\nwait 30\nshow\n");
+					string room = SingleRaceTests.Type(SingleRaceTests.NameRider("Bob") + "tap touchArea 4\nwait 60\ntap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\nwait 60\ntap play_btn\nwait 30\nshow\n");
 					Assert.Contains("user1/name: \"Alice\"", room);
 					Assert.Contains("user2/name: \"Bob\"", room);
 

@@ -11,7 +11,7 @@ namespace Game.Tests
 	public class ProfileScreensTests
 	{
 		const string Login = "wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\n";
-		const string NameAnn = "type text_ Ann\ntap btn_enter\nwait 30\ntap msgBox_Btn3\nwait 10\n";
+		static readonly string NameAnn = SingleRaceTests.NameRider("Ann");
 
 		[Fact]
 		public void ANewRiderSetsANameAndSeesItOnTheMainMenu()

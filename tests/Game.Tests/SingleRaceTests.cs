@@ -23,6 +23,13 @@ namespace Game.Tests
 			return screen.ToString();
 		}
 
+		/// <summary>The typed lines that answer the new player's rider-name prompt and the server's success message
+		/// (its OK opens the speed champion ranking once the server has sent it).</summary>
+		internal static string NameRider(string name)
+		{
+			return "type text_ " + name + "\ntap btn_enter\nwait 60\ntap msgBox_Btn3\nwait 60\n";
+		}
+
 		/// <summary>Starts the game with its server, logs in and runs the typed race; the game closes after it.
 		/// Given a data folder, the game starts on the player's data kept there.</summary>
 		internal static void FromTheStart(Action race, string dataPath = null)
