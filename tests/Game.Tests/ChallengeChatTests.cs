@@ -137,10 +137,12 @@ namespace Game.Tests
 				EngineLoop.RunFrames(4500);
 				Assert.Contains("popup_result(Clone)/reward_lucciText: \"20\"", Type("show\n"));
 
+				// bob takes it up and comes second: the detail shows him with his place.
 				int group = bob.ChallengeGroup();
-				Assert.Equal(1, bob.TakeUp(bob.IdOf(KartOptions.Instance.DefaultUserName), group, AcceptChallengeResultPacket.FRIEND, 1));
+				Assert.Equal(1, bob.TakeUp(bob.IdOf(KartOptions.Instance.DefaultUserName), group, AcceptChallengeResultPacket.FRIEND, 2));
 				string detail = Type("tap popup_challenge_result_backBtn\nwait 200\ntap click_btn_list\nwait 60\ntap arrow\nwait 60\nshow\n");
 				Assert.Contains("challengelist_detail(Clone)/title1/score: \"bob\"", detail);
+				Assert.Contains("challengelist_detail(Clone)/title1/aword: \"2\"", detail);
 				Assert.Matches("challengelist_detail\\(Clone\\)/timedetail: \"71" + Text("HOURS") + "5\\d" + Text("MINUTES") + "\"", detail);
 			});
 		}
