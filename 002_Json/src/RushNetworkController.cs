@@ -1564,6 +1564,8 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
         {
             GameObject.Find("comp_ridername(Clone)/_script").SendMessage("destroyRiderName");
             KartOptions.Instance.DefaultUserName = KartOptions.Instance.SendUserName;
+            GameObject _myInfo = GameObject.Find("comp_mainmenu_myInfo(Clone)/_script");
+            if (_myInfo != null) _myInfo.SendMessage("RefreshMyInfo");
             popupManager.Instance.ShowMessageBox(2, String.Empty, SysTextManager.Inst.GetText("NICK_NAME_SUCCESS"), "showChampionRnakList");
         }
         if (_packet.IsSuccess == 2)

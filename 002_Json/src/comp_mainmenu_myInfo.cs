@@ -23,12 +23,6 @@ public class comp_mainmenu_myInfo : MonoBehaviour
 		SetTexture();
 	}
 
-	// The panel follows a rider name saved later from the rider-name prompt.
-	void Update()
-	{
-		RefreshMyInfo();
-	}
-
 	public void RefreshMyInfo()
 	{
 		nameText.Text = KartOptions.Instance.DefaultUserName;
