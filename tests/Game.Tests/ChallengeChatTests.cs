@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -21,32 +20,15 @@ namespace Game.Tests
 			client_ = new TcpClient("127.0.0.1", port);
 			stream_ = client_.GetStream();
 			stream_.ReadTimeout = 5000;
-			Send(RushNetworkStateMID.LOGIN, w => { w.Write(0); Str(w, name); Str(w, name); });
+			Send(RushNetworkStateMID.LOGIN, w => { w.Write(0); PacketRacer.Str(w, name); PacketRacer.Str(w, name); });
 			Assert.Equal(0, BitConverter.ToInt32(Await(RushNetworkStateMID.LOGIN), 8));
-			Send(RushNetworkStateMID.RIDERNAME, w => { w.Write(0); Str(w, name); });
+			Send(RushNetworkStateMID.RIDERNAME, w => { w.Write(0); PacketRacer.Str(w, name); });
 			Await(RushNetworkStateMID.RIDERNAME);
-		}
-
-		static void Str(BinaryWriter w, string s)
-		{
-			byte[] b = Encoding.UTF8.GetBytes(s);
-			w.Write((short)b.Length);
-			w.Write(b);
 		}
 
 		public void Send(RushPacket packet) { stream_.Write(packet.ToBytes()); }
 
-		public void Send(int code, Action<BinaryWriter> body)
-		{
-			MemoryStream s = new MemoryStream();
-			BinaryWriter w = new BinaryWriter(s);
-			w.Write(0);
-			w.Write(code);
-			body(w);
-			byte[] bytes = s.ToArray();
-			BitConverter.GetBytes(bytes.Length).CopyTo(bytes, 0);
-			stream_.Write(bytes);
-		}
+		public void Send(int code, Action<BinaryWriter> body) { stream_.Write(NetworkTests.Reply(code, body)); }
 
 		/// <summary>The next packet of that code, keeping the others that come first.</summary>
 		public byte[] Await(int code)
@@ -90,21 +72,19 @@ namespace Game.Tests
 				BinaryReader r = new BinaryReader(new MemoryStream(p, 8, p.Length - 8));
 				for (short n = r.ReadInt16(); n > 0; n--)
 				{
-					r.ReadInt64(); r.ReadInt32(); ReadStr(r);
+					r.ReadInt64(); r.ReadInt32(); PacketRacer.Str(r);
 					int type = r.ReadInt32();
-					ReadStr(r);
-					string par = ReadStr(r);
-					ReadStr(r);
+					PacketRacer.Str(r);
+					string par = PacketRacer.Str(r);
+					PacketRacer.Str(r);
 					if (type == 1) return int.Parse(par);
 				}
 			}
 		}
 
-		static string ReadStr(BinaryReader r) { return Encoding.UTF8.GetString(r.ReadBytes(r.ReadInt16())); }
-
 		public int TakeUp(int creator, int group, int type, int place)
 		{
-			Send(RushNetworkStateMID.ACCEPTCHALLENGERESULT, w => { w.Write(creator); Str(w, group.ToString()); w.Write(type); w.Write(place); });
+			Send(RushNetworkStateMID.ACCEPTCHALLENGERESULT, w => { w.Write(creator); PacketRacer.Str(w, group.ToString()); w.Write(type); w.Write(place); });
 			return BitConverter.ToInt32(Await(RushNetworkStateMID.ACCEPTCHALLENGERESULT), 8);
 		}
 

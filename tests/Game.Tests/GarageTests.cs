@@ -18,23 +18,14 @@ namespace Game.Tests
 		static void FromTheStart(params Action[] runs)
 		{
 			string data = Path.Combine(Path.GetTempPath(), "garage-" + Guid.NewGuid().ToString("N"));
-			StartTests.ClearSettings();
 			try
 			{
 				for (int i = 0; i < runs.Length; i++)
 				{
-					EngineLoop.Reset();
-					EngineLoop.DataPath = data;
-					PlayerPrefs.FilePath = Path.Combine(data, "prefs.json");
-					KartOptions.instance_ = null;
+					StartTests.NewStart(data);
 					GarageManager.instance_ = null;
-					SingleRaceTests.NewProcess();
-					iOSUtil.isXMLParsingDone = iOSUtil.nXmlFileCount = 0;
-					InitScene.statusFile = null;
-					iOSUtil.bIsLogin = false;
-					MENUScript.currentMenuPos = 0;
 					Program.Setup(i == 0 ? new string[0] : new[] { "GAME_SERVER_PORT=" + Program.Server.Port });
-					SingleRaceTests.Type("wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\n");
+					SingleRaceTests.Type(SingleRaceTests.Login);
 					runs[i]();
 					RushServer.Inst.AllClose();
 					RushServerInfo.serverInfo.ResetSession();
@@ -43,10 +34,7 @@ namespace Game.Tests
 			}
 			finally
 			{
-				RushServer.Inst.AllClose();
-				RushServerInfo.serverInfo.ResetSession();
-				Program.Server.Stop();
-				StartTests.ClearSettings();
+				StartTests.CloseGame();
 				SingleRaceTests.NewProcess();
 			}
 		}

@@ -24,14 +24,6 @@ namespace Game.Tests
 			}
 		}
 
-		static string Type(string lines)
-		{
-			StringWriter screen = new StringWriter();
-			EngineLoop.QuitRequested = false;
-			Program.Run(new StringReader(lines), screen);
-			return screen.ToString();
-		}
-
 		[Fact]
 		public void ChangeBtnLogsInWithTheGameLoginToTheServerPickedInTheList()
 		{
@@ -46,7 +38,7 @@ namespace Game.Tests
 					"<Server><Type>0</Type><Id>2</Id><Name>Dead</Name><Ip>127.0.0.1</Ip><Port>" + ((IPEndPoint)dead.LocalEndpoint).Port + "</Port></Server><Server>"));
 
 				// The ranking the menu asks for before the login waits for it.
-				string screen = Type("wait 60\ntap\nwait 60\ntap item(Clone) 2\ntap ChangeBtn\nwait 200\nshow\n");
+				string screen = SingleRaceTests.Type("wait 60\ntap\nwait 60\ntap item(Clone) 2\ntap ChangeBtn\nwait 200\nshow\n");
 
 				// Only the game login's reply asks a new player for a rider name and sends the attendance (100 Lucci).
 				Assert.Contains("comp_ridername(Clone)/riderObj/text_ [UITextField]", screen);
@@ -60,12 +52,12 @@ namespace Game.Tests
 		{
 			FromTheStart(() =>
 			{
-				Type("wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\n");
+				SingleRaceTests.Type(SingleRaceTests.Login);
 				Assert.True(iOSUtil.bIsLogin);
 
 				Program.Server.Stop();
 				// The month ranking, then the room list: the link to the stopped server fails on the way.
-				string screen = Type("tap type2\nwait 10\ntap touchArea 4\nwait 60\nshow\n");
+				string screen = SingleRaceTests.Type("tap type2\nwait 10\ntap touchArea 4\nwait 60\nshow\n");
 
 				Assert.Contains("MENU/msgBox(Clone)/msgBox_text: \"Error network\"", screen);
 			});

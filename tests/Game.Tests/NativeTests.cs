@@ -36,10 +36,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheFirstSceneShowsThePingToTheServerHostAndTheProgramVersion()
 		{
-			EngineLoop.Reset();
-			KartOptions.instance_ = null;
-			iOSUtil.isXMLParsingDone = iOSUtil.nXmlFileCount = 0;
-			StartTests.ClearSettings();
+			StartTests.NewStart();
 			try
 			{
 				Program.Setup(new[] { "GAME_SERVER_HOST=localhost" });
@@ -50,8 +47,7 @@ namespace Game.Tests
 			}
 			finally
 			{
-				Program.Server.Stop();
-				StartTests.ClearSettings();
+				StartTests.CloseGame();
 			}
 		}
 
@@ -99,7 +95,7 @@ namespace Game.Tests
 		public void KoreanChosenInTheOptionsGivesTheKoreanTextsAfterARestart()
 		{
 			string folder = MarkedData(), home = Path.Combine(folder, "home");
-			StartProcess(folder, home, "C.UTF-8", "wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\ntap settingBtn\nwait 30\ntap selectType1\nwait 5\n");
+			StartProcess(folder, home, "C.UTF-8", SingleRaceTests.Login + "tap settingBtn\nwait 30\ntap selectType1\nwait 5\n");
 
 			string screen = StartProcess(folder, home, "C.UTF-8", FirstSceneAndMenu);
 			Assert.Contains("PushMe: \"KO:", screen);

@@ -10,7 +10,6 @@ namespace Game.Tests
 	// The rider name, the options' music, help, the week ranking, the awards and the social share, from the start.
 	public class ProfileScreensTests
 	{
-		const string Login = "wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\n";
 		static readonly string NameAnn = SingleRaceTests.NameRider("Ann");
 
 		[Fact]
@@ -50,10 +49,7 @@ namespace Game.Tests
 			}
 			finally
 			{
-				RushServer.Inst.AllClose();
-				RushServerInfo.serverInfo.ResetSession();
-				Program.Server.Stop();
-				StartTests.ClearSettings();
+				StartTests.CloseGame();
 			}
 		}
 
@@ -76,9 +72,7 @@ namespace Game.Tests
 		/// <summary>The start with its data in that folder against the game server already running on that port.</summary>
 		static string Session(string data, int port, string lines, Action more = null)
 		{
-			StartTests.NewStart();
-			EngineLoop.DataPath = data;
-			PlayerPrefs.FilePath = Path.Combine(data, "prefs.json");
+			StartTests.NewStart(data);
 			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
 			try
 			{

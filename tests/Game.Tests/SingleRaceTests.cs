@@ -15,6 +15,9 @@ namespace Game.Tests
 			MenuScene.currentStatus = MenuScene.MENUSCENE_STATUS.MENU_CHECKING_NEXONID;
 		}
 
+		/// <summary>The typed lines from the first scene to the logged-in main menu: the touch, then the server picker's login.</summary>
+		internal const string Login = "wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\n";
+
 		internal static string Type(string lines)
 		{
 			StringWriter screen = new StringWriter();
@@ -34,28 +37,16 @@ namespace Game.Tests
 		/// Given a data folder, the game starts on the player's data kept there.</summary>
 		internal static void FromTheStart(Action race, string dataPath = null)
 		{
-			EngineLoop.Reset();
-			EngineLoop.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "race-" + Guid.NewGuid().ToString("N"));
-			PlayerPrefs.FilePath = Path.Combine(EngineLoop.DataPath, "prefs.json");
-			KartOptions.instance_ = null;
-			NewProcess();
-			iOSUtil.isXMLParsingDone = iOSUtil.nXmlFileCount = 0;
-			InitScene.statusFile = null;
-			iOSUtil.bIsLogin = false;
-			MENUScript.currentMenuPos = 0;
-			StartTests.ClearSettings();
+			StartTests.NewStart(dataPath);
 			try
 			{
 				Program.Setup(new string[0]);
-				Type("wait 60\ntap\nwait 60\ntap ChangeBtn\nwait 200\n");
+				Type(Login);
 				race();
 			}
 			finally
 			{
-				RushServer.Inst.AllClose();
-				RushServerInfo.serverInfo.ResetSession();
-				Program.Server.Stop();
-				StartTests.ClearSettings();
+				StartTests.CloseGame();
 				NewProcess();
 			}
 		}

@@ -13,11 +13,12 @@ namespace Game.Tests
 				Environment.SetEnvironmentVariable(setting, null);
 		}
 
-		/// <summary>A new process with a data folder of its own: no web data read yet, not logged in, no settings.</summary>
-		internal static void NewStart()
+		/// <summary>A new process with a data folder of its own (or the one given, with the player's data kept there):
+		/// no web data read yet, not logged in, no settings.</summary>
+		internal static void NewStart(string dataPath = null)
 		{
 			EngineLoop.Reset();
-			EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+			EngineLoop.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
 			PlayerPrefs.FilePath = Path.Combine(EngineLoop.DataPath, "prefs.json");
 			KartOptions.instance_ = null;
 			iOSUtil.isXMLParsingDone = iOSUtil.nXmlFileCount = 0;
