@@ -1,7 +1,8 @@
 /*
- * Starts a ping to the fixed address when the object starts. In debug builds, each frame it shows
- * the target's IP and the difference between the static receiveTime and sendTime counters once the
- * ping has finished, and always tints the text green.
+ * Starts a ping to the fixed address when the object starts, noting the time it is sent (sendTime) and
+ * the time its answer is seen (receiveTime), in milliseconds. In debug builds, each frame it shows the
+ * target's IP and the round trip, receiveTime - sendTime, once the ping has finished, and always tints
+ * the text green.
  */
 using UnityEngine;
 using System.Collections;
@@ -15,12 +16,15 @@ public class Latency : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		sendTime = System.Environment.TickCount;
 		pingServer = new Ping( ipToPing );
+		StartCoroutine(PingToServer());
 	}
 	
 	IEnumerator PingToServer()
 	{
-		while(!pingServer.isDone) yield break;
+		while(!pingServer.isDone) yield return null;
+		receiveTime = System.Environment.TickCount;
 	}
 	// Update is called once per frame
 	void Update ()
