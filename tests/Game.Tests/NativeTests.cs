@@ -42,7 +42,8 @@ namespace Game.Tests
 				Program.Setup(new[] { "GAME_SERVER_HOST=localhost" });
 				string screen = SingleRaceTests.Type("wait 30\nshow\n");
 
-				Assert.Contains("Latency: \"Ping to : localhost - ", screen);
+				// The round trip of the echo, from its sending to the frame that sees its answer.
+				Assert.Matches("Latency: \"Ping to : localhost - [1-9][0-9]*\"", screen);
 				Assert.Contains("UtilVersion: \"" + KartOptions.Instance.ProgramVersion + "\"", screen);
 			}
 			finally
