@@ -98,13 +98,14 @@ public static class iOSUtil
 	}
 
 	/// <summary>
-	/// The saved language, or on the first run the system's (ko, ja, zh_CN, else en).
+	/// The saved language, or on the first run that of the locale the device reported to NativeHelper
+	/// (ko_KR: ko; ja, zh_CN, else en).
 	/// </summary>
 	public static void SetLanguage()
 	{
 		if (KartOptions.Instance.IsFirstRun())
 		{
-			string system = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+			string system = GameObject.Find("NativeHelper").GetComponent<NativeHelper>().getLocale().Split('_')[0];
 			KartOptions.Instance.DefaultLanguage = system == "ko" || system == "ja" ? system : system == "zh" ? "zh_CN" : "en";
 		}
 		MENUScript.LANGUAGE = KartOptions.Instance.DefaultLanguage;

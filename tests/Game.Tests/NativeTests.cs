@@ -90,7 +90,7 @@ namespace Game.Tests
 		}
 
 		// The first scene's prompt blinks: two looks half a second apart see it once.
-		const string FirstSceneAndMenu = "wait 60\nshow\nwait 15\nshow\ntap\nwait 60\ntap ChangeBtn\nwait 200\nshow\n";
+		const string FirstSceneAndMenu = "wait 55\nshow\nwait 15\nshow\ntap\nwait 60\ntap ChangeBtn\nwait 200\nshow\n";
 
 		[Fact]
 		public void KoreanChosenInTheOptionsGivesTheKoreanTextsAfterARestart()
@@ -104,10 +104,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheSystemLanguageGivesTheFirstStartItsTexts()
+		public void TheDevicesLocaleGivesTheFirstStartItsTexts()
 		{
 			string folder = MarkedData();
-			string screen = StartProcess(folder, Path.Combine(folder, "home"), "ko_KR.UTF-8", FirstSceneAndMenu);
+			string screen = StartProcess(folder, Path.Combine(folder, "home"), "C.UTF-8", "native currentLocale ko_KR\n" + FirstSceneAndMenu);
 			Assert.Contains("PushMe: \"KO:", screen);
 			Assert.Contains("m_myranking: \"KO:", screen);
 		}

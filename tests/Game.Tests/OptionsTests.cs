@@ -80,14 +80,14 @@ namespace Game.Tests
 			Assert.Equal("OLD", KartOptions.Instance.DefaultUserName);
 		}
 
-		// InitScene's steps up to the server definition, with the web root the plugin names.
+		// InitScene's steps up to the server definition, with the web root the plugin names (and the native layer's object, whose locale a first start takes).
 		static void RunInitScene()
 		{
 			iOSUtil.isXMLParsingDone = 0;
 			iOSUtil.nXmlFileCount = 0;
 			iOSUtil.bIsLocalLoad = false;
 			InitScene.statusFile = null;
-			EngineLoop.RegisterScene("options_init", () => new GameObject("InitScene").AddComponent<InitScene>());
+			EngineLoop.RegisterScene("options_init", () => { new GameObject("InitScene").AddComponent<InitScene>(); new GameObject("NativeHelper").AddComponent<NativeHelper>(); });
 			EngineLoop.LoadScene("options_init");
 			for (int i = 0; i < 60 && iOSUtil.isXMLParsingDone != 9; i++)
 				EngineLoop.Step();
