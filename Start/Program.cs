@@ -155,11 +155,12 @@ public static class Program
 				for (int i = 0; i < int.Parse(held[held.Length - 1]) && !EngineLoop.QuitRequested; i++) Frame();
 				foreach (AutoSpriteControlBase h in hold) h.Release();
 				break;
+			case "tilt": EngineLoop.Tilt(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "wait": frames = int.Parse(w[1]); break;
 			case "show": Show(output); break;
 			case "native": NXMPUnity.NXMPCallback.Send("NativeHelper", w[1], w.Length > 2 ? w[2] : ""); break;
 			case "quit": Application.Quit(); break;
-			default: output.WriteLine("commands: tap [NAME [N]], hold NAME [NAME...] N, drag NAME VALUE, type NAME TEXT, wait N, show, native METHOD [ARG], quit"); break;
+			default: output.WriteLine("commands: tap [NAME [N]], hold NAME [NAME...] N, drag NAME VALUE, type NAME TEXT, tilt X, wait N, show, native METHOD [ARG], quit"); break;
 		}
 	}
 

@@ -4,9 +4,10 @@ using UnityEngine;
 /// The player's kart, driven by what InputManager reads: accelerates while Accel is on, slows while
 /// braking or released, and runs faster while its siren boosts it. A turn held for STEER_TIME reaches
 /// full lock, heading the kart STEER_ANGLE off the track's line (DRIFT_ANGLE while drifting, which
-/// also holds its top speed down). It holds one item from the item boxes, used when the item slot is
-/// pressed: a rocket at the kart just ahead (the one just behind when none is ahead), or a siren on
-/// itself; in a multiplayer race the use is also sent to the server.
+/// also holds its top speed down); with analog steering (control A) the tilt steers as well, by
+/// InputController.GetDirection (negative to the right). It holds one item from the item boxes, used
+/// when the item slot is pressed: a rocket at the kart just ahead (the one just behind when none is
+/// ahead), or a siren on itself; in a multiplayer race the use is also sent to the server.
 /// </summary>
 public class GoPlayKart : GoKart
 {
@@ -38,6 +39,8 @@ public class GoPlayKart : GoKart
 	{
 		bool drift = input_.IsPushed( InputType.DRIFT );
 		float steer = Mathf.Clamp01( input_.GetKeyPushTime( InputType.RIGHT ) / STEER_TIME ) - Mathf.Clamp01( input_.GetKeyPushTime( InputType.LEFT ) / STEER_TIME );
+		if( InputController.Instance.AnalogSteer )
+			steer -= InputController.Instance.GetDirection();
 		m_KartAngle = steer * ( drift ? DRIFT_ANGLE : STEER_ANGLE );
 
 		float target = ( input_.IsPushed( InputType.UP ) && !input_.IsPushed( InputType.DOWN ) ) ? MAX_SPEED : 0.0f;

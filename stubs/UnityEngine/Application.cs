@@ -58,10 +58,10 @@ namespace UnityEngine
 		public static bool autorotateToLandscapeRight { get; set; }
 	}
 
-	// No touch screen here: no axes, no tilt, no keys.
+	// No touch screen here: no axes, no keys; the tilt is what the start sets (EngineLoop.Tilt).
 	public static class Input
 	{
-		public static Vector3 acceleration { get { return Vector3.zero; } }
+		public static Vector3 acceleration { get; internal set; }
 		public static bool anyKeyDown { get; internal set; }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static bool GetMouseButton(int button) { return false; }

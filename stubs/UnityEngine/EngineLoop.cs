@@ -65,6 +65,9 @@ namespace UnityEngine
 		// A touch on the screen: Input.anyKeyDown holds for the next frame.
 		public static void Touch() { Input.anyKeyDown = true; }
 
+		// The device tilted to the side: Input.acceleration.x (-1 left to 1 right) holds until the next tilt.
+		public static void Tilt(float x) { Input.acceleration = new Vector3(x, 0f, 0f); }
+
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
 
 		// One frame: Start of new behaviours, FixedUpdate, trigger contacts, Update, coroutines, invokes, LateUpdate, destroys, level loads.
@@ -108,6 +111,7 @@ namespace UnityEngine
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
+			Input.acceleration = Vector3.zero;
 			Application.loadedLevelName = "";
 			QuitRequested = false;
 			Resources.cache.Clear();

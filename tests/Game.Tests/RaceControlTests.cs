@@ -27,7 +27,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HeldPanelButtonsTurnAndBrakeThePlayersKart()
+		public void HeldPanelButtonsAndTheTiltTurnAndBrakeThePlayersKart()
 		{
 			SingleRaceTests.FromTheStart(() =>
 			{
@@ -43,6 +43,13 @@ namespace Game.Tests
 				float speed = kart.m_KartWLVel;
 				Type("hold breakBtn 30\n");
 				Assert.True(kart.m_KartWLVel < speed - 15f);
+
+				// With control A (from the pause menu's control settings) a held tilt to the left turns it the same way.
+				Type("tap pauseBtn\ntap settingControlBtn\ntap controlABtn\ntap backBtn\ntap backBtn\nwait 30\n");
+				float x = kart.m_kart.transform.position.x;
+				Type("tilt -0.5\nwait 15\ntilt 0\n");
+				Assert.True(kart.m_kart.transform.position.x < x - 1f, "moved further to the left");
+				Assert.Equal(0f, kart.m_KartAngle);
 			});
 		}
 
