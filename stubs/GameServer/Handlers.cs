@@ -1024,14 +1024,14 @@ static class Handlers
         {
             int time = q.S.SpeedTime(u);
             int rank = ranked.IndexOf(u);
-            w.Write(u.Id); w.Write(rank >= 0 ? rank + 1 : -1);
+            w.Write(u.Id); w.Write(rank >= 0 ? rank + 1 : ranked.Count + 1);
             Str(w, u.Name); Str(w, time > 0 ? ServerState.TimeText(time) : string.Empty); Img(w, PhotoOf(q, u)); Role(w, u);
         }
-        // The rows the race needs past the racers: rivals with no user (id -1) and no rank, each a character of the game.
+        // The rows the race needs past the racers: rivals with no user (id -1) and no time, ranked after the times, each a character of the game.
         for (int i = users.Count; i < least && q.S.Characters.Count > 0; i++)
         {
             KeyValuePair<int, string> c = q.S.Characters[i % q.S.Characters.Count];
-            w.Write(-1); w.Write(0); Str(w, c.Value); Str(w, string.Empty); Img(w, null);
+            w.Write(-1); w.Write(ranked.Count + 1); Str(w, c.Value); Str(w, string.Empty); Img(w, null);
             foreach (int v in new[] { c.Key, 0, 255, 255, 255, 255 }) w.Write(v);
         }
     }

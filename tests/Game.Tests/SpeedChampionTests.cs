@@ -21,10 +21,12 @@ namespace Game.Tests
 				EngineLoop.RunFrames(4500);
 				string after = SingleRaceTests.Type("tap popup_result_backBtn\nwait 200\nshow\n");
 
-				// Back on the menu the ranking reopens with the race's time, ranked first; the badge counts down from no rank.
+				// Back on the menu the ranking reopens with the race's time, ranked first: the top row, above the rivals with no time;
+				// the badge counts down from no rank.
 				Assert.Equal(1, week.myrank);
 				Assert.NotEqual(string.Empty, week.mytime_str);
-				Assert.Contains("comp_speedchampion_ranking(Clone)/list/Mover/list_championrank_list(Clone)/text: \"" + week.mytime_str + "\"", after);
+				string row = "comp_speedchampion_ranking(Clone)/list/Mover/list_championrank_list(Clone)/text: \"";
+				Assert.StartsWith(week.mytime_str + "\"", after.Substring(after.IndexOf(row) + row.Length));
 				Assert.True(int.Parse(((RankNum)Object.FindObjectOfType(typeof(RankNum))).numText.Text) > 1);
 				// It reaches the rank, shakes the menu's cameras and goes.
 				EngineLoop.RunFrames(900);
