@@ -1,13 +1,8 @@
 // Stand-in for the social (Facebook) and ranking servers' side of a request: the service folder (stubs/social, or
-// GAME_SOCIAL_ROOT) is their state, read over file://. A form posted to a file there comes here (the engine's WWW hands
-// it on): a record posted to telvimex/record with the ranking server's auth token joins the records of
-// telvimex/ranking; any other post is answered with the file posted to. The device's social login reads the
-// local user's access token here.
+// GAME_SOCIAL_ROOT) is their state, read over file:// (a form posted to a file there is answered with the file). The
+// device's social login reads the local user's access token here.
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
-using System.Xml.Linq;
 
 public static class SocialService
 {
@@ -33,29 +28,5 @@ public static class SocialService
 		foreach (string line in File.ReadAllLines(path))
 			if (line.StartsWith("access_token=")) return line.Substring("access_token=".Length).Trim();
 		return null;
-	}
-
-	/// <summary>The answer to a form posted to that file of the service folder.</summary>
-	public static byte[] Post(string path, IDictionary<string, string> fields)
-	{
-		string dir = Path.GetDirectoryName(path);
-		if (Path.GetFileName(path) != "record" || Path.GetFileName(dir) != "telvimex") return File.ReadAllBytes(path);
-
-		// The ranking server knows the user by the auth token it gave (telvimex/auth).
-		XElement auth = XDocument.Load(Path.Combine(dir, "auth")).Root;
-		string token;
-		if (!fields.TryGetValue("auth_token", out token) || token != (string)auth.Attribute("token"))
-			return Result("1", "not authorized");
-		string rankingFile = Path.Combine(dir, "ranking");
-		XDocument ranking = XDocument.Load(rankingFile);
-		ranking.Root.Add(new XElement("record", new XAttribute("fbid", (string)auth.Attribute("fbid")), new XAttribute("track", fields["track"]),
-			new XAttribute("time", fields["time"]), new XAttribute("date", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))));
-		ranking.Save(rankingFile);
-		return Result("0", "");
-	}
-
-	static byte[] Result(string code, string message)
-	{
-		return System.Text.Encoding.UTF8.GetBytes(new XElement("result", new XAttribute("code", code), new XAttribute("message", message)).ToString());
 	}
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: WWW reading file:// and http:// addresses at once (a form posted to a file:// address goes
-// to the service stand-in that answers there, SocialService of the add-ons' stand-ins), WWWForm, Ping.
+// Stand-in for the Unity engine: WWW reading file:// and http:// addresses at once, WWWForm, Ping.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -21,7 +20,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				if (url.StartsWith("file://")) { bytes = form == null ? File.ReadAllBytes(new Uri(url).LocalPath) : PostToFile(new Uri(url).LocalPath, form); return; }
+				if (url.StartsWith("file://")) { bytes = File.ReadAllBytes(new Uri(url).LocalPath); return; }
 				var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url) { Content = form?.content };
 				HttpResponseMessage response = http.Send(request);
 				bytes = response.Content.ReadAsByteArrayAsync().Result;
@@ -29,14 +28,8 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				error = (e is System.Reflection.TargetInvocationException ? e.InnerException : e).Message;
+				error = e.Message;
 			}
-		}
-
-		static byte[] PostToFile(string path, WWWForm form)
-		{
-			System.Reflection.MethodInfo post = EngineLoop.FindType("SocialService")?.GetMethod("Post");
-			return post == null ? File.ReadAllBytes(path) : (byte[])post.Invoke(null, new object[] { path, form.fields });
 		}
 	}
 
@@ -44,8 +37,7 @@ namespace UnityEngine
 	public class WWWForm
 	{
 		internal readonly MultipartFormDataContent content = new MultipartFormDataContent();
-		internal readonly System.Collections.Generic.Dictionary<string, string> fields = new System.Collections.Generic.Dictionary<string, string>();
-		public void AddField(string fieldName, string value) { content.Add(new StringContent(value), fieldName); fields[fieldName] = value; }
+		public void AddField(string fieldName, string value) { content.Add(new StringContent(value), fieldName); }
 		public void AddBinaryData(string fieldName, byte[] contents) { content.Add(new ByteArrayContent(contents), fieldName, "file.dat"); }
 	}
 

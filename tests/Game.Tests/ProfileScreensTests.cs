@@ -144,35 +144,5 @@ namespace Game.Tests
 				Assert.Equal(FbEvent.FB_PUBLISH_SUCCESS, Facebook.Inst.State);
 			});
 		}
-
-		[Fact]
-		public void ARecordPostedToTheRankingServerChangesTheFriendsRanking()
-		{
-			string root = Request.SocialRoot, copy = Path.Combine(Path.GetTempPath(), "social-" + Guid.NewGuid().ToString("N"));
-			foreach (string f in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
-			{
-				string to = Path.Combine(copy, Path.GetRelativePath(root, f));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(f, to);
-			}
-			Request.SocialRoot = copy;
-			try
-			{
-				EngineLoop.Reset();
-				Exception failure = null;
-				Action<System.Collections.IEnumerator> run = r => { TelvimexCoroutine co = new TelvimexCoroutine(r, null, ex => failure = ex); while (co.MoveNext()) { } };
-				run(MockFacebook.Inst.FacebookLogin());
-				run(new RecordPoster(0, 60.5f).Run(null));
-				FacebookRankingUpdater ranking = new FacebookRankingUpdater(MockFacebook.Inst, 0, RankingType.THIS_MONTH);
-				run(ranking.Run(null));
-				Assert.Null(failure);
-				Assert.Equal("Local Rider", ranking.Ranking.entries_[0].name_);
-				Assert.Equal(60.5f, ranking.Ranking.entries_[0].time_);
-			}
-			finally
-			{
-				Request.SocialRoot = root;
-			}
-		}
 	}
 }

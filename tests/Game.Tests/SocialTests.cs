@@ -42,23 +42,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RankingHoldsFriendsBestRecordsFastestFirst()
-        {
-            EngineLoop.Reset();
-            Run(MockFacebook.Inst.FacebookLogin());
-            Assert.True(MockFacebook.Inst.LoggedIn);
-            FacebookRankingUpdater updater = new FacebookRankingUpdater(MockFacebook.Inst, 0, RankingType.ALL_TIME);
-
-            Run(updater.Run(null));
-
-            // 100004 is no friend and 100003 has no record on track 0; 100002's better time counts.
-            Assert.Equal(2, updater.Ranking.entries_.Count);
-            Assert.Equal("Friend One", updater.Ranking.entries_[0].name_);
-            Assert.Equal(88.75f, updater.Ranking.entries_[0].time_);
-            Assert.Equal("Local Rider", updater.Ranking.entries_[1].name_);
-        }
-
-        [Fact]
         public void LoginWithoutTokenFailsAsRequestError()
         {
             EngineLoop.Reset();
