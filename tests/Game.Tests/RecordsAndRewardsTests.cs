@@ -53,6 +53,9 @@ namespace Game.Tests
 				string menu = Type("show\n");
 				Assert.Equal(first, Shown(menu, "list_item_menu_front(Clone)/best_number"));
 				Assert.Equal(first, Shown(menu, "ranking1/_time1"));
+				// The board's rows show their rank: the player's row and the top row, first.
+				Assert.Equal("Rank text1: 1", Shown(menu, "ranking1/_id1"));
+				Assert.Equal("Rank text1: 1", Shown(menu, "ranking2/_no2"));
 
 				Type("tap btn\nwait 400\n");
 				Assert.Equal(first, Shown(Type("show\n"), "comp_minimap(Clone)/besttime"));
