@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -240,7 +241,7 @@ public class MENUScript : MonoBehaviour
 	/// <summary>
 	/// An AI room (number 0) has no server side: the player (slot 0), the room's AI host and AI
 	/// riders in the other slots take the selected room's track and mode into the waiting room,
-	/// which counts down at once.
+	/// which counts down at once. Each rider's name differs from the others': rows are matched by name.
 	/// </summary>
 	public static void InvokeAIRoomIn()
 	{
@@ -253,7 +254,8 @@ public class MENUScript : MonoBehaviour
 		data.mUserDataDict.Add(0, new MultiUserData(false, o.DefaultUserSN, o.DefaultUserName, o.Character, o.Kart, o.ItemHand, o.ItemHead, o.ItemKart, o.ItemFace, 1, o.RushPoint, 0, (int)LOCATION.HOST, o.Lucci));
 		for (int slot = 1; slot < KartManager.MAX_MULTIKART; ++slot)
 		{
-			string name = slot == 1 ? room.Name : userData.RandomRiderName();
+			string name = room.Name;
+			while (data.mUserDataDict.Values.Any(u => u.Name == name)) name = userData.RandomRiderName();
 			data.mUserDataDict.Add(slot, new MultiUserData(true, string.Empty, name, 0, 0, 255, 255, 255, 255, 1, 0, slot, (int)LOCATION.NOT_IN_ROOM, 0));
 		}
 		KartManager.PLAYER_KART_IDX = 0;

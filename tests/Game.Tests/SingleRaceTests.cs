@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +33,12 @@ namespace Game.Tests
 		internal static string NameRider(string name)
 		{
 			return "type text_ " + name + "\ntap btn_enter\nwait 60\ntap msgBox_Btn3\nwait 60\n";
+		}
+
+		/// <summary>How many different names the screen's rows (user1..6, result1..6) show.</summary>
+		static int DifferentNames(string screen, string row)
+		{
+			return Regex.Matches(screen, row + "\\d/name: \"([^\"]*)\"").Select(m => m.Groups[1].Value).Distinct().Count();
 		}
 
 		/// <summary>Starts the game with its server, logs in and runs the typed race; the game closes after it.
@@ -80,12 +88,15 @@ namespace Game.Tests
 				Type("tap touchArea 4\nwait 60\ntap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\nwait 30\n");
 				string room = Type("show\n");
 				Assert.Contains("user2/name: \"" + userData.Instance.mRoomDataDict[0].Name + "\"", room);
+				// Its six riders have six names: the waiting room and the result match rows by name.
+				Assert.Equal(6, DifferentNames(room, "user"));
 
 				EngineLoop.RunFrames(4800);
 				Assert.Equal(GameType.MULTI_SINGLE, KartManager.Instance.parameter_.gameType_);
 				string result = Type("show\n");
 				Assert.Contains("GUIResult/popup_result(Clone)/result1/name: \"" + KartOptions.Instance.DefaultUserName + "\"", result);
 				Assert.Contains("GUIResult/popup_result(Clone)/result2/name: \"" + KartManager.Instance.result_.elems_[1].name_ + "\"", result);
+				Assert.Equal(6, DifferentNames(result, "result"));
 			});
 		}
 
