@@ -508,10 +508,7 @@ public class comp_explain_multi_waitingroom_s : MonoBehaviour
 	{
 		if (userData.instance_.mWaitRoomData.RoomNumber != 0L)
 		{
-			int num = 0;
-			// Rows are matched to players by display name. num counts matches, so colours land on
-			// rows in the same packed order GameUserChanged used. Two players with the same name
-			// would both match.
+			// Rows are matched to players by display name; a matched row takes its player's colour.
 			for (int i = 0; i < KartManager.PLAYER_MAX_KART; i++)
 			{
 				foreach (object obj in userData.instance_.mUserDataDict.Values)
@@ -521,13 +518,12 @@ public class comp_explain_multi_waitingroom_s : MonoBehaviour
 					{
 						if (multiUserData.Ready == 1)
 						{
-							this.UserID[num].Color = Color.white;
+							this.UserID[i].Color = Color.white;
 						}
 						else
 						{
-							this.UserID[num].Color = Color.red;
+							this.UserID[i].Color = Color.red;
 						}
-						num++;
 					}
 				}
 			}
@@ -540,7 +536,6 @@ public class comp_explain_multi_waitingroom_s : MonoBehaviour
 	/// </summary>
 	private void ReadyStatusChanged()
 	{
-		int num = 0;
 		for (int i = 0; i < KartManager.PLAYER_MAX_KART; i++)
 		{
 			foreach (object obj in userData.instance_.mUserDataDict.Values)
@@ -550,13 +545,12 @@ public class comp_explain_multi_waitingroom_s : MonoBehaviour
 				{
 					if (multiUserData.Ready == 1)
 					{
-						this.UserID[num].Color = Color.white;
+						this.UserID[i].Color = Color.white;
 					}
 					else
 					{
-						this.UserID[num].Color = Color.red;
+						this.UserID[i].Color = Color.red;
 					}
-					num++;
 				}
 			}
 		}

@@ -47,5 +47,20 @@ namespace Game.Tests
 				}
 			});
 		}
+
+		[Fact]
+		public void TwoRidersWhoCancelledTheirNameMeetInAWaitingRoom()
+		{
+			SingleRaceTests.FromTheStart(() =>
+			{
+				// Alice makes a room with no rider name; the game cancels its name prompt and joins it.
+				using (PacketRacer alice = new PacketRacer(Program.Server.Port, "alice", ""))
+				{
+					string log = SingleRaceTests.Logged("tap btn_cancel\ntap touchArea 4\nwait 60\ntap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\nwait 60\n");
+					Assert.NotNull(GameObject.Find("comp_explain_multi_waitingroom_s(Clone)"));
+					Assert.DoesNotContain("Exception", log);
+				}
+			});
+		}
 	}
 }

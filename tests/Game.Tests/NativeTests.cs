@@ -24,12 +24,7 @@ namespace Game.Tests
 				Assert.Equal(RaceClock(stopped), RaceClock(SingleRaceTests.Type("wait 60\nshow\n")));
 				Assert.NotEqual(RaceClock(stopped), RaceClock(SingleRaceTests.Type("native backRush\nwait 30\nshow\n")));
 
-				TextWriter console = Console.Out;
-				StringWriter log = new StringWriter();
-				Console.SetOut(log);
-				try { SingleRaceTests.Type("native OnKeyDown x\n"); }
-				finally { Console.SetOut(console); }
-				Assert.Contains("native: exit popup", log.ToString());
+				Assert.Contains("native: exit popup", SingleRaceTests.Logged("native OnKeyDown x\n"));
 			});
 		}
 

@@ -35,6 +35,17 @@ namespace Game.Tests
 			return "type text_ " + name + "\ntap btn_enter\nwait 60\ntap msgBox_Btn3\nwait 60\n";
 		}
 
+		/// <summary>What the game logs (its Debug lines and exceptions) while it runs the typed lines.</summary>
+		internal static string Logged(string lines)
+		{
+			TextWriter console = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
+			try { Type(lines); }
+			finally { Console.SetOut(console); }
+			return log.ToString();
+		}
+
 		/// <summary>How many different names the screen's rows (user1..6, result1..6) show.</summary>
 		static int DifferentNames(string screen, string row)
 		{
