@@ -47,7 +47,7 @@ namespace Game.Tests
 				InputController.Instance.Accel = true;
 				InputController.Instance.Break = false;
 				EngineLoop.RunFrames(4800);
-				string first = TimeText(KartManager.Instance.result_.GetRaceTime(0));
+				string first = TimeText(KartManager.Instance.result_.GetRaceTime(KartManager.PLAYER_KART_IDX));
 
 				Type("tap popup_result_backBtn\nwait 200\n");
 				string menu = Type("show\n");
@@ -60,7 +60,7 @@ namespace Game.Tests
 				Type("tap btn\nwait 400\n");
 				Assert.Equal(first, Shown(Type("show\n"), "comp_minimap(Clone)/besttime"));
 				EngineLoop.RunFrames(4800);
-				string second = TimeText(KartManager.Instance.result_.GetRaceTime(0));
+				string second = TimeText(KartManager.Instance.result_.GetRaceTime(KartManager.PLAYER_KART_IDX));
 				Assert.NotEqual(first, second);
 
 				Type("tap popup_result_backBtn\nwait 200\n");
@@ -84,7 +84,7 @@ namespace Game.Tests
 
 			// 40 m at up to 25 m/s: the player wins within 3 s, and the time is shown as the track's record.
 			EngineLoop.RunFrames(100);
-			float time = KartManager.Instance.result_.GetRaceTime(0);
+			float time = KartManager.Instance.result_.GetRaceTime(KartManager.PLAYER_KART_IDX);
 			Assert.Equal(time, KartOptions.Instance.GetBestTime(0, (int)GameMode.ITEM_MODE));
 			Assert.Equal(TimeText(time), GameObject.Find("popupBestScore(Clone)").transform.Find("resultMsg").GetComponent<SpriteText>().Text);
 
