@@ -67,7 +67,8 @@ public class MenuScene : MonoBehaviourStage
     public NXMPLoginRegs nxmpLoginRegist;
 
     /// <summary>
-    /// Set by login360Return, or directly in test mode. The MENU_CHECKING_NEXONLOGIN state waits on
+    /// Set by login360Return, or directly in test mode; a menu opened again after it (back from a
+    /// race) starts with it set. The MENU_CHECKING_NEXONLOGIN state waits on
     /// it before sending the server login, and CyletixButtonClicked clears it to start over.
     /// </summary>
     public bool login_platform_finish = false;
@@ -86,7 +87,7 @@ public class MenuScene : MonoBehaviourStage
         System.GC.Collect();
 
         base.Start();
-        login_platform_finish = false;
+        login_platform_finish = !KartManager.first_login;
 
         RegistMonoBehaviour((int)SceneStage.MENU);
 

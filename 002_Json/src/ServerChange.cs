@@ -21,11 +21,14 @@ public class ServerChange : MonoBehaviour
     }
 
     /// <summary>
-    /// The picker's button: closes the picker and has the menu log in to the chosen server.
+    /// The picker's button: closes the picker (the menu opens it again after the next platform
+    /// sign-in) and has the menu log in to the chosen server.
     /// </summary>
     void OnChangeBtn()
     {
         Destroy(GameObject.Find("ui_server(Clone)"));
-        GameObject.Find("stage").SendMessage("ServerLoginFinish", 1);
+        GameObject stage = GameObject.Find("stage");
+        stage.GetComponent<MenuScene>().isShowServer = false;
+        stage.SendMessage("ServerLoginFinish", 1);
     }
 }

@@ -349,12 +349,14 @@ public class msgBox : MonoBehaviour
             else if (callback1.Equals("TryReconnect"))
             {
                 // Reconnect tears down in this order: connection, session, login state, then the
-                // packet queue. After that it returns to the main menu.
+                // packet queue. After that it returns to the main menu and logs in again to the
+                // chosen server, as the server picker's button does.
                 RushServer.inst_.AllClose();
                 RushServerInfo.serverInfo.ResetSession();
                 RushNetworkController.Instance.DoneLoginTry();
                 RushNetworkManager.Inst.RestPacketQueue();
                 MENUScript.GoBackToMainMenu();
+                GameObject.Find("stage").SendMessage("ServerLoginFinish", 1);
             }
 			else if(callback1.Equals("GoBackMainMenu"))
 			{

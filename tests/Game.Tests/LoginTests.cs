@@ -1,3 +1,5 @@
+// The server project is referenced with Aliases="server".
+extern alias server;
 using System;
 using System.IO;
 using System.Net;
@@ -48,7 +50,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RequestsToAServerThatHasStoppedEndInTheNetworkErrorMessage()
+		public void RequestsToAServerThatHasStoppedEndInTheNetworkErrorMessageWhoseOKLogsInAgain()
 		{
 			FromTheStart(() =>
 			{
@@ -58,8 +60,30 @@ namespace Game.Tests
 				Program.Server.Stop();
 				// The month ranking, then the room list: the link to the stopped server fails on the way.
 				string screen = SingleRaceTests.Type("tap type2\nwait 10\ntap touchArea 4\nwait 60\nshow\n");
+				const string box = "MENU/msgBox(Clone)/msgBox_text: \"Error network\"";
+				Assert.Contains(box, screen);
 
-				Assert.Contains("MENU/msgBox(Clone)/msgBox_text: \"Error network\"", screen);
+				// OK logs in again to the chosen server: while it is still gone the box comes back, once it is back the room list opens.
+				Assert.Contains(box, SingleRaceTests.Type("tap msgBox_Btn3\nwait 200\nshow\n"));
+				Program.Server = server::GameServerHost.Start(Program.Server.Port);
+				screen = SingleRaceTests.Type("tap msgBox_Btn3\nwait 200\ntap touchArea 4\nwait 60\nshow\n");
+				Assert.DoesNotContain(box, screen);
+				Assert.Contains("list_multi_menu_roomlist(Clone)/id_text: \"AI - ", screen);
+			});
+		}
+
+		[Fact]
+		public void TheAccountButtonSignsInAgainAndThePickersChangeBtnLogsIn()
+		{
+			FromTheStart(() =>
+			{
+				SingleRaceTests.Type(SingleRaceTests.Login);
+
+				// The account button closes the links; its sign-in opens the picker again, whose button logs in.
+				Assert.Contains("ui_server(Clone)/ChangeBtn", SingleRaceTests.Type("tap comp_cyletixBtn\nwait 60\nshow\n"));
+				string screen = SingleRaceTests.Type("tap ChangeBtn\nwait 200\ntap touchArea 4\nwait 60\nshow\n");
+				Assert.DoesNotContain("msgBox_text: \"Error network\"", screen);
+				Assert.Contains("list_multi_menu_roomlist(Clone)/id_text: \"AI - ", screen);
 			});
 		}
 	}
