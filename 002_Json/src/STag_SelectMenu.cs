@@ -1,8 +1,8 @@
 /// <summary>
-/// KartOptions.SelectedMenu values whose connection closes in the background (challenge to speed champion).
+/// KartOptions.SelectedMenu values (MENUScript's menu positions) whose connection closes in the background (challenge to speed champion).
 /// </summary>
 public enum STag_SelectMenu
 {
-	MENUCHANLLENGE = 3,
-	MENUSPEEDCHAMPION = 4,
+	MENUCHANLLENGE = MENUScript.SUBMENU_CONTENTS_STR.CHALLENGE,
+	MENUSPEEDCHAMPION = MENUScript.SUBMENU_CONTENTS_STR.SPEEDCHAMPION,
 }

@@ -34,6 +34,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GoingToTheBackgroundKeepsTheConnectionOnTheSpeedRaceScreenAndClosesItOnTheChallengeScreen()
+		{
+			SingleRaceTests.FromTheStart(() =>
+			{
+				// A race left through the pause menu, back on the speed race screen.
+				SingleRaceTests.Type("tap touchArea 3\nwait 30\ntap btn\nwait 300\ntap pauseBtn\ntap mainBtn\nwait 120\nnative OnStop\nnative OnStart\n");
+				Assert.True(RushServer.Inst.IsGameConn());
+				SingleRaceTests.Type("tap menuBack_Btn\nwait 30\ntap touchArea 12\nwait 60\nnative OnStop\nnative OnStart\n");
+				Assert.False(RushServer.Inst.IsGameConn());
+
+				// The next entry finds no connection; the network error's OK logs in again in this menu opened after the race.
+				Assert.Contains("msgBox_text: \"Error network\"", SingleRaceTests.Type("tap touchArea 4\nwait 60\nshow\n"));
+				string screen = SingleRaceTests.Type("tap msgBox_Btn3\nwait 200\ntap touchArea 4\nwait 60\nshow\n");
+				Assert.Contains("list_multi_menu_roomlist(Clone)/id_text: \"AI - ", screen);
+			});
+		}
+
+		[Fact]
 		public void TheFirstSceneShowsThePingToTheServerHostAndTheProgramVersion()
 		{
 			StartTests.NewStart();
