@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Another player's kart in a multiplayer race: it stands where, and drives as fast as, that
 /// player's own client last reported through the relay (its Peer's packet); before the first
-/// report it waits at the start.
+/// report it waits at the start, and once that player has left the race (IsDisconnect, or no
+/// longer in the room) it stops.
 /// </summary>
 public class GoNetKart : GoKart
 {
@@ -17,7 +18,9 @@ public class GoNetKart : GoKart
 
 	public override void Drive( float deltaTime )
 	{
-		m_KartWLVel = peer_.packet_ == null ? 0.0f : peer_.packet_.Speed;
+		MultiUserData user;
+		bool left = !userData.Instance.mUserDataDict.TryGetValue( kartIndex_, out user ) || user.IsDisconnect;
+		m_KartWLVel = peer_.packet_ == null || left ? 0.0f : peer_.packet_.Speed;
 	}
 
 	/// <summary>

@@ -47,5 +47,30 @@ namespace Game.Tests
 				}
 			});
 		}
+
+		[Fact]
+		public void ARacerWhoLeavesTheRaceStopsAndTheOtherWinsIt()
+		{
+			SingleRaceTests.FromTheStart(() =>
+			{
+				PacketRacer bob = new PacketRacer(Program.Server.Port, "bob", "Bob");
+				SingleRaceTests.Type(SingleRaceTests.NameRider("Alice") + "tap touchArea 4\nwait 60\ntap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\nwait 60\ntap play_btn\nwait 30\n");
+				Assert.NotNull(bob.Next(RushNetworkStateMID.MULTI_CHANGE_READY));
+				bob.Send(RushNetworkStateMID.GAMESTART, w => { });
+				SingleRaceTests.Type("wait 300\n");
+
+				// Bob's client reports him 500 m on at full speed, then he leaves the race.
+				bob.Send(RushPacketFactory.PLAYER, w => { PacketRacer.Str(w, "bob"); w.Write(500f); w.Write(35f); });
+				SingleRaceTests.Type("wait 30\n");
+				bob.Dispose();
+				SingleRaceTests.Type("wait 30\n");
+				GoKart kart = KartManager.Instance.goKart_[1 - KartManager.PLAYER_KART_IDX];
+				Assert.Equal(0f, kart.m_KartWLVel);
+
+				EngineLoop.RunFrames(3700);
+				string result = SingleRaceTests.Type("wait 230\nshow\n");
+				Assert.Contains("popup_result(Clone)/result1/name: \"Alice\"", result);
+			});
+		}
 	}
 }
