@@ -3,7 +3,7 @@ using System.IO;
 /// <summary>
 /// Takes up the challenge of creator keyId (a friend or a stranger) in group keyGroupId, sent after
 /// its race with the player's place in it (1 first, 0 none); the reply's result is 0 when the server
-/// refuses it.
+/// takes it up (RUSH_RESULT.RES_OK), else it refuses it.
 /// </summary>
 public class AcceptChallengeResultPacket : RushPacket
 {

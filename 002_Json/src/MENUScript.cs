@@ -168,6 +168,7 @@ public class MENUScript : MonoBehaviour
 			case SUBMENU_CONTENTS_STR.SHOP_CHARACTER: return shopManager.Instance.productDisplayDict[AssetType.CHARACTER].Count;
 			case SUBMENU_CONTENTS_STR.SHOP_KART: return shopManager.Instance.productDisplayDict[AssetType.KART].Count;
 			case SUBMENU_CONTENTS_STR.SHOP_ITEM: return shopManager.Instance.productDisplayDict[AssetType.ITEM].Count;
+			case SUBMENU_CONTENTS_STR.CHALLENGE: return userData.Instance.getFriendCount((int)enLIST.Friend) + RushPacketFactory.Inst.getChallengeRecommendFriendPacket.crfs.Count;
 		}
 		return 0;
 	}

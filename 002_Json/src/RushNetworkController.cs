@@ -806,6 +806,8 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
         {
             if (RushServer.inst_.State == RushServerState.GAME_WAIT)
             {
+                // A new accept: no take's answer yet (an earlier take's 0 would refuse its race).
+                RushPacketFactory.Inst.getAcceptChallengeResultPacket.result = -1;
                 RushUIManager.Instance.StartLoading("RoomCreate", SERVER_TIMEOUT_INTERVAL);
                 RushNetworkManager.Inst.SendPacket(RushServerType.TYPE_GAME, RushPacketFactory.Inst.getAcceptChallengePacket, RushSendDataMode.RELIABLE, RushSendDataType.UNINGAME);
             }

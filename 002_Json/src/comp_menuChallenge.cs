@@ -184,7 +184,7 @@ public class comp_menuChallenge : MonoBehaviour
 
         if (KartOptions.Instance.launchchallenge == false)
         {
-            // A result of 0 means the server refused the acceptance.
+            // A result of 0 means the server has taken this challenge up already.
             if (RushPacketFactory.Inst.getAcceptChallengeResultPacket.result == 0)
             {
                 // 듀얼제의 수락 실패!!

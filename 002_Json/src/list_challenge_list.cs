@@ -77,7 +77,7 @@ public class list_challenge_list : MonoBehaviour {
             if (spriteArray[i].name == "mapdetail") {
                 string temp = MissionAssetDefinitionManager.Instance.GetXmlData("Asset", RushPacketFactory.Inst.getChallengeListPacket.listInfos[index].mapID);
                 int assetid = MissionAssetDefinitionManager.Instance.GetAssetIdByAssetName(temp);
-                ((SpriteText)spriteArray[i]).Text = TextManager.Instance.getValue((int)AssetType.MISSION, assetid, "Name");
+                ((SpriteText)spriteArray[i]).Text = TextManager.Instance.getValue((int)AssetType.TRACK, assetid, "Name");
             } else if (spriteArray[i].name == "modeldetail") {
                 ((SpriteText)spriteArray[i]).Text = RushPacketFactory.Inst.getChallengeListPacket.listInfos[index].model == 0 ? MenuTextManager.Inst.GetText("MENU_CHALLENGE_ITEM") : MenuTextManager.Inst.GetText("MENU_CHALLENGE_SPEED");
             } else if (spriteArray[i].name == "timedetail") {

@@ -995,7 +995,7 @@ static class Handlers
         });
     }
 
-    /// <summary>Result 1 takes up the challenge with the taker's place in its race; 0 refuses it (ended, not the creator's, not a target, or taken up already).</summary>
+    /// <summary>Result 0 takes up the challenge with the taker's place in its race; 1 refuses it (ended, not the creator's, not a target, or taken up already).</summary>
     static void AcceptChallengeResult(Req q)
     {
         int creator = q.R.ReadInt32(), group;
@@ -1011,7 +1011,7 @@ static class Handlers
             c.Places[q.U.Id] = place;
             q.S.AddPoints(q.U, 1);
         }
-        q.Result(ok ? 1 : 0);
+        q.Result(ok ? 0 : 1);
     }
 
     // ---- speed champion

@@ -95,9 +95,11 @@ namespace Game.Tests
 	{
 		static string Type(string lines) { return SingleRaceTests.Type(lines); }
 
-		/// <summary>From the start as a new process: no challenge picked, sent or taken up yet.</summary>
+		/// <summary>From the start as a new process: no race set up (the waiting room's stage would turn a message's OK
+		/// into a return to the menu), no challenge picked, sent or taken up yet.</summary>
 		static void FromTheStart(Action run)
 		{
+			KartManager.Instance.parameter_ = new GameParameter();
 			RushPacketFactory.Inst.getChallengeResultPacket = new ChallengeResultPacket();
 			RushPacketFactory.Inst.getAcceptChallengePacket = new AcceptChallengePacket();
 			RushPacketFactory.Inst.getAcceptChallengeResultPacket = new AcceptChallengeResultPacket();
@@ -117,10 +119,15 @@ namespace Game.Tests
 				EngineLoop.RunFrames(4500);
 				Assert.Contains("popup_result(Clone)/reward_lucciText: \"20\"", Type("show\n"));
 
-				// bob takes it up and comes second: the detail shows him with his place.
+				// Back on the challenge menu, its rivals are listed again.
+				string menu = Type("tap popup_challenge_result_backBtn\nwait 200\nshow\n");
+				foreach (string rival in new[] { "bob", "carol" })
+					Assert.Contains("list_challenge_menu_front(Clone)/nickname: \"" + rival + "\"", menu);
+
+				// bob takes it up (0, as the game's other answers) and comes second: the detail shows him with his place.
 				int group = bob.ChallengeGroup();
-				Assert.Equal(1, bob.TakeUp(bob.IdOf(KartOptions.Instance.DefaultUserName), group, AcceptChallengeResultPacket.FRIEND, 2));
-				string detail = Type("tap popup_challenge_result_backBtn\nwait 200\ntap click_btn_list\nwait 60\ntap arrow\nwait 60\nshow\n");
+				Assert.Equal(0, bob.TakeUp(bob.IdOf(KartOptions.Instance.DefaultUserName), group, AcceptChallengeResultPacket.FRIEND, 2));
+				string detail = Type("tap click_btn_list\nwait 60\ntap arrow\nwait 60\nshow\n");
 				Assert.Contains("challengelist_detail(Clone)/title1/score: \"bob\"", detail);
 				Assert.Contains("challengelist_detail(Clone)/title1/aword: \"2\"", detail);
 				Assert.Matches("challengelist_detail\\(Clone\\)/timedetail: \"71" + Text("HOURS") + "5\\d" + Text("MINUTES") + "\"", detail);
@@ -128,11 +135,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>Another player, alice, challenges the player and carol (the server closes their links at its stop).</summary>
-		static void AliceChallengesThePlayerAndCarol()
+		static Player AliceChallengesThePlayerAndCarol()
 		{
 			Player alice = new Player(Program.Server.Port, "alice");
 			new Player(Program.Server.Port, "carol");
 			alice.Challenge(alice.IdOf(KartOptions.Instance.DefaultUserName), alice.IdOf("carol"));
+			return alice;
 		}
 
 		/// <summary>The accept screen: a row for each of the challenge's rivals, alice and carol, and no other.</summary>
@@ -144,20 +152,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnAcceptedChallengeListsItsRivalsAndOnceRacedCannotBeTakenAgain()
+		public void AnAcceptedChallengeListsItsRivalsAndOnceRacedCannotBeTakenAgainWhileALaterOneRaces()
 		{
 			FromTheStart(() =>
 			{
-				AliceChallengesThePlayerAndCarol();
+				Player alice = AliceChallengesThePlayerAndCarol();
 
-				string accept = Type("tap touchArea 12\nwait 60\ntap click_btn_list\nwait 60\ntap acceptChallenge\nwait 60\nshow\n");
+				string list = Type("tap touchArea 12\nwait 60\ntap click_btn_list\nwait 60\nshow\n");
+				string accept = Type("tap acceptChallenge\nwait 60\nshow\n");
 				AssertRivalRows(accept);
+				// The list's row names the track the accept screen names.
+				string track = accept.Split('\n').Single(l => l.Contains("comp_menuChallenge(Clone)/trackname: ")).Split(": ")[1];
+				Assert.Contains("list_challenge_list(Clone)/mapdetail: " + track, list);
 
-				// The race's end reports the take; the server then refuses the challenge.
+				// The race's end reports the take: the menu leaves accept mode and the server refuses the challenge.
 				Type("tap click_btn\nwait 90\n");
 				EngineLoop.RunFrames(4500);
-				string again = Type("tap popup_challenge_result_backBtn\nwait 200\ntap click_btn_list\nwait 60\ntap acceptChallenge\nwait 60\nshow\n");
+				string sending = "comp_menuChallenge(Clone)/btn_text: \"" + MenuTextManager.Inst.GetText("MENU_CHALLENGE") + "\"";
+				Assert.Contains(sending, Type("tap popup_challenge_result_backBtn\nwait 200\nshow\n"));
+				string again = Type("tap click_btn_list\nwait 60\ntap acceptChallenge\nwait 60\nshow\n");
 				Assert.Contains("msgBox(Clone)/msgBox_text: \"" + Text("ACCEPT_ERROR") + "\"", again);
+
+				// A second challenge (the list's first row) accepted in the session races.
+				alice.Challenge(alice.IdOf(KartOptions.Instance.DefaultUserName), alice.IdOf("carol"));
+				string second = Type("tap msgBox_Btn3\ntap challengelist(Clone)/close\ntap click_btn_list\nwait 60\ntap acceptChallenge\nwait 60\nshow\n");
+				Assert.Contains("comp_menuChallenge(Clone)/btn_text: \"" + MenuTextManager.Inst.GetText("MENU_ACCEPT_CHALLENGE") + "\"", second);
+				Assert.Contains("scene track_game", Type("tap click_btn\nwait 90\nshow\n"));
+				EngineLoop.RunFrames(4500);
+				Assert.Contains(sending, Type("tap popup_challenge_result_backBtn\nwait 200\nshow\n"));
 			});
 		}
 
