@@ -26,7 +26,7 @@ public class comp_friendList : MonoBehaviour
 		if (KartOptions.Instance.FriendsInfo != null) ShowMyFriend(OPERA_TYPE.CREATE, 0);
 	}
 
-	/// <summary>CREATE rebuilds every row, ADD inserts the row at location, DELETE removes it and renumbers.</summary>
+	/// <summary>CREATE rebuilds every row, ADD inserts the row at location, DELETE removes it; both renumber.</summary>
 	public void ShowMyFriend(OPERA_TYPE type, int location)
 	{
 		GameObject row = (GameObject)Resources.Load("Prefabs/default/list/list_friend_List");
@@ -38,6 +38,7 @@ public class comp_friendList : MonoBehaviour
 				break;
 			case OPERA_TYPE.ADD:
 				list.CreateItem(row, location);
+				list.BroadcastMessage("ResetNum", SendMessageOptions.DontRequireReceiver);
 				break;
 			case OPERA_TYPE.DELETE:
 				list.RemoveItem(location, true);

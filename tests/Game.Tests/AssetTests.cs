@@ -27,7 +27,7 @@ namespace Game.Tests
 			Assert.Equal("1", KartAssetDefinitionManager.Instance.GetXmlDataById("Shadow", 1));
 			Assert.Equal(0, CharacterAssetDefinitionManager.Instance.GetAssetIdByAssetName("dao"));
 			Assert.Equal("1", ItemAssetDefinitionManager.Instance.GetXmlDataById("Wear", 1));
-			Assert.Equal(6, ShopAssetDefinitionManager.Instance.GetAssetCount());
+			Assert.Equal(7, ShopAssetDefinitionManager.Instance.GetAssetCount());
 			Assert.Equal("Y", ShopAssetDefinitionManager.Instance.GetXmlData("Sale", 0));
 
 			// A mission names its track by asset name; the track gives the laps and medal times.

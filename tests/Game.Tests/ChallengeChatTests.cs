@@ -210,7 +210,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AFriendIsFoundByNameAndAddedAndAnUnknownNameGetsTheNoneFoundMessage()
+		public void AFriendIsFoundByNameAndAddedAndAnUnknownNameGetsTheNoneFoundMessageAndTheLimitsRaiseItsPrice()
 		{
 			FromTheStart(() =>
 			{
@@ -222,6 +222,13 @@ namespace Game.Tests
 				Type("tap msgBox_Btn3\ntype textField carol\nwait 2\ntap btn_findFriend\nwait 20\ntap list_find_friend_menu_front(Clone)/closeBtn\nwait 20\n");
 				Assert.Contains(KartOptions.Instance.FriendsInfo, f => f.UserName == "carol");
 				Assert.Equal(2, KartOptions.Instance.FriendsInfo.Count);
+				string rows = Type("tap msgBox_Btn3\nshow\n");
+				foreach (string num in new[] { "1", "2" })
+					Assert.Contains("list_friend_List(Clone)/num: \"" + num + "\"", rows);
+
+				// The friend limit's raise is offered at its price in Silver; with none the server refuses it.
+				Assert.Contains("msgBox_text: \"" + string.Format(Text("ADD_FRIEND_LIMIT"), 10) + "\"", Type("tap addFriendLimit\nwait 10\nshow\n"));
+				Assert.Contains("msgBox(Clone)/msgBox_text: \"" + Text("ADD_LIMIT_NOMONEY") + "\"", Type("tap msgBox_Btn1\nwait 20\nshow\n"));
 			});
 		}
 
