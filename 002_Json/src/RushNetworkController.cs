@@ -1256,16 +1256,29 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
         }
     }
 
+    /// <summary>The packet has filed the messages under their senders: an open chat shows them, the friend rows count them.</summary>
     bool RushGetMessagesResponse(RushPacket packet)
     {
-        GetMessagesPacket _packet = (GetMessagesPacket)packet;
+        if (GameObject.Find("comp_friend_chat(Clone)/_script") != null)
+        {
+            comp_friend_chat chat = GameObject.Find("comp_friend_chat(Clone)/_script").GetComponent<comp_friend_chat>();
+            chat.ShowMessage(-3, chat.friendUserId);
+        }
+        if (GameObject.Find("comp_stranger_chat(Clone)/_script") != null)
+        {
+            comp_stranger_chat chat = GameObject.Find("comp_stranger_chat(Clone)/_script").GetComponent<comp_stranger_chat>();
+            chat.ShowMessage(-3, chat.friendUserId);
+        }
+        if (GameObject.Find("comp_friendList(Clone)/_script") != null)
+        {
+            GameObject.Find("comp_friendList(Clone)/_script").GetComponent<comp_friendList>().ShowMessageCount();
+        }
         return true;
     }
 
     bool RushReceiveMessageResponse(RushPacket packet)
     {
-        ReceiveMessagePacket _packet = (ReceiveMessagePacket)packet;
-        return true;
+        return RushGetMessagesResponse(packet);
     }
 
     void RushAddFriendLimitRequest()

@@ -192,7 +192,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TwoChatLinesShowInTheChatsOfTheSenderAndTheReceiver()
+		public void ChatLinesShowInTheOpenChatsAndAClosedChatsLinesAreCountedOnItsRowTillRead()
 		{
 			FromTheStart(() =>
 			{
@@ -203,9 +203,14 @@ namespace Game.Tests
 				alice.Send(new ChatMessagePacket(me, "hi there"));
 				alice.Send(new ChatMessagePacket(me, "fine thanks"));
 
-				string chat = Type("wait 20\ntap comp_friend_chat(Clone)/closeBtn\ntap list_friend_List(Clone)/touch\nwait 10\nshow\n");
+				string chat = Type("wait 20\nshow\n");
 				foreach (string line in new[] { "hello alice", "how are you", "hi there", "fine thanks" })
 					Assert.Contains("list_message(Clone)/msg: \"" + line + "\"", chat);
+
+				Type("tap comp_friend_chat(Clone)/closeBtn\n");
+				alice.Send(new ChatMessagePacket(me, "bye"));
+				Assert.Contains("list_friend_List(Clone)/mesCountbg/mesCount: \"1\"", Type("wait 20\nshow\n"));
+				Assert.DoesNotContain("mesCount", Type("tap list_friend_List(Clone)/touch\nwait 10\ntap comp_friend_chat(Clone)/closeBtn\nwait 5\nshow\n"));
 			});
 		}
 
