@@ -242,7 +242,8 @@ public class MENUScript : MonoBehaviour
 	/// <summary>
 	/// An AI room (number 0) has no server side: the player (slot 0), the room's AI host and AI
 	/// riders in the other slots take the selected room's track and mode into the waiting room,
-	/// which counts down at once. Each rider's name differs from the others': rows are matched by name.
+	/// which counts down at once for the player as its guest (a host of an earlier room included).
+	/// Each rider's name differs from the others': rows are matched by name.
 	/// </summary>
 	public static void InvokeAIRoomIn()
 	{
@@ -260,6 +261,7 @@ public class MENUScript : MonoBehaviour
 			data.mUserDataDict.Add(slot, new MultiUserData(true, string.Empty, name, 0, 0, 255, 255, 255, 255, 1, 0, slot, (int)LOCATION.NOT_IN_ROOM, 0));
 		}
 		KartManager.PLAYER_KART_IDX = 0;
+		RushNetworkManager.Inst.RushServer.Mode = RushSessionMode.CLIENT;
 		SetCurrentMenu((int)SUBMENU_CONTENTS_STR.MP_WAITINGROOM);
 	}
 

@@ -85,6 +85,7 @@ namespace UnityEngine
 		{
 			Deliver(new[] { this }, methodName, value, options);
 		}
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			Deliver(Tree().Where(g => g.activeInHierarchy), methodName, parameter, options);

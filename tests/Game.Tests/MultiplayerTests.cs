@@ -85,6 +85,11 @@ namespace Game.Tests
 				EngineLoop.RunFrames(3700);
 				string result = SingleRaceTests.Type("wait 230\nshow\n");
 				Assert.Contains("popup_result(Clone)/result1/name: \"Alice\"", result);
+
+				// Left as the room's host, she goes on to an AI room: it counts down for her as its guest and races.
+				SingleRaceTests.Type("wait 200\ntap menuBack_Btn\nwait 60\ntap list_multi_menu_roomlist(Clone)/touchArea 1\nwait 10\ntap enter_btn\nwait 300\n");
+				Assert.Equal(GameType.MULTI_SINGLE, KartManager.Instance.parameter_.gameType_);
+				Assert.Equal("track_game", Application.loadedLevelName);
 			});
 		}
 	}
