@@ -152,7 +152,8 @@ public class MENUScript : MonoBehaviour
 		instance_.lastListIndex = getListIndex();
 	}
 
-	static int DefaultCount(int pos)
+	/// <summary>The rows a menu screen's list is built with.</summary>
+	public static int DefaultCount(int pos)
 	{
 		switch ((SUBMENU_CONTENTS_STR)pos)
 		{

@@ -49,7 +49,7 @@ public class MonoBehaviourStage : MonoBehaviourEx
             // The open screen's start handler reads getVerifyChallengePacket.haspower.
             case (int)RUSH_CODE.VERIFY_CHALLENGE: ToMenu("gameStart", null); ToMenu("challengeStart", null); break;
             case (int)RUSH_CODE.CHALLENGE_FRINDLIST:
-                MENUScript.listController((int)MENUScript.SCROLL_VIEW_TYPE.SV_CHALLENGE_FRIEND, userData.Instance.getFriendCount((int)enLIST.Friend) + RushPacketFactory.Inst.getChallengeRecommendFriendPacket.crfs.Count);
+                MENUScript.listController((int)MENUScript.SCROLL_VIEW_TYPE.SV_CHALLENGE_FRIEND, MENUScript.DefaultCount((int)MENUScript.SUBMENU_CONTENTS_STR.CHALLENGE));
                 break;
             case (int)RUSH_CODE.GET_SPEED_CHAMPO_RANK: ToMenu("initPlayer", null); MENUScript.openSpeedChampionRanking(); break;
             case (int)RUSH_CODE.GET_TRACK_RANKING: ToMenu("UpdateList", null); break;
