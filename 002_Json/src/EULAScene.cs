@@ -143,8 +143,10 @@ public class EULAScene : MonoBehaviourStage
 				currentStatus = EULASCENE_CHECK_STATUS.CHECKING_FILES;
 				// Native Android plugin call; this needs an Android runtime and the plugin class
 				// present.
-				AndroidJavaClass pluginClass = new AndroidJavaClass("com.cyletix.kartriderrush.core.natives");
-				pluginClass.CallStatic("PushGameState", "Download_Finish");
+				using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.cyletix.kartriderrush.core.natives"))
+				{
+					pluginClass.CallStatic("PushGameState", "Download_Finish");
+				}
 			}
 			break;
 		case EULASCENE_CHECK_STATUS.CHECKING_FILES:
