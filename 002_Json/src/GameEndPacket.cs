@@ -51,9 +51,9 @@ public class GameEndPacket : RushPacket
         // indexing throws.
         for (int i = 0; i < UserCount; ++i)
         {
-            writer.Write((short)UserID[i].Length);
             byte[] title = System.Text.Encoding.Default.GetBytes(UserID[i].Trim());
-            writer.Write(title, 0, UserID[i].Length);
+            writer.Write((short)title.Length);
+            writer.Write(title, 0, title.Length);
             writer.Write(Rank[i]);
             writer.Write(Character[i]);
             writer.Write(Kart[i]);
