@@ -1,14 +1,14 @@
 using System;
 
 /// <summary>
-/// COMPLETED shares the value 0 with WAITING, so the two compare equal.
+/// Each state has its own value, so no two states compare equal.
 /// </summary>
 public enum StartableState
 {
     WAITING = 0,
     RUNNING = 1,
     FAILED = 2,
-    COMPLETED = 0,
+    COMPLETED = 3,
 }
 
 public interface IStartable
