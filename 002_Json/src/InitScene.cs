@@ -149,6 +149,20 @@ public class InitScene : MonoBehaviour
 	{
         yield return statusFile = new WWW(iOSUtil.HttpServerName + iOSUtil.sKartVersion + "/ServerDefinition.xml");
 	}
+
+	private static int CompareVersion(string a, string b)
+	{
+		string[] pa = a.Split('.');
+		string[] pb = b.Split('.');
+		for (int i = 0; i < Math.Max(pa.Length, pb.Length); i++)
+		{
+			int na = i < pa.Length ? int.Parse(pa[i], System.Globalization.CultureInfo.InvariantCulture) : 0;
+			int nb = i < pb.Length ? int.Parse(pb[i], System.Globalization.CultureInfo.InvariantCulture) : 0;
+			if (na != nb)
+				return na.CompareTo(nb);
+		}
+		return 0;
+	}
 	
 	void Update()
 	{
@@ -294,13 +308,12 @@ public class InitScene : MonoBehaviour
 			break;
 
 			case INITSCENE_CHECK_STATUS.CHECKING_VERSION:
-				float fSvrver = System.Convert.ToSingle(iOSUtil.sKartVersion);
 				string kartversion = KartOptions.Instance.KartVersion;
 				// A local version that is empty counts as 1.0, so any server version above 1.0
 				// marks an update.
-				float fLocalVer = kartversion.Length > 0 ? System.Convert.ToSingle(KartOptions.Instance.KartVersion) : 1.0f;
+				string sLocalVer = kartversion.Length > 0 ? kartversion : "1.0";
 
-				if (fSvrver > fLocalVer)
+				if (CompareVersion(iOSUtil.sKartVersion, sLocalVer) > 0)
 				{
 					KartOptions.Instance.KartVersion = iOSUtil.sKartVersion;
 					currentStatus = INITSCENE_CHECK_STATUS.CHECKING_UPDATE;
