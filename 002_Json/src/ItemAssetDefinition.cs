@@ -5,6 +5,7 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class ItemAssetDefinition : AssetDefinition
 {
@@ -36,10 +37,10 @@ public class ItemAssetDefinition : AssetDefinition
         wear_ = elem.getNodeValue("Wear");
         // All four values go through float.Parse. If any of these nodes is not numeric, Initialize
         // throws and the fields already read stay set.
-        lucci_ = float.Parse(elem.getNodeValue("Lucci"));
-        rp_ = float.Parse(elem.getNodeValue("Rp"));
-        def_ = float.Parse(elem.getNodeValue("Def"));
-        effect_ = float.Parse(elem.getNodeValue("Effect"));
+        lucci_ = float.Parse(elem.getNodeValue("Lucci"), CultureInfo.InvariantCulture);
+        rp_ = float.Parse(elem.getNodeValue("Rp"), CultureInfo.InvariantCulture);
+        def_ = float.Parse(elem.getNodeValue("Def"), CultureInfo.InvariantCulture);
+        effect_ = float.Parse(elem.getNodeValue("Effect"), CultureInfo.InvariantCulture);
 
         return true;
     }
