@@ -273,10 +273,12 @@ public class MenuScene : MonoBehaviourStage
     /// </summary>
     public void Login360()
     {
-        AndroidJavaClass pluginClass = new AndroidJavaClass("com.cyletix.kartriderrush.KartRiderRushActivity");
-        Debug.LogError("_____# Login360");
-        pluginClass.CallStatic("login360");
-        Debug.LogError("_____# Login360 return");
+        using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.cyletix.kartriderrush.KartRiderRushActivity"))
+        {
+            Debug.LogError("_____# Login360");
+            pluginClass.CallStatic("login360");
+            Debug.LogError("_____# Login360 return");
+        }
     }
     
     public void LoginCenter()
@@ -710,17 +712,17 @@ public class MenuScene : MonoBehaviourStage
     
 
     /// <summary>
-    /// Marks the platform login as finished and opens the server picker in every case. A null or
-    /// empty id also calls Login360 again. A real id becomes the saved user SN and sets firstlogin.
+    /// A null or empty id calls Login360 again and leaves the login unfinished. A real id marks the
+    /// platform login as finished, opens the server picker, becomes the saved user SN and sets firstlogin.
     /// </summary>
     public void login360Return(string platformUserId){
         Debug.LogError("--- print 360platformUserid: "+platformUserId);
-        login_platform_finish = true;
-        currentStatus= MENUSCENE_STATUS.MENU_SELECT_SERVER;
         if (string.IsNullOrEmpty(platformUserId)) { 
             Login360();
         }
         else{
+            login_platform_finish = true;
+            currentStatus= MENUSCENE_STATUS.MENU_SELECT_SERVER;
             KartOptions.Instance.DefaultUserSN = platformUserId;
             KartOptions.Instance.firstlogin = true;
         }
