@@ -63,7 +63,7 @@ public class RankNum : MonoBehaviour {
 
         // Entering the top 100 from outside it replaces the rank-up texture; a lower number is a
         // better rank.
-        if (endNum < 100 && startNum > 100 && endNum != 0)
+        if (endNum <= 100 && startNum > 100 && endNum != 0)
         {
             text.renderer.material.SetTexture("_MainTex", in100);
         }
