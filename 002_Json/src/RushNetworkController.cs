@@ -2374,7 +2374,7 @@ public class RushNetworkController : MonoBehaviourEx, RushNetStage
                 }
             }
 
-            if (packet.MissionCleared == 0)
+            if (Statistics.Instance.IsMissionSuccessful())
             {
                 packet.Track = (short)(KartOptions.Instance.SelectMissionTrack + 1);
             }
