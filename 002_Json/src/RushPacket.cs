@@ -549,7 +549,9 @@ public class NoticeSavePacket : RushPacket
     public override void WriteTo(BinaryWriter writer)
     {
         base.WriteTo(writer);
-        writer.Write(Content);
+        byte[] buffer = Encoding.UTF8.GetBytes(Content);
+        writer.Write((Int16)buffer.Length);
+        writer.Write(buffer, 0, buffer.Length);
     }
 
     public override void ReadFrom(BinaryReader reader)
@@ -988,9 +990,9 @@ public class RecordUpdatePacket : RushPacket
     {
         base.WriteTo(writer);
         
-        writer.Write((Int16)UserID.Length);
         byte[] buffer = Encoding.Default.GetBytes(UserID.Trim());
-        writer.Write(buffer, 0, UserID.Length);
+        writer.Write((Int16)buffer.Length);
+        writer.Write(buffer, 0, buffer.Length);
         
        
         writer.Write(Track);
