@@ -73,10 +73,10 @@ public class UseItemPacket : RushPacket
 		base.WriteTo(writer);
 		
 		writer.Write(isCyletixIDLogin);
-		writer.Write((short)UserID.Length);
-
 		var bytes = Encoding.Default.GetBytes(UserID.Trim());
-		writer.Write(bytes, 0, UserID.Length);
+		writer.Write((short)bytes.Length);
+
+		writer.Write(bytes, 0, bytes.Length);
 		writer.Write(PurchaseHistoryID);
 		
 	}
@@ -180,9 +180,9 @@ public class AIGameEndPacket : RushPacket
 		writer.Write(RoomNumber);		
 		writer.Write((Int16)1);
 		
-		writer.Write((Int16)UserID[0].Length);
 		var bytes = Encoding.Default.GetBytes(UserID[0].Trim());
-		writer.Write(bytes, 0, UserID[0].Length);
+		writer.Write((Int16)bytes.Length);
+		writer.Write(bytes, 0, bytes.Length);
 		
 		writer.Write(Rank[0]);
 		writer.Write(Character[0]);
@@ -587,9 +587,9 @@ public class LLoginPacket : RushPacket
 		writer.Write((byte)0);
 #endif
 		
-		writer.Write((Int16)UserID.Length);
 		var bytes = Encoding.Default.GetBytes(UserID);
-		writer.Write(bytes, 0, UserID.Length);
+		writer.Write((Int16)bytes.Length);
+		writer.Write(bytes, 0, bytes.Length);
 		bytes = System.Text.Encoding.UTF8.GetBytes(name);
 		writer.Write((Int16)bytes.Length);
 		writer.Write(bytes, 0, bytes.Length);
@@ -616,9 +616,9 @@ public class LLoginPacket : RushPacket
 		writer.Write(bytes, 0, default_lang.Length);
 		
 		string model_type = UnityEngine.SystemInfo.deviceModel;
-		writer.Write((Int16)model_type.Length);
 		bytes = Encoding.Default.GetBytes(model_type.Trim());
-		writer.Write(bytes, 0, model_type.Length);
+		writer.Write((Int16)bytes.Length);
+		writer.Write(bytes, 0, bytes.Length);
 		
 		string os_ver = UnityEngine.SystemInfo.operatingSystem;
 		Int16 os_ver_len = (Int16)os_ver.Length;
