@@ -231,10 +231,15 @@ public class RushServer
 		{
 			// Poll with SelectRead returns at once or after ReceiveDataMode microseconds, so this
 			// never blocks when no data is waiting. A readable socket that yields 0 bytes, which
-			// is how a closed connection reads, passes nothing on.
+			// is how a closed connection reads, closes the login link.
 			if (null != loginServerSock_ && loginServerSock_.Connected && loginServerSock_.Poll(ReceiveDataMode, SelectMode.SelectRead))
             {
 				int len = loginServerSock_.Receive(buffer);
+				if (0 == len)
+				{
+					LoginClose();
+					return;
+				}
 				
 				if(0 < len)
                 {
@@ -349,10 +354,10 @@ public class RushServer
                     state_ = RushServerState.LOGIN_CONNECTING;
                     loginServerSock_ = socket;
                     // The login address is a host name resolved through DNS, and only the first
-                    // address returned is tried; the game and relay addresses must be literal IPs
+                    // IPv4 address returned is tried; the game and relay addresses must be literal IPs
                     // for IPAddress.Parse.
                     IPAddress[] ipAddresses = Dns.GetHostAddresses(RushServerInfo.serverInfo.m_ip[0]);
-                    ep = new IPEndPoint(ipAddresses[0], RushServerInfo.serverInfo.m_port[0]);
+                    ep = new IPEndPoint(Array.Find(ipAddresses, a => a.AddressFamily == AddressFamily.InterNetwork) ?? ipAddresses[0], RushServerInfo.serverInfo.m_port[0]);
                     socket.BeginConnect(ep, new AsyncCallback(LoginConnectCallback), socket);
                     break;
 
@@ -442,9 +447,16 @@ public class RushServer
             }
         }
 
-        catch (Exception)
+        catch (Exception e)
         {
+            Debug.LogError(e.ToString());
+            if (loginServerSock_ != null)
+            {
+                loginServerSock_.Close();
+                loginServerSock_ = null;
+            }
             state_ = RushServerState.NOT_AVAILABLE;
+            RushNetworkManager.Inst.NetworkProcess = RushNetworkManager.NetProcType.NET_PROC_NOT_AVAILABLE;
         }
     }
     /// <summary>
