@@ -78,7 +78,7 @@ public class TextTextureBuilder
     {
         guiStyle_.font = font;
         guiStyle_.fontSize = fontSize;
-        guiStyle_.fontSize = fontSize;
+        guiStyle_.fontStyle = fontStyle;
         // Adds MARGIN on every side, matching the inset of the text object. For example, a 40x12
         // text becomes a 44x16 cell.
         return (guiStyle_.CalcSize( new GUIContent( text ))) + Vector2.one * MARGIN * 2f; 
@@ -265,6 +265,9 @@ public class TextTextureBuilder
         RenderTexture.active = null;
         camera_.targetTexture = null;
         UnityEngine.Object.DestroyImmediate( objectRoot_ );
+        texRender_.Release();
+        UnityEngine.Object.DestroyImmediate( texRender_ );
+        UnityEngine.Object.DestroyImmediate( texTemp_ );
         texOutput_.Apply();
         return texOutput_;
     }

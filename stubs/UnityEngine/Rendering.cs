@@ -71,6 +71,7 @@ namespace UnityEngine
 	{
 		public static RenderTexture active { get; set; }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; }
+		public void Release() { }
 	}
 
 	public class Material : Object
@@ -145,6 +146,7 @@ namespace UnityEngine
 	{
 		public Font font;
 		public int fontSize;
+		public FontStyle fontStyle;
 		// A plain measure: each character 0.6 of the font size wide, one font size high (16 when unset).
 		public Vector2 CalcSize(GUIContent content)
 		{
