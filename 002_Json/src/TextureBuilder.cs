@@ -56,7 +56,10 @@ public class TextureBuilder
         tb.Begin( t0.width, t0.height );
         // Returns null if t0 and t1 are not the same size, because Colorize then rejects them.
         if( !tb.Colorize( t0, t1, baseColor, highColor ) )
+        {
+            UnityEngine.Object.Destroy( tb.current_ );
             return null;
+        }
         return tb.End(true);
     }
 
