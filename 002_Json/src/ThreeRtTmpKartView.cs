@@ -228,7 +228,10 @@ public class TmpKartViewer : MonoBehaviour
             ViewElem e = new ViewElem(kart, character, itemHand, itemHead, itemFace, itemKart, kartColor, characterColor, kartPlate, kartNumber);
             // Requests that match what is shown are ignored, so no loads are queued for them.
             if (current_.IsSameContents(e))
+            {
+                request_ = null;
                 return;
+            }
 
             List<string> assets = new List<string>();
             KartAssetDefinitionManager.Instance.GetAssetsById( kart, ref assets );
