@@ -132,11 +132,15 @@ public class challengelist_detail : MonoBehaviour
                         }
                         else if (((Component)ui[j]).name == "rank")
                         {
-                            // Rows whose acceptor equals the default user name keep their old rank
+                            // Rows whose acceptor equals the default user name show empty rank
                             // and name text.
                             if (RushPacketFactory.Inst.getChallengeListDetailPacket.ChallegelistDetails[index - 1].acceptor != KartOptions.Instance.DefaultUserName)
                             {
                                 ((SpriteText)ui[j]).Text = RushPacketFactory.Inst.getChallengeListDetailPacket.ChallegelistDetails[index - 1].award.ToString();
+                            }
+                            else
+                            {
+                                ((SpriteText)ui[j]).Text = string.Empty;
                             }
                         }
                         else if (((Component)ui[j]).name == "score")
@@ -144,6 +148,10 @@ public class challengelist_detail : MonoBehaviour
                             if (RushPacketFactory.Inst.getChallengeListDetailPacket.ChallegelistDetails[index - 1].acceptor != KartOptions.Instance.DefaultUserName)
                             {
                                 ((SpriteText)ui[j]).Text = RushPacketFactory.Inst.getChallengeListDetailPacket.ChallegelistDetails[index - 1].acceptor;
+                            }
+                            else
+                            {
+                                ((SpriteText)ui[j]).Text = string.Empty;
                             }
                         }
                         else if (((Component)ui[j]).name == "round")
