@@ -43,7 +43,7 @@ public class comp_AddFriend : MonoBehaviour {
 
 		}else{
 			// With no input, the label falls back to the localized hint text, which the search
-			// button then sends as the name.
+			// button does not send.
 			realfindText.text = SysTextManager.Inst.GetText("FIND_FRIEND_INFO");
 		}
 
@@ -138,6 +138,8 @@ public class comp_AddFriend : MonoBehaviour {
 	}
 	void btn_findFriend(){
 				
+		if (textField.GetInputText (ref kbInfo) == string.Empty)
+			return;
 		// The name to search is handed over through KartOptions before the request is sent.
 		KartOptions.Instance.FindName = realfindText.text;
 		MonoBehaviourMessage2Param<int, int> msg = MonoBehaviourMessageFactory.Instance.GetMessage (MonoBehaviourMessageType.RUSHCLIENT_MESSAGE) as MonoBehaviourMessage2Param<int, int>;
