@@ -136,14 +136,15 @@ public class comp_cyletixBtn : MonoBehaviour {
 
 	void buttonDidRelease()
 	{
-		// Sends the logout message once, then closes the gate. A later press only schedules its
-		// reopening after 2 seconds, so one press is needed to rearm and another to send again.
+		// Sends the logout message, then closes the gate and schedules its reopening after 2
+		// seconds, so presses within that time send nothing.
 		if(bEnableDis)
 		{
 			bEnableDis = false;
 			MonoBehaviourMessage2Param<int,  int> eventmsg = (MonoBehaviourMessage2Param<int , int>)MonoBehaviourMessageFactory.Instance.GetMessage(MonoBehaviourMessageType.RUSHCLIENT_MESSAGE);
 			eventmsg.Initialize(0, (int)MsgClass_0.CL0_XIAOMI_MOBAGE_LOGOUT);
 			MonoBehaviourExCenter.Instance.SendMessage((int)MonoBehaviourMessageChannel.CHANNEL_0, (int)MonoBehaviourMessageType.RUSHCLIENT_MESSAGE, eventmsg);
+			Invoke("recoverNetwork",2);
 		}
 		else
 		{
