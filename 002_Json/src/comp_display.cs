@@ -65,7 +65,8 @@ public class comp_display : MonoBehaviour {
 	
 	void Update () {
 		// The step is inversely tied to text length, so longer notices move more slowly per frame;
-		// with length 0 the division gives infinity.
+		// with length 0 there is no text to scroll.
+		if (nTextLenght == 0) return;
 		scroll.ScrollListTo(scroll.ScrollPosition + 0.25f / nTextLenght);
 		// Once the first copy is hidden, the list restarts at -1.5, further out than the first
 		// start.
