@@ -266,8 +266,8 @@ public class comp_explain_garage : MonoBehaviour
 										float lucci;
 										// The definition data holds a fraction that is shown as a
 										// percent, for example 0.05 becomes "+ 5%".
-										rp = (float.Parse (CharacterAssetDefinitionManager.Instance.GetXmlDataById ("Rp", item_.assetId_))) * 100;
-										lucci = (float.Parse (CharacterAssetDefinitionManager.Instance.GetXmlDataById ("Lucci", item_.assetId_))) * 100;
+										rp = (float.Parse (CharacterAssetDefinitionManager.Instance.GetXmlDataById ("Rp", item_.assetId_), System.Globalization.CultureInfo.InvariantCulture)) * 100;
+										lucci = (float.Parse (CharacterAssetDefinitionManager.Instance.GetXmlDataById ("Lucci", item_.assetId_), System.Globalization.CultureInfo.InvariantCulture)) * 100;
 
 										// A bonus at or below zero shows the no-option text. For
 										// lucci below, only exactly zero does.
@@ -336,8 +336,8 @@ public class comp_explain_garage : MonoBehaviour
 								case AssetType.ITEM:
 										float Itemrp;
 										float Itemlucci;
-										Itemrp = (float.Parse (ItemAssetDefinitionManager.Instance.GetXmlDataById ("Rp", item_.assetId_))) * 100;
-										Itemlucci = (float.Parse (ItemAssetDefinitionManager.Instance.GetXmlDataById ("Lucci", item_.assetId_))) * 100;
+										Itemrp = (float.Parse (ItemAssetDefinitionManager.Instance.GetXmlDataById ("Rp", item_.assetId_), System.Globalization.CultureInfo.InvariantCulture)) * 100;
+										Itemlucci = (float.Parse (ItemAssetDefinitionManager.Instance.GetXmlDataById ("Lucci", item_.assetId_), System.Globalization.CultureInfo.InvariantCulture)) * 100;
 
 										if (Itemrp <= 0) {
 												rpValue_text.Text = MenuTextManager.Inst.GetText ("MAIN_NO_OPTION");
@@ -378,6 +378,7 @@ public class comp_explain_garage : MonoBehaviour
 				lucciValue_after_text.Text = string.Empty;
 				rpValue_after_text.Text = string.Empty;
 				after_text.Text = string.Empty;
+				btn_text.Text = MenuTextManager.Inst.GetText ("MAIN_GARAGE_USE");
 		}
 
 
@@ -513,7 +514,9 @@ public class comp_explain_garage : MonoBehaviour
 						}
 				}
 
-				// When the key was negative, item_ still holds the entry from the last refresh.
+				// A negative key means no entry is selected, so nothing is equipped or worn.
+				if (key < 0)
+						return;
 				switch (MENUScript.currentMenuPos) {
 				case 8://캐릭터 메뉴
 						{
