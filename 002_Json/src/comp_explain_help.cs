@@ -161,11 +161,13 @@ public class comp_explain_help : MonoBehaviour
         {
 
 
-            AndroidJavaClass androidClass = new AndroidJavaClass("com.cyletix.kartriderrush.KartRiderRushActivity");
+            using (AndroidJavaClass androidClass = new AndroidJavaClass("com.cyletix.kartriderrush.KartRiderRushActivity"))
+            {
 
             Debug.LogError("_____# player_feedback");
             androidClass.CallStatic("Feedback");
             Debug.LogError("_____# player_feedback");
+            }
             return;
         }
 
