@@ -362,6 +362,10 @@ public class comp_explain_multi : MonoBehaviour
 		verifyByte = JOININ;
 
 		int listIndex = MENUScript.getListIndex();
+		if(!userData.instance_.mRoomDataDict.ContainsKey(listIndex)){
+			Debug.Log("CAUTION - ROOM DOESN'T EXIST. Check userData.instance_.mRoomDataDict");
+			return;
+		}
 		userData.instance_.mWaitRoomData.RoomNumber = userData.instance_.mRoomDataDict[listIndex].RoomNumber;
 
 		if(userData.instance_.mWaitRoomData.RoomNumber == 0)
