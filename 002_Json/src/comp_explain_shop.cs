@@ -251,9 +251,9 @@ public class comp_explain_shop : MonoBehaviour {
 					}
 
 					if(lucciData != null) {
-						// Stored as a fraction: 0.15 is shown as "+ 15%". Parse uses the current
-						// culture and throws on text it cannot read.
-						lucciValue = float.Parse(lucciData) * 100;
+						// Stored as a fraction: 0.15 is shown as "+ 15%". Parse throws on text it
+						// cannot read.
+						lucciValue = float.Parse(lucciData, System.Globalization.CultureInfo.InvariantCulture) * 100;
 
 						if(lucciValue == 0) {
 							lucciValue_text.Text = MenuTextManager.Inst.GetText("MAIN_NO_OPTION");
@@ -272,7 +272,7 @@ public class comp_explain_shop : MonoBehaviour {
 					}
 					
 					if(rpData != null) {
-						rpValue = float.Parse(rpData) * 100;
+						rpValue = float.Parse(rpData, System.Globalization.CultureInfo.InvariantCulture) * 100;
 						// Zero and negative bonuses both show the no-option text, so the sign test
 						// below only ever adds "+ ".
 						if(rpValue <= 0) {
@@ -357,9 +357,9 @@ public class comp_explain_shop : MonoBehaviour {
 							RushProduct product2 = product.Value;
 
 							// Only entries for this store type that are for sale and priced above
-							// zero fill a slot. The null test on time[labelIndex] stops filling
-							// after two slots, as long as the array stays at two.
-							if((int) product2.storeID == iOSUtil.STORE_TYPE && product2.ForSale && time[labelIndex] != null && Convert.ToSingle(product2.Price) > 0) {
+							// zero fill a slot. The bound on labelIndex stops filling once
+							// every slot is used.
+							if((int) product2.storeID == iOSUtil.STORE_TYPE && product2.ForSale && labelIndex < time.Length && time[labelIndex] != null && Convert.ToSingle(product2.Price) > 0) {
 								
 								time[labelIndex].Text = string.Format("{0}{1}", product2.Cnt, MenuTextManager.Inst.GetText("MAIN_NUMBER_TEXT"));
 								if(product2.Currency == RushCurrencyType.CURRENCY_CASH) {
@@ -376,7 +376,7 @@ public class comp_explain_shop : MonoBehaviour {
 						foreach(KeyValuePair<int, RushProduct> product in shopManager.Instance.productDict[curAssetType][product_.Asset] ) {
 							RushProduct product2 = product.Value;
 
-							if((int) product2.storeID == iOSUtil.STORE_TYPE && product2.ForSale && time[labelIndex] != null && Convert.ToSingle(product2.Price) > 0) {
+							if((int) product2.storeID == iOSUtil.STORE_TYPE && product2.ForSale && labelIndex < time.Length && time[labelIndex] != null && Convert.ToSingle(product2.Price) > 0) {
 								time[labelIndex].Text = string.Format("{0}{1}", product2.Period, MenuTextManager.Inst.GetText("MAIN_DAY_TEXT"));
 								if(product2.Currency == RushCurrencyType.CURRENCY_CASH) {
 									price[labelIndex].Text = product2.Price + MenuTextManager.Inst.GetText("MAIN_PRICE_TEXT");
@@ -392,7 +392,7 @@ public class comp_explain_shop : MonoBehaviour {
 						foreach(KeyValuePair<int, RushProduct> product in shopManager.Instance.productDict[curAssetType][product_.Asset] ) {
 							RushProduct product2 = product.Value;
 							
-							if((int) product2.storeID == iOSUtil.STORE_TYPE && product2.ForSale && time[labelIndex] != null && Convert.ToSingle(product2.Price) > 0) {
+							if((int) product2.storeID == iOSUtil.STORE_TYPE && product2.ForSale && labelIndex < time.Length && time[labelIndex] != null && Convert.ToSingle(product2.Price) > 0) {
 								time[labelIndex].Text = string.Format("{0}{1}", product2.Cnt, MenuTextManager.Inst.GetText("MAIN_NUMBER_TEXT"));
 								if(product2.Currency == RushCurrencyType.CURRENCY_CASH) {
 									price[labelIndex].Text = product2.Price + MenuTextManager.Inst.GetText("MAIN_PRICE_TEXT");
