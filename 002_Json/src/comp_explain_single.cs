@@ -190,7 +190,6 @@ public class comp_explain_single : MonoBehaviour {
 					KartManager.Instance.parameter_.gameMode_ = GameMode.SPEED_MODE;
                     KartOptions.Instance.SelectSpeedTrack = assetID;
 				}
-                KartOptions.Instance.SelectItemTrack = assetID;
                 StageController.Instance.ChangeStage(StageType.GAME);
 			}
 			else
@@ -219,6 +218,16 @@ public class comp_explain_single : MonoBehaviour {
 		// Convert.ToInt32 rounds to nearest with ties to even, so the hundredths are rounded, not
 		// cut off. Float precision can shift the last digit.
 		milliSecondsPart = System.Convert.ToInt32(((timeF*100)%100));
+		if (milliSecondsPart >= 100)
+		{
+			milliSecondsPart -= 100;
+			secondsPart++;
+			if (secondsPart >= 60)
+			{
+				secondsPart -= 60;
+				minutesPart++;
+			}
+		}
 		string time = string.Format("{0}:{1:00}:{2:00}", minutesPart, secondsPart, milliSecondsPart);
 		return time;
 	}
