@@ -32,6 +32,8 @@ public class comp_friend_chat : MonoBehaviour
 
 	private AutoSprite glove;
 
+	private Texture2D photoTexture;
+
 	private string allText = string.Empty;
 
 	private KEYBOARD_INFO kbInfo = default(KEYBOARD_INFO);
@@ -68,6 +70,11 @@ public class comp_friend_chat : MonoBehaviour
 							Texture2D texture2D = new Texture2D(16, 16);
 							texture2D.LoadImage(KartOptions.Instance.GetPhoto(KartOptions.Instance.FriendsInfo[j].photeoid, false));
 							this.s.renderer.material.SetTexture("_MainTex", texture2D);
+							if (this.photoTexture != null)
+							{
+								UnityEngine.Object.Destroy(this.photoTexture);
+							}
+							this.photoTexture = texture2D;
 						}
 					}
 				}
@@ -121,11 +128,11 @@ public class comp_friend_chat : MonoBehaviour
 
 	private void Update()
 	{
-		// While the field is empty the prompt text is shown, and allText keeps its last non-empty
-		// value.
+		// While the field is empty the prompt text is shown, and allText is cleared.
 		if (this.textField.GetInputText(ref this.kbInfo) == string.Empty)
 		{
 			this.sendText.Text = SysTextManager.Inst.GetText("SEND_MSG_NEEDINPUT");
+			this.allText = string.Empty;
 		}
 		else
 		{
@@ -274,6 +281,11 @@ public class comp_friend_chat : MonoBehaviour
 					Texture2D texture2D = new Texture2D(16, 16);
 					texture2D.LoadImage(KartOptions.Instance.GetPhoto(photeoid, false));
 					this.s.renderer.material.SetTexture("_MainTex", texture2D);
+					if (this.photoTexture != null)
+					{
+						UnityEngine.Object.Destroy(this.photoTexture);
+					}
+					this.photoTexture = texture2D;
 				}
 				else
 				{
@@ -289,9 +301,9 @@ public class comp_friend_chat : MonoBehaviour
 				ChatKartView.Instance.Show();
 			}
 		}
-		// The indexer on the dictionary requires num to be a key; a missing key throws rather than
-		// returning null.
-		if (KartOptions.Instance.DicChatInfos[num] != null)
+		// num is checked as a key first, since the dictionary indexer throws on a missing key
+		// rather than returning null.
+		if (KartOptions.Instance.DicChatInfos.ContainsKey(num) && KartOptions.Instance.DicChatInfos[num] != null)
 		{
 			this.list.ClearList(true);
 			for (int k = 0; k < KartOptions.Instance.DicChatInfos[num].Count; k++)
@@ -350,6 +362,11 @@ public class comp_friend_chat : MonoBehaviour
 					Texture2D texture2D = new Texture2D(16, 16);
 					texture2D.LoadImage(KartOptions.Instance.GetPhoto(photeoid, false));
 					this.s.renderer.material.SetTexture("_MainTex", texture2D);
+					if (this.photoTexture != null)
+					{
+						UnityEngine.Object.Destroy(this.photoTexture);
+					}
+					this.photoTexture = texture2D;
 				}
 				else
 				{
@@ -363,7 +380,7 @@ public class comp_friend_chat : MonoBehaviour
 				ChatKartView.Instance.Show();
 			}
 		}
-		if (KartOptions.Instance.DicChatInfos[num] != null)
+		if (KartOptions.Instance.DicChatInfos.ContainsKey(num) && KartOptions.Instance.DicChatInfos[num] != null)
 		{
 			this.list.ClearList(true);
 			for (int k = 0; k < KartOptions.Instance.DicChatInfos[num].Count; k++)
