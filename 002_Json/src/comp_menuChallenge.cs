@@ -86,7 +86,7 @@ public class comp_menuChallenge : MonoBehaviour
                 // The 16x16 size is only a placeholder; LoadImage resizes the texture to the
                 // decoded image.
                 Texture2D texture = new Texture2D(16, 16);
-                texture.LoadImage(KartOptions.Instance.myPhotoString);
+                if (KartOptions.Instance.myPhotoString != null && KartOptions.Instance.myPhotoString.Length > 0) texture.LoadImage(KartOptions.Instance.myPhotoString);
                 // An empty or missing photo falls back to the default character image.
                 if (KartOptions.Instance.myPhotoString != null && KartOptions.Instance.myPhotoString.Length > 0) {
                     sprite.renderer.material.SetTexture("_MainTex", texture);
