@@ -61,7 +61,7 @@ public class comp_rank_list : MonoBehaviour {
 			m_myranking = fontManager.changeFont(m_myranking, MENUScript.LANGUAGE, "shadow");
 			m_myranking.Text = string.Format(SysTextManager.Inst.GetText("MYRANKING"), userData.Instance.myweekranking);
 			m_weeklist.ClearList(true);
-			m_monthlist.activateWhenAdding = true;
+			m_weeklist.activateWhenAdding = true;
 			for (int i = 0; i < userData.Instance.weekRanking.Count; i++) {
 				// Each row gets the tag "1", which marks it as a weekly row; the rows receive no
 				// index here.
