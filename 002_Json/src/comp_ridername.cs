@@ -63,12 +63,12 @@ public class comp_ridername : MonoBehaviour {
 	
 	//ニックネーム登録ボタンを押した時に呼ばれる
 	void btn_enter(){
-		// Even with no server connection, the checks still run and the name can still be sent
-		// after riderObj is destroyed.
+		// With no server connection, riderObj is destroyed and nothing is checked or sent.
 		if(RushServer.inst_.State != RushServerState.GAME_WAIT)
 		{
 			popupManager.Instance.ShowMessageBox((int)UIMsgBox.MSGBOX_STYLE.OK_ONLY, SysTextManager.Inst.GetText("COMMON_ERROR_NETWORK"));
 			Destroy(riderObj);
+			return;
 		}		
 		
 		riderName = text_.text;
@@ -95,6 +95,8 @@ public class comp_ridername : MonoBehaviour {
 		{
 			// Any forbidden word found as a substring rejects the name. An empty entry removes
 			// nothing and so never matches.
+			if(prohibit[i] == string.Empty)
+				continue;
 			nProhibitName = riderName.Replace(prohibit[i],string.Empty);
 
 			if( riderName.Length != nProhibitName.Length)
