@@ -20,6 +20,7 @@ public class comp_stranger_chat : MonoBehaviour
 	private bool initInfo = false;
 	private AutoSprite head = null;
 	private AutoSprite glove = null;
+	private Texture2D faceTexture = null;
 	
 	string allText = string.Empty;
 	KEYBOARD_INFO kbInfo = new KEYBOARD_INFO();
@@ -87,7 +88,12 @@ public class comp_stranger_chat : MonoBehaviour
 				{
 					if(KartOptions.Instance.StrangersInfos[friendUserId].FaceImg.Length>0)
 					{
+						if(faceTexture != null)
+						{
+							Destroy(faceTexture);
+						}
 						userFaceTexture = new Texture2D(16,16);
+						faceTexture = userFaceTexture;
 						userFaceTexture.LoadImage(KartOptions.Instance.StrangersInfos[friendUserId].FaceImg);
 					}
 				}
@@ -157,11 +163,11 @@ public class comp_stranger_chat : MonoBehaviour
 
 	void Update ()
 	{
-		// An empty input only shows a hint. allText keeps its last non-empty value until
-		// sendMessage clears it.
+		// An empty input shows a hint and clears allText.
 		if(textField.GetInputText(ref kbInfo) == string.Empty)
 		{
 			sendInfo.Text = SysTextManager.Inst.GetText("SEND_MSG_NEEDINPUT");
+			allText = string.Empty;
 		}
 		else
 		{
@@ -263,6 +269,14 @@ public class comp_stranger_chat : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		if(faceTexture != null)
+		{
+			Destroy(faceTexture);
+		}
+	}
+
 	void closeBtn()
 	{
 		Destroy(gameObject.transform.parent.gameObject);
@@ -344,6 +358,7 @@ public class comp_stranger_chat : MonoBehaviour
 			return;
 		int newUserID = keys[0];
 		friendUserId = newUserID;
+		initInfo = false;
 		friendname.Text = KartOptions.Instance.StrangerChatInfos[friendUserId][0].UserName;
 		
 		if((KartOptions.Instance.StrangerChatInfos[newUserID])!=null)
@@ -454,12 +469,12 @@ public class comp_stranger_chat : MonoBehaviour
 				list.ScrollToItem(KartOptions.Instance.StrangerChatInfos[friendUserId].Count-1, 0.0f);
 			}
 			
-			// When the dictionary also holds my own CharID, the list is rebuilt with that entry's
-			// count. The scroll target still uses the shown sender's count.
+			// When the dictionary also holds my own CharID, the list is rebuilt again with the
+			// shown sender's count.
 			if(KartOptions.Instance.StrangerChatInfos.ContainsKey(KartOptions.Instance.CharID))
 			{
 				list.ClearList(true);
-				for (int i = 0; i < KartOptions.Instance.StrangerChatInfos[KartOptions.Instance.CharID].Count; i++)
+				for (int i = 0; i < KartOptions.Instance.StrangerChatInfos[friendUserId].Count; i++)
 				{
 					string connPath = string.Format("Prefabs/default/list/list_message_get");		
 					GameObject comppath = (GameObject)Resources.Load(connPath);
