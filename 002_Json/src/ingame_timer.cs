@@ -19,7 +19,7 @@ public class ingame_timer : MonoBehaviour {
 		
 		int count = KartManager.Instance.parameter_.track_;
 
-		float time = float.Parse (MissionAssetDefinitionManager.Instance.GetXmlData("Timelimit", count));
+		float time = float.Parse (MissionAssetDefinitionManager.Instance.GetXmlData("Timelimit", count), System.Globalization.CultureInfo.InvariantCulture);
 		
 		// The limit comes from the mission XML data for the current track index; float.Parse
 		// throws if that entry is not a number.
@@ -46,6 +46,7 @@ public class ingame_timer : MonoBehaviour {
 
 		if(now <= 0f) {
 			now = 0f;
+			st.renderer.enabled = true;
 			st.SetColor(Color.red);
 		} else if(now <= 10f) {
 		
