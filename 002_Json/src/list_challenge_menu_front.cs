@@ -64,9 +64,11 @@ public class list_challenge_menu_front : MonoBehaviour {
                 }
                 if (isSet)
                     temphead.renderer.material.SetTexture("_MainTex", headTexture);
+                else
+                    Destroy(headTexture);
             } else if (spriteArray[i].name == "character") {
                 AutoSprite tempcharacter = (AutoSprite)spriteArray[i];
-                Texture2D icharacterTexture = new Texture2D(16, 16);
+                Texture2D icharacterTexture = null;
                 int tempid = 0;
                 if (KartOptions.Instance.launchchallenge) {
                     if (getDataType(index) == 0)
