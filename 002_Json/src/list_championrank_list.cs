@@ -90,7 +90,7 @@ public class list_championrank_list : MonoBehaviour {
             {
 				messBtn = (UIButton)btnArray[i];
 				// The message button is only for existing friends and never for the own row.
-				if(!userData.Instance.isFriendRelation(speedChampionRoleInfo.id) || isMyself) {	// 友達ではない場合ボタンを表示しない
+				if(isMyself || !userData.Instance.isFriendRelation(speedChampionRoleInfo.id)) {	// 友達ではない場合ボタンを表示しない
 					((UIButton)btnArray[i]).gameObject.SetActive( false );
 				} 
             }
@@ -100,7 +100,7 @@ public class list_championrank_list : MonoBehaviour {
 				addBtn = (UIButton)btnArray[i];
 				// The add button is hidden for friends, for the own row, and for negative ids,
 				// which cannot be added.
-				if(userData.Instance.isFriendRelation(speedChampionRoleInfo.id) || isMyself || userid < 0) {			// すでに友人関係であるか、IDが負の場合
+				if(isMyself || userData.Instance.isFriendRelation(speedChampionRoleInfo.id) || userid < 0) {			// すでに友人関係であるか、IDが負の場合
 					((UIButton)btnArray[i]).gameObject.SetActive( false );
 				}
 			}
@@ -293,7 +293,7 @@ public class list_championrank_list : MonoBehaviour {
 				} else {
 					AutoSprite side_ = (AutoSprite)spriteArray[i];
 					
-					Texture2D tx2 = new Texture2D(16,18);
+					Texture2D tx2 = null;
 					string rank_ = string.Format("image/rank/num/{0}", side1);
 					
 					tx2 = (Texture2D)UnityEngine.Resources.Load(rank_,typeof(Texture2D));
@@ -308,7 +308,7 @@ public class list_championrank_list : MonoBehaviour {
 				} else {
 					AutoSprite side_ = (AutoSprite)spriteArray[i];
 					
-					Texture2D tx2 = new Texture2D(16,18);
+					Texture2D tx2 = null;
 					string rank_ = string.Format("image/rank/num/{0}", side2);
 					
 					tx2 = (Texture2D)UnityEngine.Resources.Load(rank_,typeof(Texture2D));
@@ -324,7 +324,7 @@ public class list_championrank_list : MonoBehaviour {
 				} else {
 					AutoSprite side_ = (AutoSprite)spriteArray[i];
 					
-					Texture2D tx2 = new Texture2D(16,18);
+					Texture2D tx2 = null;
 					string rank_ = string.Format("image/rank/num/{0}", side3);
 					
 					tx2 = (Texture2D)UnityEngine.Resources.Load(rank_,typeof(Texture2D));
@@ -340,7 +340,7 @@ public class list_championrank_list : MonoBehaviour {
 				} else {
 					AutoSprite side_ = (AutoSprite)spriteArray[i];
 					
-					Texture2D tx2 = new Texture2D(16,18);
+					Texture2D tx2 = null;
 					string rank_ = string.Format("image/rank/num/{0}", side4);
 					
 					tx2 = (Texture2D)UnityEngine.Resources.Load(rank_,typeof(Texture2D));
