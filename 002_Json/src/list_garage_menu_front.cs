@@ -60,9 +60,8 @@ public class list_garage_menu_front : MonoBehaviour {
 				Btn.scriptWithMethodToInvoke = this;	
 				break;
 			} else if(btnArray[i].name == "under_bar"){
-				// Btn is still unassigned if "under_bar" comes before "touchArea" in child order,
-				// so this line relies on that ordering.
-				Btn.Text = string.Empty;
+				// Clears the label of the "under_bar" button itself.
+				((UIButton)btnArray[i]).Text = string.Empty;
 			}
 		}
 
