@@ -102,10 +102,10 @@ public class list_message : MonoBehaviour {
 				}
 			} 
 			
-			if(spriteTextArray[i].name == "message2") {
-				// These labels are cast to TextMesh, so the found SpriteText components with these
-				// names must also be TextMesh at runtime.
-				st2 = (TextMesh)spriteTextArray[i];
+			if(spriteTextArray[i].name == "message2" && spriteTextArray[i].GetComponent<TextMesh>() != null) {
+				// These labels write through the TextMesh on the same object as the found
+				// SpriteText with these names.
+				st2 = spriteTextArray[i].GetComponent<TextMesh>();
 
 				// Line 2 holds characters 16 to 31; a 20-character message puts characters 16 to
 				// 19 here.
@@ -123,25 +123,25 @@ public class list_message : MonoBehaviour {
 				}
 			}
 
-			if(spriteTextArray[i].name == "message3") {
-				st3 = (TextMesh)spriteTextArray[i];
-				// Lines 3 to 5 hold 18 characters each from 36, 54 and 72; characters 32 to 35 are
-				// shown on no line.
-				if(info.Message.Length < 36)
+			if(spriteTextArray[i].name == "message3" && spriteTextArray[i].GetComponent<TextMesh>() != null) {
+				st3 = spriteTextArray[i].GetComponent<TextMesh>();
+				// Line 3 holds characters 32 to 53, lines 4 and 5 hold 18 characters each from 54
+				// and 72.
+				if(info.Message.Length < 32)
 				{
 					st3.text = "";
 				}
 				else if(info.Message.Length > 54 )
 				{
-					st3.text = info.Message.Substring(36, 18);
+					st3.text = info.Message.Substring(32, 22);
 				}
 				else
 				{
-					st3.text = info.Message.Substring(36, info.Message.Length - 36);
+					st3.text = info.Message.Substring(32, info.Message.Length - 32);
 				}
 			}
-			if(spriteTextArray[i].name == "message4") {
-				st4 = (TextMesh)spriteTextArray[i];
+			if(spriteTextArray[i].name == "message4" && spriteTextArray[i].GetComponent<TextMesh>() != null) {
+				st4 = spriteTextArray[i].GetComponent<TextMesh>();
 				if(info.Message.Length < 54)
 				{
 					st4.text = "";
@@ -155,8 +155,8 @@ public class list_message : MonoBehaviour {
 					st4.text = info.Message.Substring(54, info.Message.Length - 54);
 				}
 			}
-			if(spriteTextArray[i].name == "message5") {
-				st5 = (TextMesh)spriteTextArray[i];
+			if(spriteTextArray[i].name == "message5" && spriteTextArray[i].GetComponent<TextMesh>() != null) {
+				st5 = spriteTextArray[i].GetComponent<TextMesh>();
 				if(info.Message.Length < 72)
 				{
 					st5.text = "";
