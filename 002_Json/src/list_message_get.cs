@@ -115,11 +115,11 @@ public class list_message_get : MonoBehaviour {
 					st1.Text = messageInfo.Message;
 				}
 			}
-			if( SpritetextViewer[ i ].name == "message2")
+			if( SpritetextViewer[ i ].name == "message2" && SpritetextViewer[ i ].GetComponent<TextMesh>() != null)
 			{
-				st2 = (TextMesh)SpritetextViewer[ i ];
-				// The lines take fixed slices of the message: 16..31, 36..53, 54..71 and 72..89. A
-				// 40-character message fills line 2 with characters 16..31 and line 3 with 36..39.
+				st2 = SpritetextViewer[ i ].GetComponent<TextMesh>();
+				// The lines take fixed slices of the message: 16..31, 32..53, 54..71 and 72..89. A
+				// 40-character message fills line 2 with characters 16..31 and line 3 with 32..39.
 				if(messageInfo.Message.Length<16)
 				{
 					st2.text = "";
@@ -135,25 +135,25 @@ public class list_message_get : MonoBehaviour {
 					st2.text = messageInfo.Message.Substring(16,messageInfo.Message.Length-16);
 				}
 			}
-			if( SpritetextViewer[ i ].name == "message3")
+			if( SpritetextViewer[ i ].name == "message3" && SpritetextViewer[ i ].GetComponent<TextMesh>() != null)
 			{
-				st3 = (TextMesh)SpritetextViewer[ i ];
-				if(messageInfo.Message.Length<36)
+				st3 = SpritetextViewer[ i ].GetComponent<TextMesh>();
+				if(messageInfo.Message.Length<32)
 				{
 					st3.text = "";
 				}
 				else if(messageInfo.Message.Length>54)
 				{
-					st3.text = messageInfo.Message.Substring(36,18);
+					st3.text = messageInfo.Message.Substring(32,22);
 				}
 				else
 				{
-					st3.text = messageInfo.Message.Substring(36,messageInfo.Message.Length-36);
+					st3.text = messageInfo.Message.Substring(32,messageInfo.Message.Length-32);
 				}
 			}
-			if( SpritetextViewer[ i ].name == "message4")
+			if( SpritetextViewer[ i ].name == "message4" && SpritetextViewer[ i ].GetComponent<TextMesh>() != null)
 			{
-				st4 = (TextMesh)SpritetextViewer[ i ];
+				st4 = SpritetextViewer[ i ].GetComponent<TextMesh>();
 				if(messageInfo.Message.Length<54)
 				{
 					st4.text = "";
@@ -167,9 +167,9 @@ public class list_message_get : MonoBehaviour {
 					st4.text = messageInfo.Message.Substring(54,messageInfo.Message.Length-54);
 				}
 			}
-			if( SpritetextViewer[ i ].name == "message5")
+			if( SpritetextViewer[ i ].name == "message5" && SpritetextViewer[ i ].GetComponent<TextMesh>() != null)
 			{
-				st5 = (TextMesh)SpritetextViewer[ i ];
+				st5 = SpritetextViewer[ i ].GetComponent<TextMesh>();
 				if(messageInfo.Message.Length<72)
 				{
 					st5.text = "";
