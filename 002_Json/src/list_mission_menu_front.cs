@@ -60,10 +60,10 @@ public class list_mission_menu_front : MonoBehaviour {
 		for ( int i = 0 ; i < spriteArray.Length ; ++ i )
 		{
 			// The level is looked up again for every sprite; a missing level skips all the images
-			// and logs once per sprite.
+			// except the selection sprite and logs once per other sprite.
 			string sLevel = MissionAssetDefinitionManager.Instance.GetXmlData("Level",newItem.Index);
 
-			if(sLevel != null)
+			if(sLevel != null || spriteArray[ i ].name == "selectImg")
 			{
 				// 트랙 이미지 불러오기
 				if( spriteArray[ i ].name == "trackImg" )
