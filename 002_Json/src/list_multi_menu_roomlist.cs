@@ -68,8 +68,7 @@ public class list_multi_menu_roomlist : MonoBehaviour {
 				s_track = (AutoSprite)spriteArray[ i ];
 				string path = string.Format( "image/track/{0}", TrackAssetDefinitionManager.Instance.GetMainAsset(userData.instance_.mRoomDataDict[newItem.Index].TrackNumber) );
 				texture = (Texture2D)Resources.Load( path, typeof(Texture2D));
-				// A missing track image leaves the prefab texture in place here, but RefreshList
-				// sets the texture even when the image is null.
+				// A missing track image leaves the prefab texture in place, here and in RefreshList.
 				if ( texture != null )
 				{
 					s_track.renderer.material.SetTexture("_MainTex", texture);
@@ -140,7 +139,10 @@ public class list_multi_menu_roomlist : MonoBehaviour {
 			st.Text = TextManager.Instance.getValue( 2, userData.instance_.mRoomDataDict[newItem.Index].TrackNumber, "Name" );
 			string path3 = string.Format( "image/track/{0}", TrackAssetDefinitionManager.Instance.GetMainAsset(userData.instance_.mRoomDataDict[newItem.Index].TrackNumber) );
 			texture = (Texture2D)Resources.Load( path3, typeof(Texture2D));
-			s_track.renderer.material.SetTexture("_MainTex", texture );
+			if ( texture != null )
+			{
+				s_track.renderer.material.SetTexture("_MainTex", texture );
+			}
 		}
 	}
 	
