@@ -238,8 +238,9 @@ public class list_rank_list : MonoBehaviour {
 			{
 				Texture2D texture = new Texture2D(16, 16);
 				byte[] profile = KartOptions.Instance.GetPhoto( KartOptions.Instance.FriendsInfo[i].photeoid,false);
-				// The photo bytes go to LoadImage without the null or empty check used in Start.
-				texture.LoadImage(profile);						
+				// The photo bytes go to LoadImage only when present, as in Start.
+				if( profile != null && profile.Length != 0)
+					texture.LoadImage(profile);						
 				(frindchatPrefab.GetComponentInChildren<comp_friend_chat>() as comp_friend_chat).userImg= texture;
 			}
 		}
