@@ -154,19 +154,18 @@ public class list_ranking_menu : MonoBehaviour {
 				st.Text = record4;
 			}
 			
-			// In row 6 the name field holds a fixed "User5" and the rank field holds user5, unlike
-			// rows 2 to 5.
+			// Row 6 follows the same pattern as rows 2 to 5.
 			if (spriteTextArray[i].name == "_no6")
 			{
 				st = (SpriteText)spriteTextArray[i];
 				st = fontManager.changeFont(st, language, fontEffect);
-				st.Text = user5;
+				st.Text = "5";
 			}
 			else if (spriteTextArray[i].name == "_id6")
 			{
 				st = (SpriteText)spriteTextArray[i];
 				st = fontManager.changeFont(st, language, fontEffect);
-				st.Text = "User5";
+				st.Text = user5;
 			}
 			else if (spriteTextArray[i].name == "_time6")
 			{
