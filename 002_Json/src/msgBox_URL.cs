@@ -29,7 +29,8 @@ public class msgBox_URL : MonoBehaviour
 				sprBG = (AutoSprite) spriteTextArray[i];
 			}
 		}
-	    StartCoroutine(strURL);
+		msgBox_URL.strURL = strURL;
+	    StartCoroutine(LoadURLImage());
 	}
 	
 	private IEnumerator LoadURLImage()
@@ -39,6 +40,9 @@ public class msgBox_URL : MonoBehaviour
 
 		// On failure the error is only logged and the BG material keeps its current texture.
 		if(www.error == null) {
+			if(texture != null) {
+				Destroy(texture);
+			}
 			texture = (Texture)www.texture;
 			sprBG.renderer.material.mainTexture = texture;
 		}
@@ -46,5 +50,6 @@ public class msgBox_URL : MonoBehaviour
 			Debug.Log("_____@ [msgBox_URL.cs] LoadURLImage___Error : " + www.error);
 		}
 	    yield return www;
+		www.Dispose();
 	}
 }

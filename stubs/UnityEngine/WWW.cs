@@ -6,7 +6,7 @@ using System.Net.NetworkInformation;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient http = new HttpClient();
 		public byte[] bytes { get; private set; }
@@ -31,6 +31,7 @@ namespace UnityEngine
 				error = e.Message;
 			}
 		}
+		public void Dispose() { }
 	}
 
 	// A form posted as multipart data, as the engine does.
