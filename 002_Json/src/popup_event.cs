@@ -101,8 +101,8 @@ public class popup_event : MonoBehaviour {
 			nBlueWin = EventManager.Instance.CampTotalWin[(int) tagCamp.BLUE];
 			
 			st_time.Text = cvtEventTime(EventManager.Instance.CampEventTime);
-			st_win[(int) tagCamp.RED].Text = string.Format("{0} %", iOSUtil.cvtNum(nRedWin));
-			st_win[(int) tagCamp.BLUE].Text = string.Format("{0} %", iOSUtil.cvtNum(nBlueWin));
+			st_win[(int) tagCamp.RED].Text = string.Format("{0}", iOSUtil.cvtNum(nRedWin));
+			st_win[(int) tagCamp.BLUE].Text = string.Format("{0}", iOSUtil.cvtNum(nBlueWin));
 			
 			//게이지 구해보자
 			int TotalWin = nRedWin + nBlueWin;
