@@ -687,9 +687,9 @@ public class popup_result : MonoBehaviour
 								st_RP[result_index] = (SpriteText)spriteText[i];
 								st_RP[result_index] = fontManager.changeFont(st_RP[result_index], lang_ , "shadow");
 								
-								// Every row, the player's or not, shows the RP and lucci of
-								// dictionary key 0. This throws if key 0 is missing.
-								st_RP[result_index].Text = userData.Instance.mUserDataDict[0].RushPoint.ToString();
+								// Every row, the player's or not, shows the RP and lucci
+								// looked up for its own kart above.
+								st_RP[result_index].Text = RP;
 								st_RP[result_index].gameObject.SetActiveRecursively(true);
 							}
 							else if (spriteText[i].name == "lucci_text")
@@ -697,7 +697,7 @@ public class popup_result : MonoBehaviour
 								st_lucci[result_index] = (SpriteText)spriteText[i];
 								st_lucci[result_index] = fontManager.changeFont(st_lucci[result_index], lang_ , "shadow");
 								
-								st_lucci[result_index].Text = userData.Instance.mUserDataDict[0].Lucci.ToString();
+								st_lucci[result_index].Text = lucci;
 								st_lucci[result_index].gameObject.SetActiveRecursively(true);
 							}
 						}
@@ -734,7 +734,7 @@ public class popup_result : MonoBehaviour
 								st_RP[result_index] = (SpriteText)spriteText[i];
 								st_RP[result_index] = fontManager.changeFont(st_RP[result_index], lang_ , "shadow");
 								
-								st_RP[result_index].Text = userData.Instance.mUserDataDict[0].RushPoint.ToString();
+								st_RP[result_index].Text = RP;
 								st_RP[result_index].gameObject.SetActiveRecursively(true);
 							}
 							else if (spriteText[i].name == "lucci_text")
@@ -742,7 +742,7 @@ public class popup_result : MonoBehaviour
 								st_lucci[result_index] = (SpriteText)spriteText[i];
 								st_lucci[result_index] = fontManager.changeFont(st_lucci[result_index], lang_ , "shadow");
 								
-								st_lucci[result_index].Text = userData.Instance.mUserDataDict[0].Lucci.ToString();
+								st_lucci[result_index].Text = lucci;
 								st_lucci[result_index].gameObject.SetActiveRecursively(true);
 							}
 						}
