@@ -191,7 +191,7 @@ public class singleManager
         TelvimexUtil.GetRandomList(0, CharacterAssetDefinitionManager.Instance.GetAssetCount() - 1, out characterList);
 
         // remove player character
-        characterList.Remove(KartManager.Instance.parameter_.kart_[KartManager.PLAYER_KART_IDX].character_);
+        characterList.Remove(CharacterAssetDefinitionManager.Instance.GetAssetIndexById(KartManager.Instance.parameter_.kart_[KartManager.PLAYER_KART_IDX].character_));
 
         // 미션모드(대결모드)인 경우, 전 미션에서 이긴 캐릭터는 무조건 맨 앞으로 위치한다.
         if (KartManager.Instance.parameter_.gameType_ == GameType.MISSION)
