@@ -56,7 +56,7 @@ public class GoCourse : MonoBehaviour
 	{
 		KartManager km = KartManager.Instance;
 		if( km.parameter_.gameType_ == GameType.MISSION )
-			timeLimit_ = System.Math.Abs( float.Parse( MissionAssetDefinitionManager.Instance.GetXmlData( "Timelimit", km.parameter_.track_ ) ) );
+			timeLimit_ = System.Math.Abs( float.Parse( MissionAssetDefinitionManager.Instance.GetXmlData( "Timelimit", km.parameter_.track_ ), System.Globalization.CultureInfo.InvariantCulture ) );
 
 		for( int i = 0 ; i < karts_.Length ; ++i )
 		{

@@ -40,7 +40,7 @@ public class Statistics
 	public bool IsMissionSuccessful()
 	{
 		string limit = MissionAssetDefinitionManager.Instance.GetXmlData("Timelimit", KartManager.Instance.parameter_.track_);
-		return mRaceTime > 0.0f && limit != null && mRaceTime <= System.Math.Abs(float.Parse(limit));
+		return mRaceTime > 0.0f && limit != null && mRaceTime <= System.Math.Abs(float.Parse(limit, System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	public bool IsTrackOpened(int trackIdx)

@@ -47,7 +47,7 @@ public class TrackAssetDefinition : AssetDefinition
 		float[] times = new float[values.Length];
 		for (int i = 0; i < values.Length; ++i)
 		{
-			times[i] = float.Parse(values[i]);
+			times[i] = float.Parse(values[i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		return times;
 	}

@@ -195,7 +195,7 @@ public static class iOSUtil
 		cLteAdsChace = Node(doc, "LteAdsChance", cLteAdsChace);
 		lteService_ = int.Parse(Node(doc, "LteService", "0"));
 		lteUse_ = int.Parse(Node(doc, "LteUse", "0"));
-		isVersionNeedUp = Convert.ToSingle(Node(doc, "AppVersion", "0")) > Convert.ToSingle(KartOptions.Instance.ProgramVersion);
+		isVersionNeedUp = Convert.ToSingle(Node(doc, "AppVersion", "0"), System.Globalization.CultureInfo.InvariantCulture) > Convert.ToSingle(KartOptions.Instance.ProgramVersion, System.Globalization.CultureInfo.InvariantCulture);
 		isXMLParsingDone = 1;
 	}
 
