@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,23 @@ namespace Game.Tests
 			List<string> bundles = new List<string>();
 			CharacterAssetDefinitionManager.Instance.GetAssetsById(0, ref bundles);
 			Assert.Equal(new[] { "dao_ani", "dao_00", "dao_noani" }, bundles);
+		}
+
+		[Fact]
+		public void ItemBonusesReadAlikeOnADeviceWhoseDecimalSeparatorIsAComma()
+		{
+			CultureInfo device = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				LoadDefinitions();
+				ItemAssetDefinition glove = (ItemAssetDefinition)AssetDefinitionManager.GetAssetDefinition(AssetType.ITEM, 0);
+				Assert.Equal(0.05f, glove.GetAssetLucci());
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = device;
+			}
 		}
 
 		[Fact]

@@ -115,6 +115,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RidersWhoseIdsBeginWithTheSameCharacterSignInToAccountsOfTheirOwn()
+		{
+			server::GameServerHost host = server::GameServerHost.Start(0);
+			try
+			{
+				Environment.SetEnvironmentVariable("GAME_USER", "안나");
+				Session(Path.Combine(Path.GetTempPath(), "anna-" + Guid.NewGuid().ToString("N")), host.Port, NameAnn);
+
+				// Another device signs in 안녕: a new player, asked for a rider name.
+				Environment.SetEnvironmentVariable("GAME_USER", "안녕");
+				string screen = Session(Path.Combine(Path.GetTempPath(), "annyeong-" + Guid.NewGuid().ToString("N")), host.Port, "show\n");
+				Assert.Contains("comp_ridername(Clone)", screen);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_USER", null);
+				host.Stop();
+			}
+		}
+
+		[Fact]
 		public void TheAwardListShowsEveryTierAndTheSpeedChampionResultItsLucci()
 		{
 			FromTheStart(() =>
