@@ -183,28 +183,27 @@ public class comp_explain_multi_waitingroom_s : MonoBehaviour
 		this.bIsInitialized = true;
 		if (KartManager.Instance.parameter_.gameType_ == GameType.MULTI)
 		{
-			int num = 0;
+			int row = 0;
 			// Colours rows in the dictionary's own order. A seventh entry would index past the
 			// six-slot array; the catch logs that index and goes on.
-			foreach (object obj in userData.Instance.mUserDataDict.Values)
+			foreach (MultiUserData user in userData.Instance.mUserDataDict.Values)
 			{
-				MultiUserData multiUserData = (MultiUserData)obj;
 				try
 				{
-					if (multiUserData.Ready == 0)
+					if (user.Ready == 0)
 					{
-						this.UserID[num].Color = Color.red;
+						this.UserID[row].Color = Color.red;
 					}
 					else
 					{
-						this.UserID[num].Color = Color.white;
+						this.UserID[row].Color = Color.white;
 					}
 				}
 				catch (Exception)
 				{
-					Debug.LogError("ERROR : " + num);
+					Debug.LogError("ERROR : " + row);
 				}
-				num++;
+				row++;
 			}
 		}
 		// The host gets track and mode control. Guests get disabled controls and either an
@@ -238,18 +237,18 @@ public class comp_explain_multi_waitingroom_s : MonoBehaviour
 			}
 		}
 		// Keys are gathered first because removing entries while enumerating a Dictionary throws.
-		List<int> list = new List<int>();
-		foreach (int num2 in userData.Instance.mUserDataDict.Keys)
+		List<int> disconnected = new List<int>();
+		foreach (int key in userData.Instance.mUserDataDict.Keys)
 		{
-			MultiUserData multiUserData2 = userData.Instance.mUserDataDict[num2];
-			if (multiUserData2.IsDisconnect)
+			MultiUserData user = userData.Instance.mUserDataDict[key];
+			if (user.IsDisconnect)
 			{
-				list.Add(num2);
+				disconnected.Add(key);
 			}
 		}
-		foreach (int num3 in list)
+		foreach (int key in disconnected)
 		{
-			userData.Instance.mUserDataDict.Remove(num3);
+			userData.Instance.mUserDataDict.Remove(key);
 		}
 	}
 
