@@ -78,32 +78,32 @@ public class popupPanelMissionResult_fail : MonoBehaviour
 		}
 
 		//text
-		SpriteText[] text2 = go.GetComponentsInChildren<SpriteText>(true);
-		for (int i = 0; i < text2.Length; i++)
+		SpriteText[] texts = go.GetComponentsInChildren<SpriteText>(true);
+		for (int i = 0; i < texts.Length; i++)
 		{
 			// The "btntext" test runs before "itemtext"; each prefix length (7 and 8) is skipped
 			// before the number is parsed.
-			if (text2[i].name.Contains ("btntext")) {
-				int index1 = System.Convert.ToInt32 (text2 [i].name.Substring (7));
-				st_btn [index1 - 1] = text2 [i];
+			if (texts[i].name.Contains ("btntext")) {
+				int index1 = System.Convert.ToInt32 (texts [i].name.Substring (7));
+				st_btn [index1 - 1] = texts [i];
 
 				// changeFont's return value replaces the stored reference, so later writes go to
 				// the object it returns.
-				st_btn[index1-1] = fontManager.changeFont(text2[i], MENUScript.LANGUAGE, "normal");
+				st_btn[index1-1] = fontManager.changeFont(texts[i], MENUScript.LANGUAGE, "normal");
 				st_btn [index1 - 1].Text = SysTextManager.Inst.GetText ("RIGHT_BUY");
 			}
-			else if (text2[i].name.Contains ("itemtext")) {
-				int index1 = System.Convert.ToInt32 (text2 [i].name.Substring (8));
-				st_item [index1 - 1] = text2 [i];
+			else if (texts[i].name.Contains ("itemtext")) {
+				int index1 = System.Convert.ToInt32 (texts [i].name.Substring (8));
+				st_item [index1 - 1] = texts [i];
 				st_item[index1-1] = fontManager.changeFont(st_item[index1-1], MENUScript.LANGUAGE, "normal");
 			}
-			else if (text2[i].name == "textTitle") {
-				st_title = text2[i];
-				st_title = fontManager.changeFont(text2[i], MENUScript.LANGUAGE, "shadow");
+			else if (texts[i].name == "textTitle") {
+				st_title = texts[i];
+				st_title = fontManager.changeFont(texts[i], MENUScript.LANGUAGE, "shadow");
 			}
-			else if (text2[i].name == "resultMsg") {
-				st_message = text2[i];
-				st_message = fontManager.changeFont(text2[i], MENUScript.LANGUAGE, MENUScript.FONT_EFFECT);
+			else if (texts[i].name == "resultMsg") {
+				st_message = texts[i];
+				st_message = fontManager.changeFont(texts[i], MENUScript.LANGUAGE, MENUScript.FONT_EFFECT);
 			}
 		}
 	}
