@@ -91,7 +91,7 @@ public class comp_AddFriend : MonoBehaviour {
 			{	// i番目の文字が全角ならばバイト数加算値に 2 を、半角ならば 1 を足す。
 				// This per-char width rule can differ from the Encoding.Default byte count used to
 				// decide whether to cut at all.
-				if(System.Convert.ToInt32(str.ToCharArray()[i]) > 255 )	//255はバイト換算の閾値
+				if(str[i] > 255 )	//255はバイト換算の閾値
 					byteCount += 2;
 				else
 					byteCount += 1;

@@ -150,32 +150,32 @@ public class comp_friend_chat : MonoBehaviour
 		string text = string.Empty;
 		int byteCount = Encoding.Default.GetByteCount(str);
 		int length = str.Length;
-		int num = 0;
-		int num2 = 0;
+		int units = 0;
+		int cut = 0;
 		// The first test uses the platform default encoding, so its byte count may differ from the
 		// 1/2 unit count used in the loop.
 		if (byteCount > len)
 		{
 			for (int i = 0; i < length; i++)
 			{
-				if (Convert.ToInt32(str.ToCharArray()[i]) > 255)
+				if (str[i] > 255)
 				{
-					num += 2;
+					units += 2;
 				}
 				else
 				{
-					num++;
+					units++;
 				}
-				if (num > len)
+				if (units > len)
 				{
-					num2 = i;
+					cut = i;
 					break;
 				}
-				num2 = i + 1;
+				cut = i + 1;
 			}
-			if (num2 >= 0)
+			if (cut >= 0)
 			{
-				text = str.Substring(0, num2);
+				text = str.Substring(0, cut);
 			}
 		}
 		else

@@ -194,7 +194,7 @@ public class comp_stranger_chat : MonoBehaviour
 		{
 			for(int i = 0; i < charLen; i++)
 			{
-				if(System.Convert.ToInt32(str.ToCharArray()[i]) > 255)
+				if(str[i] > 255)
 				{
 					byteCount += 2;
 				}
