@@ -153,7 +153,7 @@ class ServerState
         {
             for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
             {
-                string xml = Path.Combine(d.FullName, "002_Json", "Resources", "Xml");
+                string xml = Path.Combine(d.FullName, "Resources", "Xml");
                 if (Directory.Exists(xml)) return xml;
             }
         }

@@ -27,7 +27,7 @@ namespace UnityEngine
 				if (root != null) return root;
 				foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 					for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
-						if (Directory.Exists(Path.Combine(d.FullName, "002_Json", "Resources"))) return root = Path.Combine(d.FullName, "002_Json", "Resources");
+						if (Directory.Exists(Path.Combine(d.FullName, "Resources", "Xml"))) return root = Path.Combine(d.FullName, "Resources");
 				return root = Path.Combine(Directory.GetCurrentDirectory(), "Resources");
 			}
 			set { root = value; cache.Clear(); }

@@ -68,7 +68,7 @@ namespace Game.Tests
 		/// <summary>A copy of the game's data whose Korean system and menu texts are marked "KO:".</summary>
 		static string MarkedData()
 		{
-			string root = Path.Combine(Path.GetTempPath(), "marked-" + Guid.NewGuid().ToString("N")), resources = Path.Combine(root, "002_Json", "Resources");
+			string root = Path.Combine(Path.GetTempPath(), "marked-" + Guid.NewGuid().ToString("N")), resources = Path.Combine(root, "Resources");
 			foreach (string f in Directory.GetFiles(Resources.Root, "*", SearchOption.AllDirectories))
 			{
 				string to = Path.Combine(resources, Path.GetRelativePath(Resources.Root, f));
