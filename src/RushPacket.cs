@@ -549,9 +549,7 @@ public class NoticeSavePacket : RushPacket
     public override void WriteTo(BinaryWriter writer)
     {
         base.WriteTo(writer);
-        byte[] buffer = Encoding.UTF8.GetBytes(Content);
-        writer.Write((Int16)buffer.Length);
-        writer.Write(buffer, 0, buffer.Length);
+        WriteString(writer, Content);
     }
 
     public override void ReadFrom(BinaryReader reader)
