@@ -39,11 +39,13 @@ public class RushServer
 
     /// <summary>
     /// Bytes of an incomplete packet carried over from the previous ProcessPacket call. bufferSize
-    /// counts the valid leading bytes of bufferForPacket, and this state is shared by all three
-    /// links.
+    /// counts the valid leading bytes of bufferForPacket; each link keeps its own pair in
+    /// linkBufferSize_ and linkBuffer_, which ProcessLinkPacket swaps in.
     /// </summary>
     public static int bufferSize = 0;
     public static byte[] bufferForPacket = new byte[BUFFER_SIZE];
+    static int[] linkBufferSize_ = new int[3];
+    static byte[][] linkBuffer_ = { new byte[BUFFER_SIZE], new byte[BUFFER_SIZE], new byte[BUFFER_SIZE] };
 
     /// <summary>
     /// Poll timeout in microseconds for the Receive methods: 1 after a send that expects a reply,
@@ -243,7 +245,7 @@ public class RushServer
 				
 				if(0 < len)
                 {
-					ProcessPacket(buffer, Id, len);
+					ProcessLinkPacket(RushServerType.TYPE_LOGIN, len);
 				}
 			}
 		}
@@ -273,7 +275,7 @@ public class RushServer
 				
 				if(0 < len)
                 {
-					ProcessPacket(buffer, Id, len);
+					ProcessLinkPacket(RushServerType.TYPE_GAME, len);
 				}
 			}
 		}
@@ -303,7 +305,7 @@ public class RushServer
 				
 				if(0 < len)
                 {
-					ProcessPacket(buffer, Id, len);
+					ProcessLinkPacket(RushServerType.TYPE_RELAY, len);
 				}
 			}
 		}
@@ -315,6 +317,17 @@ public class RushServer
             RelayClose();
 		}
 	}
+
+    /// <summary>
+    /// Runs ProcessPacket on the received bytes with the link's own carried-over bytes.
+    /// </summary>
+    void ProcessLinkPacket(RushServerType link, int len)
+    {
+        bufferSize = linkBufferSize_[(int)link];
+        bufferForPacket = linkBuffer_[(int)link];
+        ProcessPacket(buffer, Id, len);
+        linkBufferSize_[(int)link] = bufferSize;
+    }
 
     public virtual void ReceivePacket() {}
 

@@ -118,6 +118,51 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APartialPacketOnOneLinkWaitsForThatLinksNextBytes()
+        {
+            RecordingNetStage stage = Start();
+            TcpListener game = new TcpListener(IPAddress.Loopback, 0), relay = new TcpListener(IPAddress.Loopback, 0);
+            game.Start();
+            relay.Start();
+            try
+            {
+                RushServerInfo.serverInfo.m_ip[(int)RushServerType.TYPE_GAME] = "127.0.0.1";
+                RushServerInfo.serverInfo.m_port[(int)RushServerType.TYPE_GAME] = ((IPEndPoint)game.LocalEndpoint).Port;
+                RushServerInfo.serverInfo.m_ip[(int)RushServerType.TYPE_RELAY] = "127.0.0.1";
+                RushServerInfo.serverInfo.m_port[(int)RushServerType.TYPE_RELAY] = ((IPEndPoint)relay.LocalEndpoint).Port;
+                RushServer.Inst.Connect(RushServerType.TYPE_GAME);
+                Socket gameSide = game.AcceptSocket();
+                RushServer.Inst.Connect(RushServerType.TYPE_RELAY);
+                Socket relaySide = relay.AcceptSocket();
+                for (int i = 0; i < 100 && !(RushServer.Inst.IsGameConn() && RushServer.Inst.IsRelayConn()); i++) Thread.Sleep(10);
+                RushServer.Inst.ReceiveDataMode = 1000000;
+                UserDisconnectPacket a = new UserDisconnectPacket();
+                a.UserID = "game";
+                UserDisconnectPacket b = new UserDisconnectPacket();
+                b.UserID = "relay";
+                byte[] pa = a.ToBytes(), pb = b.ToBytes();
+
+                gameSide.Send(pa, 0, 3, SocketFlags.None);
+                RushServer.Inst.ReceiveGamePacket();
+                relaySide.Send(pb);
+                RushServer.Inst.ReceiveRelayPacket();
+                gameSide.Send(pa, 3, pa.Length - 3, SocketFlags.None);
+                RushServer.Inst.ReceiveGamePacket();
+                RushNetworkManager.Inst.ProcessPacketQueue();
+
+                Assert.Equal(new[] { "relay", "game" }, stage.packets.ConvertAll(p => ((UserDisconnectPacket)p).UserID));
+            }
+            finally
+            {
+                RushServer.Inst.ReceiveDataMode = 1;
+                RushServer.Inst.GameClose();
+                RushServer.Inst.RelayClose(false);
+                game.Stop();
+                relay.Stop();
+            }
+        }
+
+        [Fact]
         public void CorruptLengthDropsTheBufferedBytes()
         {
             RecordingNetStage stage = Start();
