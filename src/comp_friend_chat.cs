@@ -431,13 +431,12 @@ public class comp_friend_chat : MonoBehaviour
 				}
 				this.list.ScrollToItem(KartOptions.Instance.DicChatInfos[this.friendUserId].Count - 1, 0f);
 			}
-			// When the player's own CharID has a conversation entry, the list is rebuilt from it,
-			// replacing the one just built for the friend. The scroll index still uses the
-			// friend's count, which throws if the friend has no entry.
-			if (KartOptions.Instance.DicChatInfos.ContainsKey(KartOptions.Instance.CharID))
+			// When the player's own CharID also has a conversation entry, the friend's list is
+			// rebuilt once more with the friend's count.
+			if (KartOptions.Instance.DicChatInfos.ContainsKey(KartOptions.Instance.CharID) && KartOptions.Instance.DicChatInfos.ContainsKey(this.friendUserId))
 			{
 				this.list.ClearList(true);
-				for (int j = 0; j < KartOptions.Instance.DicChatInfos[KartOptions.Instance.CharID].Count; j++)
+				for (int j = 0; j < KartOptions.Instance.DicChatInfos[this.friendUserId].Count; j++)
 				{
 					string path2 = string.Format("Prefabs/default/list/list_message", new object[0]);
 					GameObject gameObject2 = (GameObject)Resources.Load(path2);
@@ -462,7 +461,7 @@ public class comp_friend_chat : MonoBehaviour
 				}
 				this.list.ScrollToItem(KartOptions.Instance.DicChatInfos[this.friendUserId].Count - 1, 0f);
 			}
-			if (KartOptions.Instance.DicChatInfos.ContainsKey(KartOptions.Instance.CharID))
+			else if (KartOptions.Instance.DicChatInfos.ContainsKey(KartOptions.Instance.CharID) && KartOptions.Instance.DicChatInfos.ContainsKey(this.friendUserId))
 			{
 				string path4 = string.Format("Prefabs/default/list/list_message", new object[0]);
 				GameObject gameObject4 = (GameObject)Resources.Load(path4);

@@ -471,7 +471,7 @@ public class comp_stranger_chat : MonoBehaviour
 			
 			// When the dictionary also holds my own CharID, the list is rebuilt again with the
 			// shown sender's count.
-			if(KartOptions.Instance.StrangerChatInfos.ContainsKey(KartOptions.Instance.CharID))
+			if(KartOptions.Instance.StrangerChatInfos.ContainsKey(KartOptions.Instance.CharID) && KartOptions.Instance.StrangerChatInfos.ContainsKey(friendUserId))
 			{
 				list.ClearList(true);
 				for (int i = 0; i < KartOptions.Instance.StrangerChatInfos[friendUserId].Count; i++)
@@ -505,7 +505,7 @@ public class comp_stranger_chat : MonoBehaviour
 				list.ScrollToItem(KartOptions.Instance.StrangerChatInfos[friendUserId].Count-1, 0.0f);
 			}
 			
-			if(KartOptions.Instance.StrangerChatInfos.ContainsKey(KartOptions.Instance.CharID))
+			else if(KartOptions.Instance.StrangerChatInfos.ContainsKey(KartOptions.Instance.CharID) && KartOptions.Instance.StrangerChatInfos.ContainsKey(friendUserId))
 			{
 				string connPath = string.Format("Prefabs/default/list/list_message_get");		
 				GameObject comppath = (GameObject)Resources.Load(connPath);
